@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class LevelLoadingPopUp : MonoBehaviour
+{
+    public Text textMessage;
+    public GameObject closeButton;    
+
+    public void SetText(string message,bool canShowCloseButton = false)
+    {
+        textMessage.text = message;
+        closeButton.SetActive(canShowCloseButton);
+    }
+}
