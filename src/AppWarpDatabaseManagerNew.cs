@@ -1,7 +1,5 @@
 using Facebook.Unity;
 using Newtonsoft.Json;
-using RendaTro.FurFury.LevelSelector;
-using RendaTro.FurFury.WorldMap;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -11,4 +11,10 @@ public class LevelLoadingPopUp : MonoBehaviour
         textMessage.text = message;
         closeButton.SetActive(canShowCloseButton);
     }
+
+    public void HideLoader(bool canShowCloseButton)
+    {
+        closeButton.SetActive(canShowCloseButton);
+        gameObject.SetActive(false);
+    }
 }

@@ -112,15 +112,15 @@ public class LevelPlayerData
     }
 
     /// <summary>
-    /// Neither callback is passed on, so callers are never told of success or failure.
+    /// Both callbacks are passed on, so callers are told of success or failure.
     /// </summary>
-    public void UpdateEnergyData(Action<object> onSuccess, Action<Exception> OnUpdateFailed)
+    public void UpdateEnergyData(Action<object> onSuccess = null, Action<Exception> OnUpdateFailed = null)
     {
         Dictionary<string, object> data = new Dictionary<string, object>();
         data.Add(Helper.GetMemberName<int>(() => energy), energy);
         data.Add(Helper.GetMemberName<string>(() => energyTime), energyTime);
 
-        AppWarpManager.Instance.appWarpDatabaseManager.AddOrUpdateKeysJson(data, null, null);
+        AppWarpManager.Instance.appWarpDatabaseManager.AddOrUpdateKeysJson(data, onSuccess, OnUpdateFailed);
 
     }
 

@@ -1,20 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-[System.Serializable]
-public class BalloonRespawnTimeUpgrade
-{
-	public Price price;
-	public BalloonRespawnTimeUpgradeConfigs balloonRespawnTimeUpgradeConfigs;
-}
-
-[System.Serializable]
-public class BalloonRespawnTimeUpgradeConfigs
-{
-	public float time;
-	public float xp;
-}
-
 public class UpgradeRegionData : ScriptableObject
 {
 	public LevelMode mode;

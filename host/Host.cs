@@ -1,0 +1,154 @@
+// The engine host's part: starts the game through GameStart, runs frames and turns typed commands
+// into what the engine would deliver (a button press, a physics contact, a key, time passing),
+// and prints what is on screen.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TableTennisHost
+{
+    public class Host
+    {
+        public const float FrameSeconds = 1f / 60f;
+        readonly TextWriter output;
+
+        public Host(TextWriter output)
+        {
+            this.output = output;
+        }
+
+        /// <summary>A new run of the game: the scene's roots are made and the first frame runs.</summary>
+        public void Start()
+        {
+            Engine.Reset();
+            GameStart.Start();
+            Engine.Frame(FrameSeconds);
+        }
+
+        public void Execute(string line)
+        {
+            string[] words = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#")) return;
+            switch (words[0])
+            {
+                case "run":
+                    Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+                    break;
+                case "call":
+                    Call(Find(words[1]), words[2], words.Skip(3).ToArray());
+                    Engine.Frame(FrameSeconds);
+                    break;
+                case "contact":
+                    Contact(Find(words[1]), words[2], words[3]);
+                    Engine.Frame(FrameSeconds);
+                    break;
+                case "key":
+                    Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+                    Engine.Frame(FrameSeconds);
+                    break;
+                case "screen":
+                    Screen();
+                    break;
+                default:
+                    output.WriteLine("unknown command: " + words[0]);
+                    break;
+            }
+        }
+
+        /// <summary>COMPONENT or COMPONENT#N: the N-th (from 0) live instance of that type, shown or not.</summary>
+        public static Component Find(string spec)
+        {
+            string[] parts = spec.Split('#');
+            int index = parts.Length > 1 ? int.Parse(parts[1]) : 0;
+            Component[] found = Engine.AllObjects().SelectMany(g => g.GetComponents<Component>()).Where(c => c.GetType().Name == parts[0]).ToArray();
+            if (index >= found.Length) throw new ArgumentException("no live " + spec);
+            return found[index];
+        }
+
+        /// <summary>Calls the method (public or not) as a button or an animation event would.</summary>
+        public static object Call(Component target, string method, string[] args)
+        {
+            MethodInfo m = Messages.Find(target.GetType(), method).FirstOrDefault(x => x.GetParameters().Length == args.Length);
+            if (m == null) throw new ArgumentException(target.GetType().Name + " has no " + method + " taking " + args.Length);
+            ParameterInfo[] ps = m.GetParameters();
+            object[] values = new object[args.Length];
+            for (int i = 0; i < args.Length; i++)
+            {
+                Type t = ps[i].ParameterType;
+                values[i] = t.IsEnum ? Enum.Parse(t, args[i]) : Convert.ChangeType(args[i], t, CultureInfo.InvariantCulture);
+            }
+            try { return m.Invoke(target, values); }
+            catch (TargetInvocationException e) { throw e.InnerException; }
+        }
+
+        /// <summary>OnCollisionEnter / OnTriggerEnter / OnTriggerStay from the collider of an object tagged TAG.</summary>
+        public static void Contact(Component target, string message, string tag)
+        {
+            GameObject other = Engine.AllObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy && g.GetComponent<Collider>() != null);
+            Collider collider = other != null ? other.GetComponent<Collider>() : MakeCollider(tag);
+            object value = message.StartsWith("OnCollision") ? (object)new Collision { collider = collider, contacts = new[] { new ContactPoint { point = target.transform.position, otherCollider = collider } } } : collider;
+            target.gameObject.SendMessage(message, value);
+        }
+
+        static Collider MakeCollider(string tag)
+        {
+            GameObject go = new GameObject(tag);
+            go.tag = tag;
+            UnityEngine.Object.Destroy(go);
+            return go.AddComponent<BoxCollider>();
+        }
+
+        /// <summary>Every shown object that shows something: texts, fills, slider values, open views.</summary>
+        public void Screen()
+        {
+            foreach (GameObject go in Engine.AllObjects())
+            {
+                if (!go.activeInHierarchy) continue;
+                foreach (Component c in go.GetComponents<Component>())
+                {
+                    string shown = Shows(c);
+                    if (shown != null) output.WriteLine(PathOf(go) + ": " + shown);
+                }
+            }
+        }
+
+        static string Shows(Component c)
+        {
+            if (c is Behaviour && !((Behaviour)c).enabled) return null;
+            if (c is Text) return ((Text)c).text.Length > 0 ? "\"" + ((Text)c).text.Replace("\n", "\\n") + "\"" : null;
+            if (c is Image && ((Image)c).type == Image.Type.Filled) return "fill " + ((Image)c).fillAmount.ToString("0.##", CultureInfo.InvariantCulture);
+            if (c is Slider) return "value " + ((Slider)c).value.ToString("0.##", CultureInfo.InvariantCulture);
+            string name = c.GetType().Name;
+            if (c is MonoBehaviour && (name.EndsWith("View") || name.EndsWith("Screen") || name.EndsWith("PopUp") || name.EndsWith("Panel"))) return "[" + name + "]";
+            return null;
+        }
+
+        public static string PathOf(GameObject go)
+        {
+            List<string> names = new List<string>();
+            for (Transform t = go.transform; t != null; t = t.parent) names.Insert(0, t.name);
+            return string.Join("/", names);
+        }
+    }
+
+    public static class Program
+    {
+        public static int Main()
+        {
+            Host host = new Host(Console.Out);
+            host.Start();
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                try { host.Execute(line); }
+                catch (Exception e) { Console.WriteLine("error: " + e.Message); }
+            }
+            return 0;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+public static class AchievementManager
+{
+    /// <summary>Marks the star achieved (all three: the achievement) and saves, so the star is raised once.</summary>
+    public static void RaiseOnAchievementComplete(AchievementType type, int starIndex)
+    {
+        Achievement achievement = DataManager.instance.achievementData.GetAchievement(type);
+        achievement.IsStarAchieved[starIndex] = true;
+        achievement.IsAchieved = !achievement.IsStarAchieved.Contains(false);
+        DataManager.instance.WriteAchievementsData();
+    }
+}

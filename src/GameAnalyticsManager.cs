@@ -1,0 +1,30 @@
+using UnityEngine;
+
+/// <summary>Records what the player uses and shares as design events (written to the log here).</summary>
+public class GameAnalyticsManager : MonoBehaviour
+{
+    public static GameAnalyticsManager Instance;
+
+    public enum BatNameTrack { Smasher }
+    public enum SocialSharingTrack { FBSimpleMatchFeed, FBAppRequest }
+
+    void Awake()
+    {
+        Instance = this;
+    }
+
+    void NewDesignEvent(string eventName)
+    {
+        Debug.Log("Design event : " + eventName);
+    }
+
+    public void TrackBatUsed(BatNameTrack bat)
+    {
+        NewDesignEvent("BatUsed:" + bat);
+    }
+
+    public void TrackSocialSharing(SocialSharingTrack sharing)
+    {
+        NewDesignEvent("SocialSharing:" + sharing);
+    }
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>A message with the energy and golden balls it gives, if any.</summary>
+public class PopUpMessagePanel : MonoBehaviour
+{
+    public Text labelMessage;
+    public Text labelEnergy;
+    public Text labelGoldenBalls;
+    public GameObject successEffect;
+
+    public void SetInstructions(string message, string energy = null, string goldenBalls = null, bool isSuccess = false, bool keepEffect = false)
+    {
+        labelMessage.text = message;
+        labelEnergy.text = energy ?? string.Empty;
+        labelEnergy.gameObject.SetActive(energy != null);
+        labelGoldenBalls.text = goldenBalls ?? string.Empty;
+        labelGoldenBalls.gameObject.SetActive(goldenBalls != null);
+        successEffect.SetActive(isSuccess || keepEffect);
+        gameObject.SetActive(true);
+    }
+
+    public void OnClose()
+    {
+        gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>The career screens: a career needs a profile, made on the new-profile panel.</summary>
+public class TournamentGui : MonoBehaviour
+{
+    public GameObject newProfilePanel;
+
+    public void OnNewProfileCreate()
+    {
+        gameObject.SetActive(true);
+        newProfilePanel.SetActive(true);
+    }
+}

@@ -1,0 +1,126 @@
+// Stands in for Soomla Store's catalogue items (Soomla.Store.VirtualItem, PurchasableVirtualItem,
+// VirtualGood, SingleUseVG, EquippableVG, UpgradeVG, VirtualCurrency, VirtualCurrencyPack,
+// VirtualCategory). Giving and taking change the in-memory balances of StoreInventory and raise the
+// balance events.
+using System.Collections.Generic;
+
+namespace Soomla.Store
+{
+    public abstract class VirtualItem
+    {
+        public string Name { get; private set; }
+        public string Description { get; private set; }
+        public string ItemId { get; private set; }
+
+        protected VirtualItem(string name, string description, string itemId)
+        {
+            Name = name;
+            Description = description;
+            ItemId = itemId;
+        }
+
+        public virtual int GetBalance() { return StoreInventory.Balance(ItemId); }
+        public abstract int Give(int amount);
+        public abstract int Take(int amount);
+    }
+
+    public abstract class PurchasableVirtualItem : VirtualItem
+    {
+        public PurchaseType PurchaseType { get; private set; }
+
+        protected PurchasableVirtualItem(string name, string description, string itemId, PurchaseType purchaseType)
+            : base(name, description, itemId)
+        {
+            PurchaseType = purchaseType;
+            if (purchaseType != null) purchaseType.AssociatedItem = this;
+        }
+    }
+
+    public abstract class VirtualGood : PurchasableVirtualItem
+    {
+        protected VirtualGood(string name, string description, string itemId, PurchaseType purchaseType)
+            : base(name, description, itemId, purchaseType) { }
+
+        public override int Give(int amount)
+        {
+            int before = StoreInventory.Balance(ItemId);
+            int balance = StoreInventory.Change(ItemId, amount);
+            StoreEvents.RaiseGoodBalanceChanged(this, balance, balance - before);
+            return balance;
+        }
+
+        public override int Take(int amount) { return Give(-amount); }
+    }
+
+    /// <summary>A good that can be bought any number of times; each purchase adds one.</summary>
+    public class SingleUseVG : VirtualGood
+    {
+        public SingleUseVG(string name, string description, string itemId, PurchaseType purchaseType)
+            : base(name, description, itemId, purchaseType) { }
+    }
+
+    public class EquippableVG : VirtualGood
+    {
+        public EquippableVG(string name, string description, string itemId, PurchaseType purchaseType)
+            : base(name, description, itemId, purchaseType) { }
+    }
+
+    /// <summary>An upgrade level of the good GoodItemId.</summary>
+    public class UpgradeVG : VirtualGood
+    {
+        public string GoodItemId { get; private set; }
+
+        public UpgradeVG(string goodItemId, string name, string description, string itemId, PurchaseType purchaseType)
+            : base(name, description, itemId, purchaseType)
+        {
+            GoodItemId = goodItemId;
+        }
+    }
+
+    public class VirtualCurrency : VirtualItem
+    {
+        public VirtualCurrency(string name, string description, string itemId)
+            : base(name, description, itemId) { }
+
+        public override int Give(int amount)
+        {
+            int before = StoreInventory.Balance(ItemId);
+            int balance = StoreInventory.Change(ItemId, amount);
+            StoreEvents.RaiseCurrencyBalanceChanged(this, balance, balance - before);
+            return balance;
+        }
+
+        public override int Take(int amount) { return Give(-amount); }
+    }
+
+    /// <summary>A pack of CurrencyAmount units of the currency CurrencyItemId; it has no balance of its own.</summary>
+    public class VirtualCurrencyPack : PurchasableVirtualItem
+    {
+        public int CurrencyAmount { get; private set; }
+        public string CurrencyItemId { get; private set; }
+
+        public VirtualCurrencyPack(string name, string description, string itemId, int currencyAmount,
+            string currencyItemId, PurchaseType purchaseType)
+            : base(name, description, itemId, purchaseType)
+        {
+            CurrencyAmount = currencyAmount;
+            CurrencyItemId = currencyItemId;
+        }
+
+        public override int GetBalance() { return 0; }
+        public override int Give(int amount) { SoomlaStore.GetItem(CurrencyItemId).Give(amount * CurrencyAmount); return 0; }
+        public override int Take(int amount) { SoomlaStore.GetItem(CurrencyItemId).Take(amount * CurrencyAmount); return 0; }
+    }
+
+    public class VirtualCategory
+    {
+        public string Name { get; private set; }
+        public List<string> GoodItemIds { get; private set; }
+
+        public VirtualCategory(string name, List<string> goodItemIds)
+        {
+            Name = name;
+            GoodItemIds = goodItemIds ?? new List<string>();
+        }
+    }
+}

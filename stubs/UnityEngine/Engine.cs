@@ -1,0 +1,385 @@
+// Stand-in for the Unity engine's player loop: lifecycle messages (Awake, OnEnable, Start, Update,
+// LateUpdate, FixedUpdate, OnDisable, OnDestroy), frames of a given length, coroutines, Invoke,
+// end-of-frame Destroy and the loading of a scene's root objects. Time comes from the frames only.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class YieldInstruction { }
+    public class CustomYieldInstruction : YieldInstruction, IEnumerator
+    {
+        public virtual bool keepWaiting { get { return false; } }
+        public object Current { get { return null; } }
+        public bool MoveNext() { return keepWaiting; }
+        public void Reset() { }
+    }
+    public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
+    public class WaitForSecondsRealtime : YieldInstruction { internal float seconds; public WaitForSecondsRealtime(float time) { seconds = time; } }
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForFixedUpdate : YieldInstruction { }
+    public sealed class WaitUntil : CustomYieldInstruction { Func<bool> p; public WaitUntil(Func<bool> predicate) { p = predicate; } public override bool keepWaiting { get { return !p(); } } }
+    public sealed class WaitWhile : CustomYieldInstruction { Func<bool> p; public WaitWhile(Func<bool> predicate) { p = predicate; } public override bool keepWaiting { get { return p(); } } }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal MonoBehaviour owner;
+        internal IEnumerator root;
+        internal string methodName;
+        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal bool stopped, done, endOfFrame;
+        internal float waitScaled, waitRealtime;
+        internal Coroutine waitFor;
+        internal IEnumerator waitCustom;
+    }
+
+    public static class Time
+    {
+        public static float deltaTime, unscaledDeltaTime, time, unscaledTime, realtimeSinceStartup, timeSinceLevelLoad;
+        public static float fixedDeltaTime = 0.02f, smoothDeltaTime, maximumDeltaTime = 0.3333f;
+        public static float fixedTime;
+        public static float timeScale = 1f;
+        public static int frameCount;
+    }
+
+    /// <summary>The host's side of the engine: loads the scene's roots, runs frames and delivers input.</summary>
+    public static class Engine
+    {
+        internal static readonly List<GameObject> roots = new List<GameObject>();
+        internal static readonly List<Object> destroyQueue = new List<Object>();
+        static readonly List<MonoBehaviour> toStart = new List<MonoBehaviour>();
+        static readonly List<Coroutine> running = new List<Coroutine>();
+        static readonly List<Invocation> invokes = new List<Invocation>();
+        static readonly List<(float at, Action action)> later = new List<(float, Action)>();
+        static readonly HashSet<GameObject> held = new HashSet<GameObject>();
+        static bool loading;
+        static float fixedAccumulator;
+
+        class Invocation { public MonoBehaviour owner; public string method; public float at, repeat; }
+
+        /// <summary>Every error a message or coroutine threw, as Unity's console would show it.</summary>
+        public static readonly List<Exception> errors = new List<Exception>();
+
+        /// <summary>Forgets every object and resets time: a new run of the player.</summary>
+        public static void Reset()
+        {
+            foreach (GameObject root in roots.ToArray()) DestroyNow(root);
+            roots.Clear(); destroyQueue.Clear(); toStart.Clear(); running.Clear(); invokes.Clear(); later.Clear(); errors.Clear();
+            held.Clear(); loading = false; fixedAccumulator = 0;
+            Resources.Forget();
+            Time.deltaTime = Time.unscaledDeltaTime = Time.time = Time.unscaledTime = Time.realtimeSinceStartup = Time.timeSinceLevelLoad = Time.fixedTime = 0;
+            Time.timeScale = 1f; Time.frameCount = 0;
+            Input.Reset();
+            PlayerPrefs.Reload();
+        }
+
+        public static IEnumerable<GameObject> AllObjects()
+        {
+            foreach (GameObject r in roots.ToArray())
+                foreach (GameObject g in Walk(r)) yield return g;
+        }
+        internal static IEnumerable<GameObject> Walk(GameObject go)
+        {
+            yield return go;
+            foreach (Transform c in go.transform.children.ToArray())
+                foreach (GameObject g in Walk(c.gameObject)) yield return g;
+        }
+
+        internal static bool IsLoading(GameObject go)
+        {
+            GameObject root = go.transform.root.gameObject;
+            return root.isAsset || (held.Count > 0 && held.Contains(root));
+        }
+
+        /// <summary>Holds an object asleep (while it is built) or lets it go.</summary>
+        internal static void Hold(GameObject go, bool hold) { if (hold) held.Add(go); else held.Remove(go); }
+
+        /// <summary>A prefab: outside the scene, never awake.</summary>
+        internal static void MakeAsset(GameObject go) { roots.Remove(go); go.isAsset = true; }
+
+        /// <summary>
+        /// A scene load: the roots are already built (their components added while loading held them
+        /// asleep); values come from Resources/valuesFolder/ROOTNAME.json, references are resolved,
+        /// then the objects wake in the order given.
+        /// </summary>
+        public static void LoadScene(string valuesFolder, params GameObject[] sceneRoots)
+        {
+            SceneValues.Apply(valuesFolder, sceneRoots);
+            EndLoading(sceneRoots);
+        }
+
+        /// <summary>Holds every object created from now on asleep until LoadScene.</summary>
+        public static void BeginLoading() { loading = true; }
+        internal static void Created(GameObject go) { if (loading) held.Add(go); }
+        static void EndLoading(GameObject[] order)
+        {
+            loading = false;
+            GameObject[] all = order.Concat(roots.Where(held.Contains).Except(order)).ToArray();
+            held.Clear();
+            foreach (GameObject go in all) Activate(go);
+        }
+
+        internal static void ComponentAdded(Component c)
+        {
+            if (c.gameObject.activeInHierarchy) Wake(c);
+        }
+
+        internal static void ActiveChanged(GameObject go, bool was)
+        {
+            bool now = go.activeInHierarchy;
+            if (was == now) return;
+            if (now) Activate(go); else Deactivate(go);
+        }
+
+        static void Activate(GameObject go)
+        {
+            if (!go.activeInHierarchy) return;
+            foreach (Component c in go.components.ToArray()) if (!c.destroyed && go.activeInHierarchy) Wake(c);
+            foreach (Transform child in go.transform.children.ToArray())
+                if (child.gameObject.activeSelf) Activate(child.gameObject);
+        }
+
+        static void Deactivate(GameObject go)
+        {
+            foreach (Component c in go.components.ToArray())
+            {
+                MonoBehaviour mb = c as MonoBehaviour;
+                if (mb != null && mb.enabledCalled) { mb.enabledCalled = false; Send(mb, "OnDisable"); }
+            }
+            foreach (Transform child in go.transform.children.ToArray())
+                if (child.gameObject.activeSelf) Deactivate(child.gameObject);
+        }
+
+        static void Wake(Component c)
+        {
+            MonoBehaviour mb = c as MonoBehaviour;
+            if (mb == null) return;
+            if (!mb.awoken) { mb.awoken = true; Send(mb, "Awake"); }
+            if (mb.enabledValue && !mb.enabledCalled && mb.gameObject.activeInHierarchy && !mb.destroyed)
+            {
+                mb.enabledCalled = true;
+                Send(mb, "OnEnable");
+                if (!mb.started && !toStart.Contains(mb)) toStart.Add(mb);
+            }
+        }
+
+        internal static void EnabledChanged(Behaviour b)
+        {
+            MonoBehaviour mb = b as MonoBehaviour;
+            if (mb == null || !mb.gameObject.activeInHierarchy) return;
+            if (mb.enabledValue) Wake(mb);
+            else if (mb.enabledCalled) { mb.enabledCalled = false; Send(mb, "OnDisable"); }
+        }
+
+        static object Send(MonoBehaviour mb, string message)
+        {
+            try { return Messages.Send(mb, message, null); }
+            catch (Exception e) { Report(e); return null; }
+        }
+
+        internal static void Report(Exception e)
+        {
+            errors.Add(e);
+            Debug.LogException(e);
+        }
+
+        /// <summary>Runs one frame of the given length (seconds, before timeScale).</summary>
+        public static void Frame(float seconds)
+        {
+            Time.frameCount++;
+            Time.unscaledDeltaTime = seconds;
+            Time.deltaTime = seconds * Time.timeScale;
+            Time.unscaledTime += seconds;
+            Time.realtimeSinceStartup += seconds;
+            Time.time += Time.deltaTime;
+            Time.timeSinceLevelLoad += Time.deltaTime;
+            Time.smoothDeltaTime = Time.deltaTime;
+
+            RunStarts();
+            fixedAccumulator += Time.deltaTime;
+            while (fixedAccumulator >= Time.fixedDeltaTime && Time.timeScale > 0)
+            {
+                fixedAccumulator -= Time.fixedDeltaTime;
+                Time.fixedTime += Time.fixedDeltaTime;
+                ForEachLive("FixedUpdate");
+            }
+            ForEachLive("Update");
+            RunLater();
+            RunInvokes();
+            StepCoroutines(false);
+            ForEachLive("LateUpdate");
+            StepCoroutines(true);
+            Input.EndFrame();
+            FlushDestroy();
+        }
+
+        /// <summary>Runs frames of 1/60 s for that much unscaled time.</summary>
+        public static void Run(float seconds)
+        {
+            int frames = (int)Math.Round(seconds * 60f);
+            for (int i = 0; i < frames; i++) Frame(1f / 60f);
+        }
+
+        static void RunStarts()
+        {
+            while (toStart.Count > 0)
+            {
+                MonoBehaviour[] batch = toStart.ToArray();
+                toStart.Clear();
+                foreach (MonoBehaviour mb in batch)
+                {
+                    if (mb.started || mb.destroyed || !mb.isActiveAndEnabled) { if (!mb.started && !mb.destroyed) continue; continue; }
+                    mb.started = true;
+                    object result = Send(mb, "Start");
+                    if (result is IEnumerator) StartCoroutine(mb, (IEnumerator)result, "Start");
+                }
+            }
+        }
+
+        static void ForEachLive(string message)
+        {
+            foreach (GameObject go in AllObjects().ToArray())
+            {
+                if (!go.activeInHierarchy) continue;
+                foreach (Component c in go.components.ToArray())
+                {
+                    MonoBehaviour mb = c as MonoBehaviour;
+                    if (mb == null || !mb.enabledValue || mb.destroyed || !mb.started || !go.activeInHierarchy) continue;
+                    if (Messages.Has(mb, message)) Send(mb, message);
+                }
+            }
+        }
+
+        // ---- coroutines
+
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        {
+            Coroutine co = new Coroutine { owner = owner, root = routine, methodName = methodName };
+            if (routine == null) { co.done = true; return co; }
+            co.stack.Push(routine);
+            owner.coroutines.Add(co);
+            running.Add(co);
+            Step(co);
+            return co;
+        }
+
+        static void StepCoroutines(bool endOfFrame)
+        {
+            foreach (Coroutine co in running.ToArray())
+            {
+                if (co.done) continue;
+                if (co.endOfFrame != endOfFrame) continue;
+                if (!Alive(co)) { Finish(co); continue; }
+                if (co.waitFor != null) { if (!co.waitFor.done) continue; co.waitFor = null; }
+                if (co.waitCustom != null) { if (co.waitCustom.MoveNext()) continue; co.waitCustom = null; }
+                if (co.waitScaled > 0) { co.waitScaled -= Time.deltaTime; if (co.waitScaled > 1e-5f) continue; }
+                if (co.waitRealtime > 0) { co.waitRealtime -= Time.unscaledDeltaTime; if (co.waitRealtime > 1e-5f) continue; }
+                Step(co);
+            }
+            running.RemoveAll(c => c.done);
+        }
+
+        static bool Alive(Coroutine co) { return !co.stopped && !co.owner.destroyed && co.owner.gameObject.activeInHierarchy; }
+
+        static void Finish(Coroutine co) { co.done = true; co.owner.coroutines.Remove(co); }
+
+        static void Step(Coroutine co)
+        {
+            co.endOfFrame = false;
+            while (true)
+            {
+                if (!Alive(co) || co.stack.Count == 0) { Finish(co); return; }
+                IEnumerator top = co.stack.Peek();
+                bool more;
+                try { more = top.MoveNext(); }
+                catch (Exception e) { Report(e); Finish(co); return; }
+                if (!more) { co.stack.Pop(); continue; }
+                object y = top.Current;
+                if (y == null || y is int || y is float) return;
+                if (y is WaitForSeconds) { co.waitScaled = ((WaitForSeconds)y).seconds; return; }
+                if (y is WaitForSecondsRealtime) { co.waitRealtime = ((WaitForSecondsRealtime)y).seconds; return; }
+                if (y is WaitForEndOfFrame) { co.endOfFrame = true; return; }
+                if (y is WaitForFixedUpdate) return;
+                if (y is Coroutine) { co.waitFor = (Coroutine)y; if (co.waitFor.done) { co.waitFor = null; continue; } return; }
+                if (y is CustomYieldInstruction) { co.waitCustom = (IEnumerator)y; if (!co.waitCustom.MoveNext()) { co.waitCustom = null; continue; } return; }
+                if (y is WWW) continue;
+                if (y is IEnumerator) { co.stack.Push((IEnumerator)y); continue; }
+                return;
+            }
+        }
+
+        // ---- Invoke and timed actions
+
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+        {
+            invokes.Add(new Invocation { owner = owner, method = method, at = Time.time + time, repeat = repeat });
+        }
+        internal static void CancelInvoke(MonoBehaviour owner, string method) { invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method)); }
+        internal static bool IsInvoking(MonoBehaviour owner, string method) { return invokes.Any(i => i.owner == (object)owner && (method == null || i.method == method)); }
+
+        static void RunInvokes()
+        {
+            foreach (Invocation inv in invokes.OrderBy(i => i.at).ToArray())
+            {
+                if (!invokes.Contains(inv) || inv.at > Time.time + 1e-5f) continue;
+                if (inv.owner.destroyed) { invokes.Remove(inv); continue; }
+                if (inv.repeat > 0) inv.at += inv.repeat; else invokes.Remove(inv);
+                if (!inv.owner.isActiveAndEnabled && inv.repeat <= 0) continue;
+                try { Messages.Call(inv.owner, inv.method, new object[0]); }
+                catch (Exception e) { Report(e); }
+            }
+        }
+
+        internal static void Later(float seconds, Action action) { later.Add((Time.time + seconds, action)); }
+        static void RunLater()
+        {
+            foreach (var item in later.Where(l => l.at <= Time.time + 1e-5f).ToArray()) { later.Remove(item); item.action(); }
+        }
+
+        // ---- destruction
+
+        static void FlushDestroy()
+        {
+            while (destroyQueue.Count > 0)
+            {
+                Object[] batch = destroyQueue.ToArray();
+                destroyQueue.Clear();
+                foreach (Object o in batch) DestroyNow(o);
+            }
+        }
+
+        internal static void DestroyNow(Object obj)
+        {
+            if (ReferenceEquals(obj, null) || obj.destroyed) return;
+            GameObject go = obj as GameObject;
+            if (go != null)
+            {
+                foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
+                foreach (Component c in go.components.ToArray()) DestroyComponent(c);
+                if (go.transform.parentValue != null) go.transform.parentValue.children.Remove(go.transform);
+                else roots.Remove(go);
+                go.destroyed = true;
+                return;
+            }
+            Component comp = obj as Component;
+            if (comp is Transform) { DestroyNow(comp.gameObject); return; }
+            if (comp != null) { DestroyComponent(comp); comp.gameObject.components.Remove(comp); return; }
+            obj.destroyed = true;
+        }
+
+        static void DestroyComponent(Component c)
+        {
+            MonoBehaviour mb = c as MonoBehaviour;
+            if (mb != null)
+            {
+                if (mb.enabledCalled) { mb.enabledCalled = false; Send(mb, "OnDisable"); }
+                if (mb.awoken) Send(mb, "OnDestroy");
+                foreach (Coroutine co in mb.coroutines.ToArray()) co.stopped = true;
+                invokes.RemoveAll(i => i.owner == (object)mb);
+            }
+            c.destroyed = true;
+        }
+    }
+}
