@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// What the game's first scene holds: its root objects, made together, given their values from
 /// Resources/Scene and woken in this order (GameManager and GuiManager before DataManager, whose
-/// Awake reads them).
+/// Awake reads them; RegionUpgradeManager, whose Start sets its instance, and the server time
+/// before the server's answers, which read them).
 /// </summary>
 public static class GameStart
 {
@@ -16,6 +17,11 @@ public static class GameStart
             new GameObject("GuiManager", typeof(GuiManager)),
             new GameObject("GameAnalyticsManager", typeof(GameAnalyticsManager)),
             new GameObject("DataManager", typeof(DataManager)),
+            new GameObject("RegionUpgradeManager", typeof(RegionUpgradeManager)),
+            new GameObject("LevelUnlockManager", typeof(LevelUnlockManager)),
+            new GameObject("FacebookManager1", typeof(FacebookManager1)),
+            new GameObject("AppWarpManager", typeof(AppWarpManager), typeof(ServerTimeHandler), typeof(AppWarpDatabaseManagerNew),
+                typeof(AppWarpGiftManager), typeof(AppWarpLevelManager)),
         };
         Engine.LoadScene("Scene", roots);
     }

@@ -1,6 +1,6 @@
 // Stands in for the App42 SDK's entry point (com.shephertz.app42.paas.sdk.csharp.App42API) and its
 // callback interface App42CallBack. The "server" is a JSON file on this machine (see App42Store.cs);
-// StoreFile and RegisterFacebookUser are hooks of this stand-in, not of the SDK.
+// StoreFile and RegisterFacebookUser belong to this stand-in, not to the SDK.
 using System.Collections.Generic;
 using com.shephertz.app42.paas.sdk.csharp.gift;
 using com.shephertz.app42.paas.sdk.csharp.social;
@@ -20,20 +20,17 @@ namespace com.shephertz.app42.paas.sdk.csharp
 
     public static class App42API
     {
-        private static string storeFile;
 
         internal static string ApiKey { get; private set; }
         internal static string SecretKey { get; private set; }
 
         /// <summary>
-        /// Path of the JSON file holding the server's data. Setting it overrides the default; set null
-        /// to go back to: env APP42_SERVER_FILE, else
-        /// (env TABLETENNIS_DATA ?? temp folder)/App42Server.json. Reading it gives the path in use.
+        /// Path of the JSON file holding the server's data: the setting APP42_SERVER_FILE, else
+        /// App42Server.json in the device's data folder.
         /// </summary>
         public static string StoreFile
         {
-            get { return App42Store.ResolvePath(storeFile); }
-            set { storeFile = value; }
+            get { return App42Store.ResolvePath(); }
         }
 
         public static void Initialize(string apiKey, string secretKey)

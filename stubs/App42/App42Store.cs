@@ -85,17 +85,12 @@ namespace com.shephertz.app42.paas.sdk.csharp
             NullValueHandling = NullValueHandling.Include,
         };
 
-        internal static string ResolvePath(string explicitPath)
+        internal static string ResolvePath()
         {
-            if (!string.IsNullOrEmpty(explicitPath))
-                return explicitPath;
             string fromEnv = Environment.GetEnvironmentVariable("APP42_SERVER_FILE");
             if (!string.IsNullOrEmpty(fromEnv))
                 return fromEnv;
-            string dataDir = Environment.GetEnvironmentVariable("TABLETENNIS_DATA");
-            if (string.IsNullOrEmpty(dataDir))
-                dataDir = Path.GetTempPath();
-            return Path.Combine(dataDir, "App42Server.json");
+            return Path.Combine(UnityEngine.Application.persistentDataPath, "App42Server.json");
         }
 
         internal static string FilesDirectory

@@ -68,7 +68,7 @@ namespace com.shephertz.app42.paas.sdk.csharp.storage
                 foreach (KeyValuePair<string, object> pair in keys)
                 {
                     App42Store.Require(pair.Key, "key");
-                    doc[pair.Key] = pair.Value == null ? JValue.CreateNull() : JToken.FromObject(pair.Value, serializer);
+                    doc[pair.Key] = pair.Value == null ? JValue.CreateNull() : Value(pair.Value, serializer);
                 }
                 return Answer(docId, doc);
             });
@@ -85,6 +85,18 @@ namespace com.shephertz.app42.paas.sdk.csharp.storage
                 data.Storage[dbName][collectionName].Remove(docId);
                 return new App42Response();
             });
+        }
+
+        /// <summary>A string holding a JSON array or object is stored as that JSON, as the server does.</summary>
+        private static JToken Value(object value, JsonSerializer serializer)
+        {
+            string text = value as string;
+            if (text != null && (text.StartsWith("[") || text.StartsWith("{")))
+            {
+                try { return JToken.Parse(text); }
+                catch (JsonReaderException) { }
+            }
+            return JToken.FromObject(value, serializer);
         }
 
         private static void CheckNames(string dbName, string collectionName)
