@@ -19,6 +19,8 @@ public static class GameStart
             new GameObject("DataManager", typeof(DataManager)),
             new GameObject("RegionUpgradeManager", typeof(RegionUpgradeManager)),
             new GameObject("LevelUnlockManager", typeof(LevelUnlockManager)),
+            new GameObject("LevelGuider", typeof(LevelGuider)),
+            new GameObject("BoostManager", typeof(BoostManager)),
             new GameObject("FacebookManager1", typeof(FacebookManager1)),
             new GameObject("AppWarpManager", typeof(AppWarpManager), typeof(ServerTimeHandler), typeof(AppWarpDatabaseManagerNew),
                 typeof(AppWarpGiftManager), typeof(AppWarpLevelManager)),

@@ -109,7 +109,18 @@ namespace UnityEngine
             if (type.IsPrimitive) return token.ToObject(type);
             if (IsSceneObject(type))
             {
-                if (token.Type == JTokenType.String) { references.Add((target, field, index, (string)token)); return current; }
+                if (token.Type == JTokenType.String)
+                {
+                    // a prefab under Resources, else an object of the scene by its path
+                    string path = (string)token;
+                    if (Resources.FindFile(path) != null)
+                    {
+                        GameObject prefab = Resources.Load<GameObject>(path);
+                        return type == typeof(GameObject) ? (object)prefab : prefab.GetComponent(type);
+                    }
+                    references.Add((target, field, index, path));
+                    return current;
+                }
                 if (owner == null) throw new ArgumentException("scene objects need a scene: " + name);
                 return Build((JObject)token, type, name);
             }
@@ -128,20 +139,23 @@ namespace UnityEngine
 
         static object Default(Type t) { return t.IsValueType ? Activator.CreateInstance(t) : null; }
 
+        static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
+
+        /// <summary>A type by its full or plain name; engine and game objects before other types of that name.</summary>
         public static Type FindType(string name)
         {
+            Type found;
+            if (types.TryGetValue(name, out found)) return found;
+            List<Type> candidates = new List<Type>();
             foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
             {
-                Type t = a.GetType(name);
-                if (t != null) return t;
+                Type[] all;
+                try { all = a.GetTypes(); } catch (ReflectionTypeLoadException e) { all = e.Types.Where(t => t != null).ToArray(); }
+                candidates.AddRange(all.Where(t => t.FullName == name || t.Name == name));
             }
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                Type t;
-                try { t = a.GetTypes().FirstOrDefault(x => x.Name == name); } catch (ReflectionTypeLoadException) { continue; }
-                if (t != null) return t;
-            }
-            throw new TypeLoadException("no type " + name);
+            found = candidates.FirstOrDefault(t => typeof(Object).IsAssignableFrom(t)) ?? candidates.FirstOrDefault();
+            if (found == null) throw new TypeLoadException("no type " + name);
+            return types[name] = found;
         }
 
         /// <summary>A scene object given by value: a child of the owner with that component (or the GameObject).</summary>
