@@ -41,6 +41,6 @@ public enum GuideLineType
 
 public enum LevelShopViewType { BOOST, IAP }
 
-public enum PauseActionType { PAUSE, PLAY, LEAVE }
+public enum PauseActionType { PLAY, PAUSE, LEAVE }
 
 public enum BoostItemState { LOCKED, CAN_APPLIED, CANT_APPLIED, APPLIED }

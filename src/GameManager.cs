@@ -10,7 +10,7 @@ public class GameManager : MonoBehaviour
 
     public PlayerProfile currentSelectedProfile;
 
-    public bool isSwipeOn = true;
+    public bool isSwipeOn;
     public bool isTaped;
     public bool isSpecialEffectsOn = true;
     public bool isGameOver;

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// What the game's first scene holds: its root objects, made together, given their values from
 /// Resources/Scene and woken in this order (GameManager and GuiManager before DataManager, whose
-/// Awake reads them; RegionUpgradeManager, whose Start sets its instance, and the server time
+/// Awake reads them; DataManager before the players, whose OnEnable reads the bats; RegionUpgradeManager, whose Start sets its instance, and the server time
 /// before the server's answers, which read them).
 /// </summary>
 public static class GameStart
@@ -11,16 +11,27 @@ public static class GameStart
     public static void Start()
     {
         Engine.BeginLoading();
+        GameObject levelGamePlay = new GameObject("LevelGamePlay");
+        levelGamePlay.SetActive(false);
         GameObject[] roots =
         {
             new GameObject("GameManager", typeof(GameManager)),
             new GameObject("GuiManager", typeof(GuiManager)),
             new GameObject("GameAnalyticsManager", typeof(GameAnalyticsManager)),
+            new GameObject("SoundManager", typeof(SoundManager)),
             new GameObject("DataManager", typeof(DataManager)),
             new GameObject("RegionUpgradeManager", typeof(RegionUpgradeManager)),
             new GameObject("LevelUnlockManager", typeof(LevelUnlockManager)),
             new GameObject("LevelGuider", typeof(LevelGuider)),
             new GameObject("BoostManager", typeof(BoostManager)),
+            new GameObject("LevelManager", typeof(LevelManager)),
+            levelGamePlay,
+            new GameObject("DragDetectorLevel", typeof(DragDetectorLevel), typeof(DragRecognizer), typeof(FingerMotionDetector), typeof(TapRecognizer)),
+            new GameObject("LevelBall", typeof(LevelBall), typeof(Rigidbody), typeof(SphereCollider), typeof(MeshRenderer)),
+            new GameObject("LevelCamera", typeof(LevelCamera), typeof(Camera)),
+            new GameObject("LevelPlayer", typeof(LevelPlayer), typeof(BoxCollider)),
+            new GameObject("LevelAIPlayer", typeof(LevelAIPlayer), typeof(BoxCollider)),
+            new GameObject("LevelReturnBoard", typeof(LevelReturnBoard)),
             new GameObject("FacebookManager1", typeof(FacebookManager1)),
             new GameObject("AppWarpManager", typeof(AppWarpManager), typeof(ServerTimeHandler), typeof(AppWarpDatabaseManagerNew),
                 typeof(AppWarpGiftManager), typeof(AppWarpLevelManager)),

@@ -170,6 +170,7 @@ namespace UnityEngine
             if (type == typeof(GameObject)) { BuildObject(go, values); return go; }
             Component c = type == typeof(Transform) || type == typeof(RectTransform) ? go.transform : go.AddComponent(type);
             new SceneValues(go).FillAll(c, values);
+            if (values.ContainsKey("components") || values.ContainsKey("children")) new SceneValues(go).BuildObject(go, values);
             return c;
         }
 
@@ -216,13 +217,15 @@ namespace UnityEngine
                 if (file == null) continue;
                 JObject values = JObject.Parse(File.ReadAllText(file));
                 SceneValues reader = new SceneValues(root);
-                reader.BuildObject(root, new JObject { ["components"] = values });
+                bool description = values.ContainsKey("components") || values.ContainsKey("children");
+                reader.BuildObject(root, description ? values : new JObject { ["components"] = values });
             }
             ResolveReferences(roots);
             Dictionary<Type, Component> rootComponents = new Dictionary<Type, Component>();
             foreach (GameObject root in roots)
-                foreach (Component c in root.components)
-                    if (!rootComponents.ContainsKey(c.GetType())) rootComponents[c.GetType()] = c;
+                foreach (GameObject go in Engine.Walk(root))
+                    foreach (Component c in go.components)
+                        if (!rootComponents.ContainsKey(c.GetType())) rootComponents[c.GetType()] = c;
             foreach (GameObject root in roots) FillUnset(root, rootComponents);
         }
 
@@ -252,7 +255,7 @@ namespace UnityEngine
             return t.gameObject.GetComponent(type);
         }
 
-        /// <summary>What the scene left unset: a root component of the field's type, else a blank placeholder.</summary>
+        /// <summary>What the scene left unset: the scene's component of the field's type, else a blank placeholder.</summary>
         public static void FillUnset(GameObject root, Dictionary<Type, Component> rootComponents)
         {
             foreach (GameObject go in Engine.Walk(root).ToArray())
