@@ -47,6 +47,9 @@ namespace TableTennisHost
                     Contact(Find(words[1]), words[2], words[3]);
                     Engine.Frame(FrameSeconds);
                     break;
+                case "drag":
+                    Drag(words.Skip(1).Select(w => float.Parse(w, CultureInfo.InvariantCulture)).ToArray());
+                    break;
                 case "key":
                     Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
                     Engine.Frame(FrameSeconds);
@@ -86,11 +89,31 @@ namespace TableTennisHost
             catch (TargetInvocationException e) { throw e.InnerException; }
         }
 
-        /// <summary>OnCollisionEnter / OnTriggerEnter / OnTriggerStay from the collider of an object tagged TAG.</summary>
+        /// <summary>A one-finger drag from (x1, y1) to (x2, y2) in screen points over the given seconds (default 0.2), a step a frame.</summary>
+        static void Drag(float[] a)
+        {
+            DragRecognizer recognizer = (DragRecognizer)Find("DragRecognizer");
+            Vector2 from = new Vector2(a[0], a[1]), to = new Vector2(a[2], a[3]);
+            int frames = Math.Max(1, (int)Math.Round((a.Length > 4 ? a[4] : 0.2f) / FrameSeconds));
+            recognizer.Deliver(ContinuousGesturePhase.Started, from);
+            Engine.Frame(FrameSeconds);
+            for (int i = 1; i < frames; i++)
+            {
+                recognizer.Deliver(ContinuousGesturePhase.Updated, Vector2.Lerp(from, to, (float)i / frames));
+                Engine.Frame(FrameSeconds);
+            }
+            recognizer.Deliver(ContinuousGesturePhase.Ended, to);
+            Engine.Frame(FrameSeconds);
+        }
+
+        /// <summary>OnCollisionEnter / OnTriggerEnter / OnTriggerStay from the collider of an object tagged TAG, the moving body (the one with a Rigidbody) brought to the other.</summary>
         public static void Contact(Component target, string message, string tag)
         {
             GameObject other = Engine.AllObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy && g.GetComponent<Collider>() != null);
             Collider collider = other != null ? other.GetComponent<Collider>() : MakeCollider(tag);
+            // the moving body is where it touched: the ball at the table, at the racket, at the board
+            if (target.GetComponent<Rigidbody>() != null) target.transform.position = collider.transform.position;
+            else if (collider.GetComponent<Rigidbody>() != null) collider.transform.position = target.transform.position;
             object value = message.StartsWith("OnCollision") ? (object)new Collision { collider = collider, contacts = new[] { new ContactPoint { point = target.transform.position, otherCollider = collider } } } : collider;
             target.gameObject.SendMessage(message, value);
         }

@@ -152,11 +152,22 @@ namespace UnityEngine
                 return null;
             }
         }
-        public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
-        public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
-        public Vector3 WorldToViewportPoint(Vector3 p) { return p; }
-        public Vector3 ViewportToWorldPoint(Vector3 p) { return p; }
-        public Ray ScreenPointToRay(Vector3 p) { return new Ray(transform.position, p - transform.position); }
+        // A perspective view along the world's z axis from the camera's position: z is the depth.
+        float HalfHeight(float depth) { return depth * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); }
+        float Aspect { get { return (float)Screen.width / Screen.height; } }
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            Vector3 c = transform.position;
+            float d = p.z - c.z, h = HalfHeight(d);
+            return new Vector3(((p.x - c.x) / (h * Aspect) + 1f) / 2f * Screen.width, ((p.y - c.y) / h + 1f) / 2f * Screen.height, d);
+        }
+        public Vector3 ScreenToWorldPoint(Vector3 s)
+        {
+            Vector3 c = transform.position;
+            float h = HalfHeight(s.z);
+            return new Vector3(c.x + (s.x / Screen.width * 2f - 1f) * h * Aspect, c.y + (s.y / Screen.height * 2f - 1f) * h, c.z + s.z);
+        }
+        public Ray ScreenPointToRay(Vector3 s) { return new Ray(transform.position, ScreenToWorldPoint(new Vector3(s.x, s.y, 1f)) - transform.position); }
     }
 
     public class AudioListener : Behaviour { public static float volume = 1f; public static bool pause; }
