@@ -106,11 +106,13 @@ namespace TableTennisHost
             Engine.Frame(FrameSeconds);
         }
 
-        /// <summary>OnCollisionEnter / OnTriggerEnter / OnTriggerStay from the collider of an object tagged TAG, the moving body (the one with a Rigidbody) brought to the other.</summary>
+        /// <summary>OnCollisionEnter / OnTriggerEnter / OnTriggerStay from the collider of an object tagged TAG (TAG#N: the N-th), the moving body (the one with a Rigidbody) brought to the other.</summary>
         public static void Contact(Component target, string message, string tag)
         {
-            GameObject other = Engine.AllObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy && g.GetComponent<Collider>() != null);
-            Collider collider = other != null ? other.GetComponent<Collider>() : MakeCollider(tag);
+            string[] parts = tag.Split('#');
+            GameObject other = Engine.AllObjects().Where(g => g.tag == parts[0] && g.activeInHierarchy && g.GetComponent<Collider>() != null)
+                .Skip(parts.Length > 1 ? int.Parse(parts[1]) : 0).FirstOrDefault();
+            Collider collider = other != null ? other.GetComponent<Collider>() : MakeCollider(parts[0]);
             // the moving body is where it touched: the ball at the table, at the racket, at the board
             if (target.GetComponent<Rigidbody>() != null) target.transform.position = collider.transform.position;
             else if (collider.GetComponent<Rigidbody>() != null) collider.transform.position = target.transform.position;

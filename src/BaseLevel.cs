@@ -43,6 +43,8 @@ public class BaseLevel : MonoBehaviour
     {
         this.levelSO = levelSO;
         ActivateOpponenetPlayer();
+        // Every level type returns with the bat of its mode's speed, spin and control upgrades.
+        LevelPlayer.Instance.batConfig = new LevelBatConfig(RegionUpgradeManager.instance.GetUpgradeConfig<BatSpeedUpgradeConfigs>(levelSO.mode).batSpeed, RegionUpgradeManager.instance.GetUpgradeConfig<BatSpinUpgradeConfigs>(levelSO.mode).batSpin, RegionUpgradeManager.instance.GetUpgradeConfig<BatControlUpgradeConfigs>(levelSO.mode).batControl);
 
         if (levelSO.prefabUI != null)
         {

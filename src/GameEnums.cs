@@ -34,6 +34,8 @@ public enum PlayerSide { BACK, FRONT }
 
 public enum BoardType { BLACK, RED }
 
+public enum BalloonType { RED, GREEN, BLUE }
+
 public enum GuideLineType
 {
     FORCE_PLAY, REPLAY_LEVEL, CONSTRAINT_TIME, CONSTRAINT_RALLY, UPGRADE_SPEED, UPGRADE_SPIN, UPGRADE_CONTROL, BOOST_POINT, BOOST_TIME

@@ -247,9 +247,10 @@ public class LevelCricket : BaseLevel
 					CurrentPoint += so.data [i].run;
 					areas [i].PlayHitAnimation ();
 
-					// This success path ends the level without calling GiveReward.
+					// This success path pays the reward too, before ending the level.
 					if (CurrentPoint >= so.targetPoint) 
 					{
+						GiveReward ();
 						LevelManager.Instance.OnLevelOver (true);
 					}
 					break;

@@ -28,6 +28,46 @@ namespace TableTennisTests
 
         public void Do(string command) { host.Execute(command); }
 
+        /// <summary>A game whose first levels have been played that many sub-levels each.</summary>
+        public static Game WithProgress(params int[] subLevelsPlayed)
+        {
+            Game game = new Game();
+            if (subLevelsPlayed.Length == 0) return game;
+            for (int i = 0; i < subLevelsPlayed.Length; i++)
+                DataManager.instance.levelPlayerData.OnLevelPlayedCompleted(i, subLevelsPlayed[i]);
+            return game.Restart();
+        }
+
+        /// <summary>From the map: the level's info, Play, and the fade until the serve.</summary>
+        public void Play(int button)
+        {
+            Do("call LevelSelectionView ShowView");
+            Do("call LevelSelectionButton#" + button + " OnLevelButtonClicked");
+            Do("call GamePlayLevelInfoView OnPlay");
+            Do("run 6");
+        }
+
+        public const string PlayerHits = "LevelPlayer OnTriggerStay TableTennisBall";
+        public const string AIHits = "LevelAIPlayer OnTriggerStay TableTennisBall";
+        public const string OnPlayerHalf = "LevelBall OnCollisionEnter SidePlayer";
+        public const string OnAIHalf = "LevelBall OnCollisionEnter SideAI";
+
+        /// <summary>Each contact comes after the ball's flight.</summary>
+        public void Contacts(params string[] contacts)
+        {
+            foreach (string contact in contacts)
+            {
+                Do("contact " + contact);
+                Do("run 0.3");
+            }
+        }
+
+        /// <summary>The player serves, the AI and the player return once each, and the AI returns again.</summary>
+        public void ServeAndReturn()
+        {
+            Contacts(PlayerHits, OnPlayerHalf, OnAIHalf, AIHits, OnPlayerHalf, PlayerHits, OnAIHalf, AIHits, OnPlayerHalf);
+        }
+
         public string Screen()
         {
             screen.GetStringBuilder().Clear();

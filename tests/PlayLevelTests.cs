@@ -13,48 +13,10 @@ namespace TableTennisTests
         public PlayLevelTests() { LevelManager.onServiceOver += winners.Add; }
         public void Dispose() { LevelManager.onServiceOver -= winners.Add; }
 
-        /// <summary>A game whose first levels have been played that many sub-levels each.</summary>
-        static Game WithProgress(params int[] subLevelsPlayed)
-        {
-            Game game = new Game();
-            if (subLevelsPlayed.Length == 0) return game;
-            for (int i = 0; i < subLevelsPlayed.Length; i++)
-                DataManager.instance.levelPlayerData.OnLevelPlayedCompleted(i, subLevelsPlayed[i]);
-            return game.Restart();
-        }
-
-        static void Play(Game game, int button)
-        {
-            game.Do("call LevelSelectionView ShowView");
-            game.Do("call LevelSelectionButton#" + button + " OnLevelButtonClicked");
-            game.Do("call GamePlayLevelInfoView OnPlay");
-            game.Do("run 6");
-        }
-
-        /// <summary>Each contact comes after the ball's flight.</summary>
-        static void Contacts(Game game, params string[] contacts)
-        {
-            foreach (string contact in contacts)
-            {
-                game.Do("contact " + contact);
-                game.Do("run 0.3");
-            }
-        }
-
-        const string PlayerHits = "LevelPlayer OnTriggerStay TableTennisBall";
-        const string AIHits = "LevelAIPlayer OnTriggerStay TableTennisBall";
-        const string OnPlayerHalf = "LevelBall OnCollisionEnter SidePlayer";
-        const string OnAIHalf = "LevelBall OnCollisionEnter SideAI";
-
-        static void ServeAndReturn(Game game)
-        {
-            Contacts(game, PlayerHits, OnPlayerHalf, OnAIHalf, AIHits, OnPlayerHalf, PlayerHits, OnAIHalf, AIHits, OnPlayerHalf);
-        }
-
         [Fact]
         public void TheLevelInfoShowsTheSubLevelToPlay()
         {
-            Game game = WithProgress(1);
+            Game game = Game.WithProgress(1);
             DataManager.instance.levelPlayerData.PC = 150;
             game.Do("call LevelSelectionView ShowView");
             game.Do("call LevelSelectionButton#1 OnLevelButtonClicked");
@@ -94,11 +56,11 @@ namespace TableTennisTests
         public void ARallyScoresTheBatsPointsAndReachingTheTargetWins()
         {
             Game game = new Game();
-            Play(game, 0);
-            ServeAndReturn(game);
+            game.Play(0);
+            game.ServeAndReturn();
             Assert.Contains("textScore: \"5/10\"", game.Screen());
             Assert.Contains("textDetail: \"Speed: 2\\nSpin: 2\\nControl: 1\"", game.Screen());
-            Contacts(game, PlayerHits);
+            game.Contacts(Game.PlayerHits);
             game.Do("run 1");
 
             string screen = game.Screen();
@@ -119,26 +81,26 @@ namespace TableTennisTests
         public void TheBallRulesGiveEachPointToTheRightSide()
         {
             Game game = new Game();
-            Play(game, 0);
-            Contacts(game, PlayerHits, OnAIHalf);
+            game.Play(0);
+            game.Contacts(Game.PlayerHits, Game.OnAIHalf);
             Assert.Equal(new[] { LevelPlayerType.AI }, winners);
 
             game.Do("run 2");
-            Contacts(game, PlayerHits, OnPlayerHalf, "LevelBall OnTriggerEnter Net", OnAIHalf);
+            game.Contacts(Game.PlayerHits, Game.OnPlayerHalf, "LevelBall OnTriggerEnter Net", Game.OnAIHalf);
             Assert.Equal(LevelPlayerType.NONE, winners[1]);
             Assert.Contains("textInstruction: \"LET\"", game.Screen());
 
             game.Do("run 2");
-            Contacts(game, PlayerHits, OnPlayerHalf, OnAIHalf, AIHits, PlayerHits);
+            game.Contacts(Game.PlayerHits, Game.OnPlayerHalf, Game.OnAIHalf, Game.AIHits, Game.PlayerHits);
             Assert.Equal(LevelPlayerType.AI, winners[2]);
             Assert.Contains("Fault, Don't hit the ball directly", game.Screen());
 
             game.Do("run 2");
-            Contacts(game, PlayerHits, OnPlayerHalf, OnAIHalf, AIHits, OnAIHalf);
+            game.Contacts(Game.PlayerHits, Game.OnPlayerHalf, Game.OnAIHalf, Game.AIHits, Game.OnAIHalf);
             Assert.Equal(LevelPlayerType.PLAYER, winners[3]);
 
             game.Do("run 2");
-            Contacts(game, PlayerHits, OnPlayerHalf, OnAIHalf, AIHits, OnPlayerHalf, "LevelBall OnCollisionEnter Floor");
+            game.Contacts(Game.PlayerHits, Game.OnPlayerHalf, Game.OnAIHalf, Game.AIHits, Game.OnPlayerHalf, "LevelBall OnCollisionEnter Floor");
             Assert.Equal(LevelPlayerType.AI, winners[4]);
             Assert.Equal(5, winners.Count);
         }
@@ -146,7 +108,7 @@ namespace TableTennisTests
         [Fact]
         public void TheReturnBoardsHitsScoreTheBoardsPoints()
         {
-            Game game = WithProgress(2, 1, 1, 1, 2, 1, 1);
+            Game game = Game.WithProgress(2, 1, 1, 1, 2, 1, 1);
             game.Do("call LevelSelectionView ShowView");
             game.Do("call TicketBoxButton OnTicketBoxClicked");
             game.Do("call TicketHintView OnButtonClicked");
@@ -154,11 +116,11 @@ namespace TableTennisTests
             game.Do("call GamePlayLevelInfoView OnPlay");
             game.Do("run 6");
             Assert.False(LevelAIPlayer.Instance.gameObject.activeSelf);
-            Contacts(game, PlayerHits, OnPlayerHalf, OnAIHalf, "PhysicsMessagePass#0 OnTriggerStay TableTennisBall");
+            game.Contacts(Game.PlayerHits, Game.OnPlayerHalf, Game.OnAIHalf, "PhysicsMessagePass#0 OnTriggerStay TableTennisBall");
             Assert.Contains("textScore: \"3/20\"", game.Screen());
             Assert.Contains("textDetail: \"Board Black\"", game.Screen());
 
-            Contacts(game, OnPlayerHalf, "LevelBall OnCollisionEnter Floor");
+            game.Contacts(Game.OnPlayerHalf, "LevelBall OnCollisionEnter Floor");
             Assert.Equal(LevelPlayerType.RETURN_BOARD, winners[0]);
             Assert.Contains("textDis: \"Want to Revive?\"", game.Screen());
             game.Do("call LevelPopUpView OnYes");
@@ -170,12 +132,12 @@ namespace TableTennisTests
         [Fact]
         public void TheTimerStartsOnTheFirstHitAndOffersMoreTime()
         {
-            Game game = WithProgress(1);
-            Play(game, 1);
+            Game game = Game.WithProgress(1);
+            game.Play(1);
             Assert.Contains("textTime: \"01 : 00\"", game.Screen());
             game.Do("run 5");
             Assert.Contains("textTime: \"01 : 00\"", game.Screen());
-            Contacts(game, PlayerHits);
+            game.Contacts(Game.PlayerHits);
             game.Do("run 10");
             Assert.Contains("textTime: \"00 : 50\"", game.Screen());
             game.Do("run 50");
@@ -196,9 +158,9 @@ namespace TableTennisTests
         [Fact]
         public void AFailedLevelCostsEnergyAndCanBePlayedAgain()
         {
-            Game game = WithProgress(1);
-            Play(game, 1);
-            Contacts(game, PlayerHits);
+            Game game = Game.WithProgress(1);
+            game.Play(1);
+            game.Contacts(Game.PlayerHits);
             game.Do("run 61");
             game.Do("call LevelPopUpView OnNo");
             game.Do("run 1");
@@ -213,7 +175,7 @@ namespace TableTennisTests
             game.Do("run 1");
             Assert.True(LevelManager.Instance.isServiceStarted);
             Assert.False(GuiManager.instance.fadeController.gameObject.activeSelf);
-            Contacts(game, PlayerHits);
+            game.Contacts(Game.PlayerHits);
             game.Do("run 61");
             game.Do("call LevelPopUpView OnNo");
             game.Do("run 1");
@@ -227,9 +189,9 @@ namespace TableTennisTests
         [Fact]
         public void PauseFreezesTheGameAndLeaveGoesBackToTheMap()
         {
-            Game game = WithProgress(1);
-            Play(game, 1);
-            Contacts(game, PlayerHits);
+            Game game = Game.WithProgress(1);
+            game.Play(1);
+            game.Contacts(Game.PlayerHits);
             game.Do("call GamePlayLevelView OnPause");
             Assert.Equal(0f, Time.timeScale);
             game.Do("run 1");
@@ -255,12 +217,12 @@ namespace TableTennisTests
         public void SwipesServeAndReturnAndDragsMoveTheRacket()
         {
             Game game = new Game();
-            Play(game, 0);
+            game.Play(0);
             GameManager.instance.isSwipeOn = true;
             game.Do("drag 640 100 640 400");
             Assert.False(LevelManager.Instance.isServiceStarted);
-            Contacts(game, OnPlayerHalf, OnAIHalf, AIHits, OnPlayerHalf);
-            game.Do("contact " + PlayerHits);
+            game.Contacts(Game.OnPlayerHalf, Game.OnAIHalf, Game.AIHits, Game.OnPlayerHalf);
+            game.Do("contact " + Game.PlayerHits);
             game.Do("drag 640 100 700 500 0.05");
             Assert.Contains("textScore: \"5/10\"", game.Screen());
 

@@ -71,6 +71,7 @@ namespace UnityEngine
             Resources.Forget();
             Time.deltaTime = Time.unscaledDeltaTime = Time.time = Time.unscaledTime = Time.realtimeSinceStartup = Time.timeSinceLevelLoad = Time.fixedTime = 0;
             Time.timeScale = 1f; Time.frameCount = 0;
+            Random.InitState(0);
             Input.Reset();
             PlayerPrefs.Reload();
         }

@@ -355,7 +355,12 @@ namespace UnityEngine
             GameObject go = new GameObject(description.TryGetValue("$name", out n) ? (string)n : "prefab");
             Engine.MakeAsset(go);
             new SceneValues(go).BuildObject(go, description);
-            SceneValues.FillUnset(go, new Dictionary<Type, Component>());
+            // what the prefab left unset: its own component of that type, else a placeholder
+            Dictionary<Type, Component> own = new Dictionary<Type, Component>();
+            foreach (GameObject part in Engine.Walk(go))
+                foreach (Component c in part.components)
+                    if (!own.ContainsKey(c.GetType())) own[c.GetType()] = c;
+            SceneValues.FillUnset(go, own);
             return go;
         }
     }
