@@ -32,6 +32,7 @@ public static class GameStart
             new GameObject("LevelPlayer", typeof(LevelPlayer), typeof(BoxCollider)),
             new GameObject("LevelAIPlayer", typeof(LevelAIPlayer), typeof(BoxCollider)),
             new GameObject("LevelReturnBoard", typeof(LevelReturnBoard)),
+            new GameObject("InAppPurchaseManager", typeof(InAppPurchaseManager)),
             new GameObject("FacebookManager1", typeof(FacebookManager1)),
             new GameObject("AppWarpManager", typeof(AppWarpManager), typeof(ServerTimeHandler), typeof(AppWarpDatabaseManagerNew),
                 typeof(AppWarpGiftManager), typeof(AppWarpLevelManager)),

@@ -16,6 +16,7 @@ public class GuiManager : MonoBehaviour
     public FadeController fadeController;
     public PopUpMessagePanel popUpMessagePanel;
     public LevelLoadingPopUp loaderPopup;
+    public PopUpView popUpView;
     public GameObject upgradeAvailableMark;
 
     [Header("Career")]
