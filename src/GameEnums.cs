@@ -22,7 +22,7 @@ public enum LevelPlayerType { NONE, PLAYER, AI, RETURN_BOARD }
 
 public enum LevelConstraints { POINT, TIME, CANT_BREAK_RALLY }
 
-public enum BoostType { DOUBLE_TIME, DOUBLE_POINT }
+public enum BoostType { DOUBLE_TIME, DOUBLE_POINT, DOUBLE_SCORE = DOUBLE_POINT }
 
 public enum BallRacketHitType { SERVICE, RETURN }
 

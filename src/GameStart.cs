@@ -25,6 +25,7 @@ public static class GameStart
             new GameObject("LevelGuider", typeof(LevelGuider)),
             new GameObject("BoostManager", typeof(BoostManager)),
             new GameObject("LevelManager", typeof(LevelManager)),
+            new GameObject("PracticeModeManager", typeof(PracticeModeManager)),
             levelGamePlay,
             new GameObject("DragDetectorLevel", typeof(DragDetectorLevel), typeof(DragRecognizer), typeof(FingerMotionDetector), typeof(TapRecognizer)),
             new GameObject("LevelBall", typeof(LevelBall), typeof(Rigidbody), typeof(SphereCollider), typeof(MeshRenderer)),

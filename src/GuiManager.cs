@@ -36,6 +36,7 @@ public class GuiManager : MonoBehaviour
     public UnlockUpgradeView unlockUpgradeView;
     public UpgradeScreen upgradeScreen;
     public DailyRewardView dailyRewardView;
+    public GuideLineMsgView guideLineMsgView;
 
     void Awake()
     {
