@@ -43,6 +43,10 @@ namespace TableTennisHost
                     Call(Find(words[1]), words[2], words.Skip(3).ToArray());
                     Engine.Frame(FrameSeconds);
                     break;
+                case "show":
+                    Find(words[1]).gameObject.SetActive(true);
+                    Engine.Frame(FrameSeconds);
+                    break;
                 case "contact":
                     Contact(Find(words[1]), words[2], words[3]);
                     Engine.Frame(FrameSeconds);

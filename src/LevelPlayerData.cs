@@ -9,9 +9,11 @@ using UnityEngine;
 public class LevelPlayerData
 {
     [SerializeField]
+    [JsonProperty]
     private int pc;
 
     [SerializeField]
+    [JsonProperty]
     private int sc;
 
     public int energy;
@@ -30,7 +32,9 @@ public class LevelPlayerData
 
     /// <summary>
     /// Every set raises the change event and sends the value online, even when it is unchanged.
+    /// The document keeps the fields, so reading a document sets no currency and sends nothing.
     /// </summary>
+    [JsonIgnore]
     public int PC {
         get {
             return pc;
@@ -42,6 +46,7 @@ public class LevelPlayerData
         }
     }
 
+    [JsonIgnore]
     public int SC {
         get {
             return sc;

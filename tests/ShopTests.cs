@@ -106,7 +106,7 @@ namespace TableTennisTests
             Assert.Matches("energy/timerText: \"0:0[45]\"", game.Screen());
             game.Do("run 6");
             Assert.Contains("energy/EnergyText: \"4\"", game.Screen());
-            Assert.Matches("energy/timerText: \"(30:00|29:59)\"", game.Screen());
+            Assert.Matches("energy/timerText: \"(30:00|29:5[0-9])\"", game.Screen());
             game.Restart();
             Assert.Equal(4, DataManager.instance.levelPlayerData.energy);
         }

@@ -36,6 +36,13 @@ namespace Facebook.Unity
         /// <summary>Logs an app activation; nothing else happens.</summary>
         public static void ActivateApp() { }
 
+        /// <summary>A new run of the app: not initialized, nobody logged in.</summary>
+        internal static void Reset()
+        {
+            IsInitialized = false;
+            AccessToken.CurrentAccessToken = null;
+        }
+
         /// <summary>
         /// Logs in the user of FACEBOOK_USER_ID with the asked permissions, or answers a cancelled
         /// login (Cancelled, Error set, no token) when the setting is missing.

@@ -72,6 +72,7 @@ namespace UnityEngine
             Time.deltaTime = Time.unscaledDeltaTime = Time.time = Time.unscaledTime = Time.realtimeSinceStartup = Time.timeSinceLevelLoad = Time.fixedTime = 0;
             Time.timeScale = 1f; Time.frameCount = 0;
             Random.InitState(0);
+            Facebook.Unity.FB.Reset();
             Input.Reset();
             PlayerPrefs.Reload();
         }

@@ -266,6 +266,7 @@ namespace UnityEngine
         public Transform parent { get { return parentValue; } set { SetParent(value); } }
         public Transform root { get { Transform t = this; while (t.parentValue != null) t = t.parentValue; return t; } }
         public int childCount { get { return children.Count; } }
+        public int GetChildCount() { return children.Count; }
         public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
