@@ -12,9 +12,8 @@ public class LevelLoadingPopUp : MonoBehaviour
         closeButton.SetActive(canShowCloseButton);
     }
 
-    public void HideLoader(bool canShowCloseButton)
+    public void HideLoader(bool isAnimated)
     {
-        closeButton.SetActive(canShowCloseButton);
         gameObject.SetActive(false);
     }
 }

@@ -19,9 +19,4 @@ public class PopUpMessagePanel : MonoBehaviour
         successEffect.SetActive(isSuccess || keepEffect);
         gameObject.SetActive(true);
     }
-
-    public void OnClose()
-    {
-        gameObject.SetActive(false);
-    }
 }

@@ -20,10 +20,6 @@ namespace com.shephertz.app42.paas.sdk.csharp
 
     public static class App42API
     {
-
-        internal static string ApiKey { get; private set; }
-        internal static string SecretKey { get; private set; }
-
         /// <summary>
         /// Path of the JSON file holding the server's data: the setting APP42_SERVER_FILE, else
         /// App42Server.json in the device's data folder.
@@ -33,11 +29,7 @@ namespace com.shephertz.app42.paas.sdk.csharp
             get { return App42Store.ResolvePath(); }
         }
 
-        public static void Initialize(string apiKey, string secretKey)
-        {
-            ApiKey = apiKey;
-            SecretKey = secretKey;
-        }
+        public static void Initialize(string apiKey, string secretKey) { }
 
         public static UserService BuildUserService() { return new UserService(); }
         public static SocialService BuildSocialService() { return new SocialService(); }

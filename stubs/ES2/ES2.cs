@@ -1,4 +1,4 @@
-// Stands in for Easy Save 2 (the ES2 class and the ES2Types namespace): saves and loads text in
+// Stands in for Easy Save 2 (the ES2 class): saves and loads text in
 // files. An identifier is "file path?encrypt=true&password=..."; with encrypt the file holds
 // AES-256-CBC ciphertext with an HMAC-SHA256 tag, both keys derived from the password with
 // PBKDF2-SHA256 and a random salt kept in the file, so a wrong password fails to load.
@@ -128,10 +128,4 @@ public static class ES2
         byte[] plain = aes.DecryptCbc(bytes.AsSpan(head, bytes.Length - head - TagSize), iv, PaddingMode.PKCS7);
         return new UTF8Encoding(false, true).GetString(plain);
     }
-}
-
-// src names this namespace in a using directive only (ButtonMessageView.cs); no member of it is used.
-namespace ES2Types
-{
-    internal static class NamespaceMarker { }
 }

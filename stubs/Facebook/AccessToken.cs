@@ -1,5 +1,5 @@
 // Stands in for the Facebook SDK for Unity's access token (Facebook.Unity.AccessToken): the token of
-// the logged-in user, set by FB.LogInWithReadPermissions and cleared by FB.LogOut.
+// the logged-in user, set by FB.LogInWithReadPermissions.
 using System.Collections.Generic;
 
 namespace Facebook.Unity

@@ -17,7 +17,7 @@ namespace Facebook.Unity
     public delegate void HideUnityDelegate(bool isUnityShown);
     public delegate void FacebookDelegate<T>(T result) where T : IResult;
 
-    public enum HttpMethod { GET, POST, DELETE }
+    public enum HttpMethod { GET }
 
     public static class FB
     {
@@ -45,7 +45,7 @@ namespace Facebook.Unity
 
         /// <summary>
         /// Logs in the user of FACEBOOK_USER_ID with the asked permissions, or answers a cancelled
-        /// login (Cancelled, Error set, no token) when the setting is missing.
+        /// login ("cancelled" in ResultDictionary, Error set, no token) when the setting is missing.
         /// </summary>
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
         {
@@ -71,11 +71,6 @@ namespace Facebook.Unity
                 }
             }
             if (callback != null) callback(result);
-        }
-
-        public static void LogOut()
-        {
-            AccessToken.CurrentAccessToken = null;
         }
 
         /// <summary>
@@ -116,7 +111,7 @@ namespace Facebook.Unity
         /// The request dialog: sends to the ids given in "to", or else to the user's friends
         /// (FACEBOOK_FRIENDS) less excludeIds, at most maxRecipients of them. The result lists them
         /// in ResultDictionary["to"] as one comma-separated string; with no one to send to the dialog
-        /// is cancelled (Cancelled, ResultDictionary["cancelled"], no error).
+        /// is cancelled (ResultDictionary["cancelled"], no error).
         /// </summary>
         public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null,
             IEnumerable<string> excludeIds = null, int? maxRecipients = null, string data = "", string title = "",
@@ -142,13 +137,6 @@ namespace Facebook.Unity
                 result = ids.Count == 0 ? AppRequestResult.CancelledResult() : new AppRequestResult("request-" + (++requestCount), ids);
             }
             if (callback != null) callback(result);
-        }
-
-        /// <summary>The share dialog: always posts, answering a result without error.</summary>
-        public static void ShareLink(Uri contentURL = null, string contentTitle = "", string contentDescription = "",
-            Uri photoURL = null, FacebookDelegate<IShareResult> callback = null)
-        {
-            Share(callback);
         }
 
         /// <summary>The feed dialog: always posts, answering a result without error.</summary>

@@ -2,7 +2,6 @@
 // IGraphResult, IAppRequestResult, IShareResult) and the results the FB stand-in answers with.
 // Error is null on success; RawResult is the JSON text of ResultDictionary.
 using System.Collections.Generic;
-using System.Linq;
 using Newtonsoft.Json;
 
 namespace Facebook.Unity
@@ -12,27 +11,21 @@ namespace Facebook.Unity
         string Error { get; }
         IDictionary<string, object> ResultDictionary { get; }
         string RawResult { get; }
-        bool Cancelled { get; }
     }
 
-    public interface ILoginResult : IResult { AccessToken AccessToken { get; } }
+    public interface ILoginResult : IResult { }
 
-    public interface IGraphResult : IResult { IList<object> ResultList { get; } }
+    public interface IGraphResult : IResult { }
 
-    public interface IAppRequestResult : IResult
-    {
-        string RequestID { get; }
-        IEnumerable<string> To { get; }
-    }
+    public interface IAppRequestResult : IResult { }
 
-    public interface IShareResult : IResult { string PostId { get; } }
+    public interface IShareResult : IResult { }
 
     internal abstract class ResultBase : IResult
     {
         public string Error { get; protected set; }
         public IDictionary<string, object> ResultDictionary { get; protected set; }
         public string RawResult { get; protected set; }
-        public bool Cancelled { get; protected set; }
 
         protected void SetDictionary(Dictionary<string, object> dictionary)
         {
@@ -51,11 +44,8 @@ namespace Facebook.Unity
 
     internal class LoginResult : ResultBase, ILoginResult
     {
-        public AccessToken AccessToken { get; private set; }
-
         public LoginResult(AccessToken token)
         {
-            AccessToken = token;
             SetDictionary(new Dictionary<string, object>
             {
                 { "access_token", token.TokenString },
@@ -67,7 +57,6 @@ namespace Facebook.Unity
         public LoginResult(string error, bool cancelled)
         {
             SetError(error);
-            Cancelled = cancelled;
             if (cancelled) ResultDictionary["cancelled"] = true;
             RawResult = JsonConvert.SerializeObject(ResultDictionary);
         }
@@ -75,44 +64,25 @@ namespace Facebook.Unity
 
     internal class GraphResult : ResultBase, IGraphResult
     {
-        public IList<object> ResultList { get; private set; }
+        public GraphResult(Dictionary<string, object> answer) { SetDictionary(answer); }
 
-        public GraphResult(Dictionary<string, object> answer)
-        {
-            ResultList = new List<object>();
-            SetDictionary(answer);
-        }
-
-        public GraphResult(string error)
-        {
-            ResultList = new List<object>();
-            SetError(error);
-        }
+        public GraphResult(string error) { SetError(error); }
     }
 
     internal class AppRequestResult : ResultBase, IAppRequestResult
     {
-        public string RequestID { get; private set; }
-        public IEnumerable<string> To { get; private set; }
-
         public AppRequestResult(string requestId, List<string> to)
         {
-            RequestID = requestId;
-            To = to.AsReadOnly();
             SetDictionary(new Dictionary<string, object> { { "request", requestId }, { "to", string.Join(",", to) } });
         }
 
-        public AppRequestResult(string error)
-        {
-            To = Enumerable.Empty<string>();
-            SetError(error);
-        }
+        public AppRequestResult(string error) { SetError(error); }
 
-        private AppRequestResult() { To = Enumerable.Empty<string>(); }
+        private AppRequestResult() { }
 
         public static AppRequestResult CancelledResult()
         {
-            var result = new AppRequestResult { Cancelled = true };
+            var result = new AppRequestResult();
             result.SetDictionary(new Dictionary<string, object> { { "cancelled", true } });
             return result;
         }
@@ -120,12 +90,9 @@ namespace Facebook.Unity
 
     internal class ShareResult : ResultBase, IShareResult
     {
-        public string PostId { get; private set; }
-
         public ShareResult(string postId, string error = null)
         {
             if (error != null) { SetError(error); return; }
-            PostId = postId;
             SetDictionary(new Dictionary<string, object> { { "id", postId } });
         }
     }

@@ -1,7 +1,6 @@
-// Stands in for Soomla Store's ways to pay for an item (Soomla.Store.PurchaseType, PurchaseWithMarket,
-// PurchaseWithVirtualItem) and the market's product (Soomla.Store.MarketItem). The market answers
+// Stands in for Soomla Store's ways to pay for an item (Soomla.Store.PurchaseType, PurchaseWithMarket)
+// and the market's product (Soomla.Store.MarketItem). The market answers
 // unpaid: a market purchase is cancelled unless a test called SoomlaStore.TestPayNextPurchase().
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 
@@ -24,11 +23,6 @@ namespace Soomla.Store
             MarketItem = new MarketItem(productId, price);
         }
 
-        public PurchaseWithMarket(MarketItem marketItem)
-        {
-            MarketItem = marketItem;
-        }
-
         /// <summary>
         /// OnMarketPurchaseStarted, then OnMarketPurchaseCancelled (unpaid); when a test paid it:
         /// OnMarketPurchase, the item given once (balance event), OnItemPurchased.
@@ -48,46 +42,16 @@ namespace Soomla.Store
         }
     }
 
-    /// <summary>Pays Amount of the virtual item TargetItemId (a currency or a good).</summary>
-    public class PurchaseWithVirtualItem : PurchaseType
-    {
-        public string TargetItemId { get; private set; }
-        public int Amount { get; private set; }
-
-        public PurchaseWithVirtualItem(string targetItemId, int amount)
-        {
-            TargetItemId = targetItemId;
-            Amount = amount;
-        }
-
-        public override void Buy(string payload)
-        {
-            PurchasableVirtualItem item = AssociatedItem;
-            StoreEvents.RaiseItemPurchaseStarted(item);
-            VirtualItem target = SoomlaStore.GetItem(TargetItemId);
-            if (target.GetBalance() < Amount) throw new InsufficientFundsException(TargetItemId);
-            target.Take(Amount);
-            item.Give(1);
-            StoreEvents.RaiseItemPurchased(item, payload);
-        }
-    }
-
     /// <summary>A product of the market, priced as the catalogue declares it (in US dollars).</summary>
     public class MarketItem
     {
         public string ProductId { get; private set; }
-        public double Price { get; private set; }
         public string MarketPriceAndCurrency { get; private set; }
-        public string MarketCurrencyCode { get; private set; }
-        public long MarketPriceMicros { get; private set; }
 
         public MarketItem(string productId, double price)
         {
             ProductId = productId;
-            Price = price;
             MarketPriceAndCurrency = "$" + price.ToString("0.00", CultureInfo.InvariantCulture);
-            MarketCurrencyCode = "USD";
-            MarketPriceMicros = (long)Math.Round(price * 1000000);
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stands in for Soomla Store's inventory (Soomla.Store.StoreInventory) and its exceptions: balances
+// Stands in for Soomla Store's inventory (Soomla.Store.StoreInventory) and its exception: balances
 // kept in memory (fresh at each SoomlaStore.Initialize); buying goes through the item's purchase type.
 using System;
 using System.Collections.Generic;
@@ -11,9 +11,8 @@ namespace Soomla.Store
 
         /// <summary>
         /// Buys the item with its purchase type. A market item is cancelled as unpaid
-        /// (OnMarketPurchaseStarted, then OnMarketPurchaseCancelled) unless a test paid it; an item
-        /// bought with a virtual item takes that item's amount (InsufficientFundsException when the
-        /// balance is short). Unknown item: VirtualItemNotFoundException.
+        /// (OnMarketPurchaseStarted, then OnMarketPurchaseCancelled) unless a test paid it.
+        /// Unknown item: VirtualItemNotFoundException.
         /// </summary>
         public static void BuyItem(string itemId, string payload = "")
         {
@@ -22,21 +21,6 @@ namespace Soomla.Store
             if (purchasable == null || purchasable.PurchaseType == null)
                 throw new InvalidOperationException("The item " + itemId + " can not be bought.");
             purchasable.PurchaseType.Buy(payload);
-        }
-
-        public static int GetItemBalance(string itemId)
-        {
-            return SoomlaStore.GetItem(itemId).GetBalance();
-        }
-
-        public static void GiveItem(string itemId, int amount)
-        {
-            SoomlaStore.GetItem(itemId).Give(amount);
-        }
-
-        public static void TakeItem(string itemId, int amount)
-        {
-            SoomlaStore.GetItem(itemId).Take(amount);
         }
 
         internal static void Reset() { balances.Clear(); }
@@ -60,11 +44,5 @@ namespace Soomla.Store
     {
         public VirtualItemNotFoundException(string lookupBy, string lookupVal)
             : base("Virtual item was not found when searching with " + lookupBy + "=" + lookupVal) { }
-    }
-
-    public class InsufficientFundsException : Exception
-    {
-        public InsufficientFundsException(string itemId)
-            : base("Not enough balance of " + itemId + " to pay for the item.") { }
     }
 }

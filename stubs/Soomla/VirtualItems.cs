@@ -1,27 +1,19 @@
 // Stands in for Soomla Store's catalogue items (Soomla.Store.VirtualItem, PurchasableVirtualItem,
 // VirtualGood, SingleUseVG, EquippableVG, UpgradeVG, VirtualCurrency, VirtualCurrencyPack,
-// VirtualCategory). Giving and taking change the in-memory balances of StoreInventory and raise the
+// VirtualCategory). Giving changes the in-memory balances of StoreInventory and raises the
 // balance events.
-using System.Collections.Generic;
-
 namespace Soomla.Store
 {
     public abstract class VirtualItem
     {
-        public string Name { get; private set; }
-        public string Description { get; private set; }
         public string ItemId { get; private set; }
 
         protected VirtualItem(string name, string description, string itemId)
         {
-            Name = name;
-            Description = description;
             ItemId = itemId;
         }
 
-        public virtual int GetBalance() { return StoreInventory.Balance(ItemId); }
         public abstract int Give(int amount);
-        public abstract int Take(int amount);
     }
 
     public abstract class PurchasableVirtualItem : VirtualItem
@@ -48,8 +40,6 @@ namespace Soomla.Store
             StoreEvents.RaiseGoodBalanceChanged(this, balance, balance - before);
             return balance;
         }
-
-        public override int Take(int amount) { return Give(-amount); }
     }
 
     /// <summary>A good that can be bought any number of times; each purchase adds one.</summary>
@@ -65,16 +55,11 @@ namespace Soomla.Store
             : base(name, description, itemId, purchaseType) { }
     }
 
-    /// <summary>An upgrade level of the good GoodItemId.</summary>
+    /// <summary>An upgrade level of a good.</summary>
     public class UpgradeVG : VirtualGood
     {
-        public string GoodItemId { get; private set; }
-
-        public UpgradeVG(string goodItemId, string name, string description, string itemId, PurchaseType purchaseType)
-            : base(name, description, itemId, purchaseType)
-        {
-            GoodItemId = goodItemId;
-        }
+        public UpgradeVG(string name, string description, string itemId, PurchaseType purchaseType)
+            : base(name, description, itemId, purchaseType) { }
     }
 
     public class VirtualCurrency : VirtualItem
@@ -89,8 +74,6 @@ namespace Soomla.Store
             StoreEvents.RaiseCurrencyBalanceChanged(this, balance, balance - before);
             return balance;
         }
-
-        public override int Take(int amount) { return Give(-amount); }
     }
 
     /// <summary>A pack of CurrencyAmount units of the currency CurrencyItemId; it has no balance of its own.</summary>
@@ -107,20 +90,8 @@ namespace Soomla.Store
             CurrencyItemId = currencyItemId;
         }
 
-        public override int GetBalance() { return 0; }
         public override int Give(int amount) { SoomlaStore.GetItem(CurrencyItemId).Give(amount * CurrencyAmount); return 0; }
-        public override int Take(int amount) { SoomlaStore.GetItem(CurrencyItemId).Take(amount * CurrencyAmount); return 0; }
     }
 
-    public class VirtualCategory
-    {
-        public string Name { get; private set; }
-        public List<string> GoodItemIds { get; private set; }
-
-        public VirtualCategory(string name, List<string> goodItemIds)
-        {
-            Name = name;
-            GoodItemIds = goodItemIds ?? new List<string>();
-        }
-    }
+    public class VirtualCategory { }
 }

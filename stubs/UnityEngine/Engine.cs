@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's player loop: lifecycle messages (Awake, OnEnable, Start, Update,
-// LateUpdate, FixedUpdate, OnDisable, OnDestroy), frames of a given length, coroutines, Invoke,
+// LateUpdate, FixedUpdate, OnDisable, OnDestroy), frames of a given length, coroutines, timed and
 // end-of-frame Destroy and the loading of a scene's root objects. Time comes from the frames only.
 using System;
 using System.Collections;
@@ -9,39 +9,25 @@ using System.Linq;
 namespace UnityEngine
 {
     public class YieldInstruction { }
-    public class CustomYieldInstruction : YieldInstruction, IEnumerator
-    {
-        public virtual bool keepWaiting { get { return false; } }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
     public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public class WaitForSecondsRealtime : YieldInstruction { internal float seconds; public WaitForSecondsRealtime(float time) { seconds = time; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public sealed class WaitUntil : CustomYieldInstruction { Func<bool> p; public WaitUntil(Func<bool> predicate) { p = predicate; } public override bool keepWaiting { get { return !p(); } } }
-    public sealed class WaitWhile : CustomYieldInstruction { Func<bool> p; public WaitWhile(Func<bool> predicate) { p = predicate; } public override bool keepWaiting { get { return p(); } } }
 
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
         internal string methodName;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool stopped, done, endOfFrame;
         internal float waitScaled, waitRealtime;
         internal Coroutine waitFor;
-        internal IEnumerator waitCustom;
     }
 
     public static class Time
     {
-        public static float deltaTime, unscaledDeltaTime, time, unscaledTime, realtimeSinceStartup, timeSinceLevelLoad;
-        public static float fixedDeltaTime = 0.02f, smoothDeltaTime, maximumDeltaTime = 0.3333f;
-        public static float fixedTime;
+        public static float deltaTime, unscaledDeltaTime, time;
+        public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1f;
-        public static int frameCount;
     }
 
     /// <summary>The host's side of the engine: loads the scene's roots, runs frames and delivers input.</summary>
@@ -51,13 +37,10 @@ namespace UnityEngine
         internal static readonly List<Object> destroyQueue = new List<Object>();
         static readonly List<MonoBehaviour> toStart = new List<MonoBehaviour>();
         static readonly List<Coroutine> running = new List<Coroutine>();
-        static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly List<(float at, Action action)> later = new List<(float, Action)>();
         static readonly HashSet<GameObject> held = new HashSet<GameObject>();
         static bool loading;
         static float fixedAccumulator;
-
-        class Invocation { public MonoBehaviour owner; public string method; public float at, repeat; }
 
         /// <summary>Every error a message or coroutine threw, as Unity's console would show it.</summary>
         public static readonly List<Exception> errors = new List<Exception>();
@@ -66,11 +49,11 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject root in roots.ToArray()) DestroyNow(root);
-            roots.Clear(); destroyQueue.Clear(); toStart.Clear(); running.Clear(); invokes.Clear(); later.Clear(); errors.Clear();
+            roots.Clear(); destroyQueue.Clear(); toStart.Clear(); running.Clear(); later.Clear(); errors.Clear();
             held.Clear(); loading = false; fixedAccumulator = 0;
             Resources.Forget();
-            Time.deltaTime = Time.unscaledDeltaTime = Time.time = Time.unscaledTime = Time.realtimeSinceStartup = Time.timeSinceLevelLoad = Time.fixedTime = 0;
-            Time.timeScale = 1f; Time.frameCount = 0;
+            Time.deltaTime = Time.unscaledDeltaTime = Time.time = 0;
+            Time.timeScale = 1f;
             Random.InitState(0);
             Facebook.Unity.FB.Reset();
             Input.Reset();
@@ -190,26 +173,19 @@ namespace UnityEngine
         /// <summary>Runs one frame of the given length (seconds, before timeScale).</summary>
         public static void Frame(float seconds)
         {
-            Time.frameCount++;
             Time.unscaledDeltaTime = seconds;
             Time.deltaTime = seconds * Time.timeScale;
-            Time.unscaledTime += seconds;
-            Time.realtimeSinceStartup += seconds;
             Time.time += Time.deltaTime;
-            Time.timeSinceLevelLoad += Time.deltaTime;
-            Time.smoothDeltaTime = Time.deltaTime;
 
             RunStarts();
             fixedAccumulator += Time.deltaTime;
             while (fixedAccumulator >= Time.fixedDeltaTime && Time.timeScale > 0)
             {
                 fixedAccumulator -= Time.fixedDeltaTime;
-                Time.fixedTime += Time.fixedDeltaTime;
                 ForEachLive("FixedUpdate");
             }
             ForEachLive("Update");
             RunLater();
-            RunInvokes();
             StepCoroutines(false);
             ForEachLive("LateUpdate");
             StepCoroutines(true);
@@ -258,7 +234,7 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
-            Coroutine co = new Coroutine { owner = owner, root = routine, methodName = methodName };
+            Coroutine co = new Coroutine { owner = owner, methodName = methodName };
             if (routine == null) { co.done = true; return co; }
             co.stack.Push(routine);
             owner.coroutines.Add(co);
@@ -275,7 +251,6 @@ namespace UnityEngine
                 if (co.endOfFrame != endOfFrame) continue;
                 if (!Alive(co)) { Finish(co); continue; }
                 if (co.waitFor != null) { if (!co.waitFor.done) continue; co.waitFor = null; }
-                if (co.waitCustom != null) { if (co.waitCustom.MoveNext()) continue; co.waitCustom = null; }
                 if (co.waitScaled > 0) { co.waitScaled -= Time.deltaTime; if (co.waitScaled > 1e-5f) continue; }
                 if (co.waitRealtime > 0) { co.waitRealtime -= Time.unscaledDeltaTime; if (co.waitRealtime > 1e-5f) continue; }
                 Step(co);
@@ -303,36 +278,14 @@ namespace UnityEngine
                 if (y is WaitForSeconds) { co.waitScaled = ((WaitForSeconds)y).seconds; return; }
                 if (y is WaitForSecondsRealtime) { co.waitRealtime = ((WaitForSecondsRealtime)y).seconds; return; }
                 if (y is WaitForEndOfFrame) { co.endOfFrame = true; return; }
-                if (y is WaitForFixedUpdate) return;
                 if (y is Coroutine) { co.waitFor = (Coroutine)y; if (co.waitFor.done) { co.waitFor = null; continue; } return; }
-                if (y is CustomYieldInstruction) { co.waitCustom = (IEnumerator)y; if (!co.waitCustom.MoveNext()) { co.waitCustom = null; continue; } return; }
                 if (y is WWW) continue;
                 if (y is IEnumerator) { co.stack.Push((IEnumerator)y); continue; }
                 return;
             }
         }
 
-        // ---- Invoke and timed actions
-
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
-        {
-            invokes.Add(new Invocation { owner = owner, method = method, at = Time.time + time, repeat = repeat });
-        }
-        internal static void CancelInvoke(MonoBehaviour owner, string method) { invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method)); }
-        internal static bool IsInvoking(MonoBehaviour owner, string method) { return invokes.Any(i => i.owner == (object)owner && (method == null || i.method == method)); }
-
-        static void RunInvokes()
-        {
-            foreach (Invocation inv in invokes.OrderBy(i => i.at).ToArray())
-            {
-                if (!invokes.Contains(inv) || inv.at > Time.time + 1e-5f) continue;
-                if (inv.owner.destroyed) { invokes.Remove(inv); continue; }
-                if (inv.repeat > 0) inv.at += inv.repeat; else invokes.Remove(inv);
-                if (!inv.owner.isActiveAndEnabled && inv.repeat <= 0) continue;
-                try { Messages.Call(inv.owner, inv.method, new object[0]); }
-                catch (Exception e) { Report(e); }
-            }
-        }
+        // ---- timed actions
 
         internal static void Later(float seconds, Action action) { later.Add((Time.time + seconds, action)); }
         static void RunLater()
@@ -379,7 +332,6 @@ namespace UnityEngine
                 if (mb.enabledCalled) { mb.enabledCalled = false; Send(mb, "OnDisable"); }
                 if (mb.awoken) Send(mb, "OnDestroy");
                 foreach (Coroutine co in mb.coroutines.ToArray()) co.stopped = true;
-                invokes.RemoveAll(i => i.owner == (object)mb);
             }
             c.destroyed = true;
         }

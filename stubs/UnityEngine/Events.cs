@@ -1,37 +1,6 @@
-// Stand-in for UnityEngine.Events: UnityEvent and UnityAction, with listeners added at run time.
-using System;
-using System.Collections.Generic;
-
+// Stand-in for UnityEngine.Events: src names the namespace in using directives only, so it holds
+// just UnityAction.
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-
-    public abstract class UnityEventBase
-    {
-        public abstract int GetPersistentEventCount();
-    }
-
-    [Serializable]
-    public class UnityEvent : UnityEventBase
-    {
-        readonly List<UnityAction> listeners = new List<UnityAction>();
-        public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
-        public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
-        public override int GetPersistentEventCount() { return 0; }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
-        public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0); }
-        public override int GetPersistentEventCount() { return 0; }
-    }
 }

@@ -26,10 +26,6 @@ namespace UnityEngine
             if (string.IsNullOrEmpty(json)) throw new ArgumentException("JSON must not be empty");
             new SceneValues(null).Fill(target, JObject.Parse(json));
         }
-        public static string ToJson(object obj, bool prettyPrint = false)
-        {
-            return SceneValues.Write(obj).ToString(prettyPrint ? Newtonsoft.Json.Formatting.Indented : Newtonsoft.Json.Formatting.None);
-        }
     }
 
     public class SceneValues
@@ -328,21 +324,6 @@ namespace UnityEngine
             new SceneValues(null).Fill(asset, values);
             return asset;
         }
-
-        // ---------------- writing (JsonUtility.ToJson)
-
-        public static JToken Write(object value)
-        {
-            if (value == null) return JValue.CreateNull();
-            Type t = value.GetType();
-            if (t.IsEnum) return new JValue(Convert.ToInt64(value));
-            if (t.IsPrimitive || value is string) return new JValue(value);
-            if (value is Object) return new JObject { ["instanceID"] = ((Object)value).GetInstanceID() };
-            if (value is IList) return new JArray(((IList)value).Cast<object>().Select(Write));
-            JObject obj = new JObject();
-            foreach (FieldInfo f in SerializedFields(t)) obj[f.Name] = Write(f.GetValue(value));
-            return obj;
-        }
     }
 
     /// <summary>Prefabs under Resources: object descriptions, kept outside the scene until instantiated.</summary>
@@ -368,8 +349,6 @@ namespace UnityEngine
     /// <summary>Instantiate: a deep copy whose references into the original point at the copy.</summary>
     public static class Cloner
     {
-        internal static Transform TransformOf(Object o) { return o is GameObject ? ((GameObject)o).transform : o is Component ? ((Component)o).transform : null; }
-
         public static Object Clone(Object original, Transform parent, bool worldPositionStays)
         {
             if (original is ScriptableObject)
@@ -399,7 +378,6 @@ namespace UnityEngine
             map[source] = copy;
             copy.activeSelfValue = source.activeSelfValue;
             copy.tag = source.tag;
-            copy.layer = source.layer;
             map[source.transform] = copy.transform;
             foreach (Component c in source.components.Skip(1))
             {
@@ -431,7 +409,7 @@ namespace UnityEngine
         {
             for (Type t = type; t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsInitOnly && f.Name != "parentValue" && !typeof(Events.UnityEventBase).IsAssignableFrom(f.FieldType)) yield return f;
+                    if (!f.IsInitOnly && f.Name != "parentValue") yield return f;
         }
 
         static object Copy(object value, Dictionary<Object, Object> map)

@@ -20,18 +20,14 @@ namespace com.shephertz.app42.paas.sdk.csharp.upload
 
         public class File
         {
-            private readonly string name;
             private readonly string url;
             private readonly string description;
 
-            internal File(string name, string url, string description)
+            internal File(string url, string description)
             {
-                this.name = name;
                 this.url = url;
                 this.description = description;
             }
-
-            public string GetName() { return name; }
 
             /// <summary>A file:// URL (absolute path) of the content stored on this machine.</summary>
             public string GetUrl() { return url; }

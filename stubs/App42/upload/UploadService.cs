@@ -24,7 +24,7 @@ namespace com.shephertz.app42.paas.sdk.csharp.upload
                         App42ErrorCodes.FileNotFound);
                 string path = Path.GetFullPath(Path.Combine(App42Store.FilesDirectory, stored.File));
                 string url = new Uri(path).AbsoluteUri;
-                return new Upload(new List<Upload.File> { new Upload.File(stored.Name, url, stored.Description) });
+                return new Upload(new List<Upload.File> { new Upload.File(url, stored.Description) });
             });
         }
     }

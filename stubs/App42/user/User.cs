@@ -5,13 +5,11 @@ namespace com.shephertz.app42.paas.sdk.csharp.user
     public class User
     {
         internal string userName;
-        internal string email;
         private Profile profile;
 
-        internal User(string userName, string email, string firstName, string lastName)
+        internal User(string userName, string firstName, string lastName)
         {
             this.userName = userName;
-            this.email = email;
             profile = new Profile(this);
             profile.SetFirstName(firstName);
             profile.SetLastName(lastName);

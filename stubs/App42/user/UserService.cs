@@ -6,17 +6,10 @@ namespace com.shephertz.app42.paas.sdk.csharp.user
 {
     public class UserService
     {
-        private Dictionary<string, string> otherMetaHeaders = new Dictionary<string, string>();
-
         internal UserService() { }
 
-        /// <summary>Kept for the calls that follow; the stand-in deletes permanently whatever they say.</summary>
-        public void SetOtherMetaHeaders(Dictionary<string, string> otherMetaHeaders)
-        {
-            this.otherMetaHeaders = otherMetaHeaders == null
-                ? new Dictionary<string, string>()
-                : new Dictionary<string, string>(otherMetaHeaders);
-        }
+        /// <summary>Ignored: the stand-in deletes permanently whatever the headers say.</summary>
+        public void SetOtherMetaHeaders(Dictionary<string, string> otherMetaHeaders) { }
 
         /// <summary>Answers the User; App42NotFoundException (2000) when there is no such user.</summary>
         public void GetUser(string userName, App42CallBack callBack)
@@ -92,7 +85,7 @@ namespace com.shephertz.app42.paas.sdk.csharp.user
         private static User ToUser(StoredUser stored)
         {
             StoredProfile p = stored.Profile;
-            return new User(stored.UserName, stored.Email, p == null ? null : p.FirstName, p == null ? null : p.LastName);
+            return new User(stored.UserName, p == null ? null : p.FirstName, p == null ? null : p.LastName);
         }
     }
 }
