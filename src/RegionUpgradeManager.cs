@@ -12,8 +12,8 @@ public class RegionUpgradeManager : MonoBehaviour
     }
     
     /// <summary>
-    /// Only on the first play of a level: every item whose unlockLevel equals globalLevelIndex - 1
-    /// shows an unlock view, so several can appear at once.
+    /// Only on the first play of a level: every item whose unlockLevel equals the clear count that
+    /// this clear reaches, globalLevelIndex + 1, shows an unlock view, so several can appear at once.
     /// </summary>
     public void CheckForUnlockUpgrade()
     {
@@ -23,7 +23,7 @@ public class RegionUpgradeManager : MonoBehaviour
             UpgradeRegionData upgradeData = GetUpgradeRegionData(level.GetMode());
             for (int i = 0; i < upgradeData.regionUpgradeItems.Length; i++)
             {
-                if (upgradeData.regionUpgradeItems[i].unlockLevel == level.globalLevelIndex - 1)
+                if (upgradeData.regionUpgradeItems[i].unlockLevel == level.globalLevelIndex + 1)
                 {
                     Debug.Log("zzzzzzzzzzzzzzzzzz unlock upgrade : " + upgradeData.regionUpgradeItems[i].upgradeName);
                     GuiManager.instance.unlockUpgradeView.ShowView(upgradeData, i);

@@ -37,6 +37,7 @@ namespace TableTennisTests
             Game game = new Game();
             As(device, facebookId, name, friends);
             game.Do("call GiftView OnLoginToFacebook");
+            game.Do("run 0.2");
             return game;
         }
 
@@ -52,6 +53,7 @@ namespace TableTennisTests
 
             As("deviceA", "fbA", "Asha Rao", "fbB");
             game.Do("call GiftView OnLoginToFacebook");
+            game.Do("run 0.2");
             JObject users = (JObject)Store()["users"];
             Assert.Equal(document, (string)users["fbA"]["profile"]["lastName"]);
             Assert.Equal("Asha Rao", (string)users["fbA"]["profile"]["firstName"]);
@@ -62,6 +64,20 @@ namespace TableTennisTests
             Assert.Equal(document, AppWarpManager.Instance.appWarpDatabaseManager.documentId);
             Assert.Equal(77, DataManager.instance.levelPlayerData.SC);
             Assert.True(AppWarpManager.Instance.appWarpDatabaseManager.isDataLoaded);
+        }
+
+        [Fact]
+        public void ALinkedPlayerOnASecondDeviceGetsTheirOwnDocument()
+        {
+            Linked("deviceA", "fbA", "Asha", "");
+            string document = AppWarpManager.Instance.appWarpDatabaseManager.documentId;
+            DataManager.instance.levelPlayerData.PC = 120;
+
+            Game game = Linked("deviceB", "fbA", "Asha", "");
+            Assert.Equal(document, AppWarpManager.Instance.appWarpDatabaseManager.documentId);
+            Assert.Equal(1, DataManager.instance.GetIntPrefData("IS_FB_LOGGEDIN"));
+            game.Do("call LevelSelectionView ShowView");
+            Assert.Contains("textPC: \"120\"", game.Screen());
         }
 
         [Fact]
@@ -90,6 +106,7 @@ namespace TableTennisTests
             b.Do("call GiftView OnSendGiftToFriend");
             Assert.Contains("GiftRequestFriend(Clone)/playerName: \"Asha\"", b.Screen());
             b.Do("call GiftRequestFriend OnAcceptGiftRequest");
+            b.Do("run 0.2");
             JObject documents = (JObject)Store()["storage"]["TEST"]["Levels"];
             Assert.Equal(50, (int)documents[documentB]["sc"]);
             Assert.Empty((JArray)documents[documentB]["facebookFriendsId"]);

@@ -21,6 +21,8 @@ namespace TableTennisTests
             Environment.SetEnvironmentVariable("TABLETENNIS_DATA", this.dataFolder);
             host = new Host(screen);
             host.Start();
+            // the server's answers to the start's login and loads come on the next frames
+            host.Execute("run 0.2");
         }
 
         /// <summary>Starts the game again on the same data folder.</summary>

@@ -106,6 +106,17 @@ namespace TableTennisTests
         }
 
         [Fact]
+        public void AnInstructionLeavesTheScreenWithItsObject()
+        {
+            Game game = new Game();
+            game.Play(0);
+            game.Contacts(Game.PlayerHits, Game.OnPlayerHalf, "LevelBall OnTriggerEnter Net", Game.OnAIHalf);
+            Assert.Contains("textInstruction: \"LET\"", game.Screen());
+            game.Do("run 4");
+            Assert.DoesNotContain("\"LET\"", game.Screen());
+        }
+
+        [Fact]
         public void TheReturnBoardsHitsScoreTheBoardsPoints()
         {
             Game game = Game.WithProgress(2, 1, 1, 1, 2, 1, 1);

@@ -87,6 +87,21 @@ namespace TableTennisTests
         }
 
         [Fact]
+        public void TheFirstClearOfALevelShowsTheUpgradeItUnlocks()
+        {
+            Game game = new Game();
+            game.Play(0);
+            game.ServeAndReturn();
+            game.Contacts(Game.PlayerHits);
+            game.Do("run 1");
+            Assert.Contains("[UnlockUpgradeView]", game.Screen());
+            BatTogglePoint[] items = GuiManager.instance.unlockUpgradeView.items;
+            Assert.Equal("Time Reward", items[6].label.text);
+            Assert.False(items[6].bat.GetComponent<RotationAnimation>().enabled);
+            Assert.True(items[0].bat.GetComponent<RotationAnimation>().enabled);
+        }
+
+        [Fact]
         public void UnlockAndUpgradeRulesFollowTheClearsTheLevelAndThePrice()
         {
             new Game();

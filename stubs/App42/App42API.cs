@@ -11,7 +11,7 @@ using com.shephertz.app42.paas.sdk.csharp.user;
 
 namespace com.shephertz.app42.paas.sdk.csharp
 {
-    /// <summary>What every service method answers through, synchronously, before it returns.</summary>
+    /// <summary>What every service method answers through, on a later frame, after it has returned.</summary>
     public interface App42CallBack
     {
         void OnSuccess(object response);

@@ -1,6 +1,6 @@
 // Stands in for the App42 server itself (no SDK type): all server data in one JSON file on this
-// machine, re-read at every call and written after every change, plus the synchronous callback
-// runner the service stand-ins share. Uploaded contents live in "<store file>.files/".
+// machine, re-read at every call and written after every change, plus the callback runner the
+// service stand-ins share (answers come on a later frame). Uploaded contents live in "<store file>.files/".
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -102,8 +102,8 @@ namespace com.shephertz.app42.paas.sdk.csharp
 
         /// <summary>
         /// Runs one service call: op on the store (saved afterwards when write is set), then the
-        /// callback with its result or failure. The callback runs after the store is released; an
-        /// exception thrown by the callback itself propagates to the caller.
+        /// callback with its result or failure, delivered on a later frame, after the call has
+        /// returned, as the service answers.
         /// </summary>
         internal static void Call(App42CallBack callBack, bool write, Func<StoreData, object> op)
         {
@@ -120,20 +120,24 @@ namespace com.shephertz.app42.paas.sdk.csharp
             }
             catch (App42Exception e)
             {
-                if (callBack != null)
-                    callBack.OnException(e);
+                Answer(callBack, () => callBack.OnException(e));
                 return;
             }
             catch (Exception e) when (e is IOException || e is JsonException || e is UnauthorizedAccessException
                 || e is InvalidDataException)
             {
-                if (callBack != null)
-                    callBack.OnException(new App42Exception("Server store failure: " + e.Message,
-                        App42ErrorCodes.HttpServerError, App42ErrorCodes.ServerError, e));
+                Answer(callBack, () => callBack.OnException(new App42Exception("Server store failure: " + e.Message,
+                    App42ErrorCodes.HttpServerError, App42ErrorCodes.ServerError, e)));
                 return;
             }
+            Answer(callBack, () => callBack.OnSuccess(result));
+        }
+
+        /// <summary>The answer reaches the callback on the next frame.</summary>
+        internal static void Answer(App42CallBack callBack, Action answer)
+        {
             if (callBack != null)
-                callBack.OnSuccess(result);
+                UnityEngine.Engine.Later(0f, answer);
         }
 
         internal static void Require(string value, string what)

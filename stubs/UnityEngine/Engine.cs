@@ -290,7 +290,11 @@ namespace UnityEngine
         internal static void Later(float seconds, Action action) { later.Add((Time.time + seconds, action)); }
         static void RunLater()
         {
-            foreach (var item in later.Where(l => l.at <= Time.time + 1e-5f).ToArray()) { later.Remove(item); item.action(); }
+            foreach (var item in later.Where(l => l.at <= Time.time + 1e-5f).ToArray())
+            {
+                later.Remove(item);
+                try { item.action(); } catch (Exception e) { Report(e); }
+            }
         }
 
         // ---- destruction

@@ -1,5 +1,5 @@
 // Stands in for the App42 SDK's TimerService (com.shephertz.app42.paas.sdk.csharp.timer): the
-// server clock, which is this machine's UTC clock; answers through the callback before returning.
+// server clock, which is this machine's UTC clock; answers through the callback on a later frame.
 using System;
 
 namespace com.shephertz.app42.paas.sdk.csharp.timer
@@ -11,8 +11,8 @@ namespace com.shephertz.app42.paas.sdk.csharp.timer
         /// <summary>Answers a Timer holding this machine's UTC time.</summary>
         public void GetCurrentTime(App42CallBack callBack)
         {
-            if (callBack != null)
-                callBack.OnSuccess(new Timer(DateTime.UtcNow));
+            Timer now = new Timer(DateTime.UtcNow);
+            App42Store.Answer(callBack, () => callBack.OnSuccess(now));
         }
     }
 }
