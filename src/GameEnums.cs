@@ -6,6 +6,16 @@ public enum MatchType { MATCH, QUATERFINAL, SEMIFINAL, FINAL }
 
 public enum DifficultyLevel { NONE, EASY, MEDIUM, HARD }
 
+public enum MatchMode { COMPUTER, MULTIPLAYER, CAREER, HTOH, QUICK, PRACTICE, QUICKPLAY, SELECTOR }
+
+public enum MatchStatus { START, ABANDONED, END }
+
+public enum Player { AI, PLAYER }
+
+public enum HitTurn { AI, PLAYER }
+
+public enum VideoAdPurpose { NONE, XTRAENERGY, XTRAGB, REWARDPOINTS }
+
 public enum PurchaseType { }
 
 public enum AchievementType

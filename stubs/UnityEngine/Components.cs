@@ -1,10 +1,12 @@
 // Stand-in for Unity's built-in components: physics, rendering, animation, audio and particles hold
 // their values only (no simulation); contacts, triggers and animation events come from the host.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public enum ForceMode { Force, Impulse, VelocityChange }
+    public enum WrapMode { Default = 0, Loop = 2 }
 
     public class Rigidbody : Component
     {
@@ -57,6 +59,8 @@ namespace UnityEngine
         public Material material = new Material();
     }
     public class MeshRenderer : Renderer { }
+    /// <summary>Its mesh is this object's own, a new empty one when none was given.</summary>
+    public class MeshFilter : Component { public Mesh mesh = new Mesh(); }
     public class SpriteRenderer : Renderer { public Color color = Color.white; }
     public class TrailRenderer : Renderer { }
 
@@ -104,14 +108,21 @@ namespace UnityEngine
     [Serializable]
     public class Keyframe
     {
-        public float time, value;
+        public float time, value, inTangent, outTangent;
+        public Keyframe() { }
+        public Keyframe(float time, float value) { this.time = time; this.value = value; }
+        public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
     }
 
-    /// <summary>A piecewise-linear curve through its keys.</summary>
+    /// <summary>A curve through its keys: straight between keys without tangents, Unity's cubic
+    /// (Hermite) segment where a key gives a tangent.</summary>
     [Serializable]
     public class AnimationCurve
     {
         public Keyframe[] keys = new Keyframe[0];
+        public AnimationCurve() { }
+        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+        public static AnimationCurve Linear(float t0, float v0, float t1, float v1) { return new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1)); }
         public float Evaluate(float t)
         {
             if (keys.Length == 0) return 0f;
@@ -120,9 +131,34 @@ namespace UnityEngine
                 if (t <= keys[i].time)
                 {
                     Keyframe a = keys[i - 1], b = keys[i];
-                    return b.time == a.time ? b.value : a.value + (b.value - a.value) * (t - a.time) / (b.time - a.time);
+                    if (b.time == a.time) return b.value;
+                    float dt = b.time - a.time, s = (t - a.time) / dt;
+                    if (a.outTangent == 0f && b.inTangent == 0f) return a.value + (b.value - a.value) * s;
+                    float s2 = s * s, s3 = s2 * s;
+                    return (2 * s3 - 3 * s2 + 1) * a.value + (s3 - 2 * s2 + s) * a.outTangent * dt + (-2 * s3 + 3 * s2) * b.value + (s3 - s2) * b.inTangent * dt;
                 }
             return keys[keys.Length - 1].value;
+        }
+    }
+
+    [Serializable]
+    public class GradientColorKey { public Color color; public float time; }
+    /// <summary>Blends between its colour keys (alpha with them).</summary>
+    [Serializable]
+    public class Gradient
+    {
+        public GradientColorKey[] colorKeys = new GradientColorKey[0];
+        public Color Evaluate(float t)
+        {
+            if (colorKeys.Length == 0) return Color.white;
+            if (t <= colorKeys[0].time) return colorKeys[0].color;
+            for (int i = 1; i < colorKeys.Length; i++)
+                if (t <= colorKeys[i].time)
+                {
+                    GradientColorKey a = colorKeys[i - 1], b = colorKeys[i];
+                    return Color.Lerp(a.color, b.color, b.time == a.time ? 1f : (t - a.time) / (b.time - a.time));
+                }
+            return colorKeys[colorKeys.Length - 1].color;
         }
     }
 
@@ -132,7 +168,17 @@ namespace UnityEngine
         public void SetTrigger(string name) { }
     }
 
-    public class Animation : Behaviour { }
+    /// <summary>No clips are loaded: each clip's state is one second long.</summary>
+    public class AnimationState { public float normalizedTime, length = 1f; public WrapMode wrapMode; }
+
+    /// <summary>Plays nothing: holds the state of each clip it is asked for; animation events come from the host.</summary>
+    public class Animation : Behaviour
+    {
+        readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+        public AnimationState this[string name] { get { AnimationState s; if (!states.TryGetValue(name, out s)) states[name] = s = new AnimationState(); return s; } }
+        public bool Play(string name) { return this[name] != null; }
+        public void Sample() { }
+    }
 
     public class ParticleSystem : Component
     {

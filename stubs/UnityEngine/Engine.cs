@@ -25,7 +25,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float deltaTime, unscaledDeltaTime, time;
+        public static float deltaTime, unscaledDeltaTime, time, realtimeSinceStartup, timeSinceLevelLoad;
         public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1f;
     }
@@ -52,7 +52,7 @@ namespace UnityEngine
             roots.Clear(); destroyQueue.Clear(); toStart.Clear(); running.Clear(); later.Clear(); errors.Clear();
             held.Clear(); loading = false; fixedAccumulator = 0;
             Resources.Forget();
-            Time.deltaTime = Time.unscaledDeltaTime = Time.time = 0;
+            Time.deltaTime = Time.unscaledDeltaTime = Time.time = Time.realtimeSinceStartup = Time.timeSinceLevelLoad = 0;
             Time.timeScale = 1f;
             Random.InitState(0);
             Facebook.Unity.FB.Reset();
@@ -176,6 +176,8 @@ namespace UnityEngine
             Time.unscaledDeltaTime = seconds;
             Time.deltaTime = seconds * Time.timeScale;
             Time.time += Time.deltaTime;
+            Time.realtimeSinceStartup += seconds;
+            Time.timeSinceLevelLoad += Time.deltaTime;
 
             RunStarts();
             fixedAccumulator += Time.deltaTime;

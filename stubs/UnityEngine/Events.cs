@@ -1,6 +1,14 @@
-// Stand-in for UnityEngine.Events: src names the namespace in using directives only, so it holds
-// just UnityAction.
+// Stand-in for UnityEngine.Events: UnityAction and UnityEvent.
+using System;
+
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
+
+    /// <summary>The scene gives no persistent calls and src adds no listeners, so Invoke has none to call.</summary>
+    [Serializable]
+    public class UnityEvent
+    {
+        public void Invoke() { }
+    }
 }

@@ -37,6 +37,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, false); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, false); }
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Cloner.Clone(original, parent, worldPositionStays); }
+        public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
         public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
         public static Object[] FindObjectsOfType(Type type)
         {
@@ -212,6 +213,8 @@ namespace UnityEngine
             }
             return t;
         }
+        public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
+        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
         public void LookAt(Transform target) { LookAt(target.position); }
         public void LookAt(Vector3 worldPosition) { Vector3 d = worldPosition - position; if (d != Vector3.zero) rotation = Quaternion.LookRotation(d); }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }

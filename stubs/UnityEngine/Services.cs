@@ -11,8 +11,12 @@ namespace UnityEngine
 {
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
+    [AttributeUsage(AttributeTargets.Method)] public class ContextMenu : Attribute { public ContextMenu(string name) { } }
     [AttributeUsage(AttributeTargets.Class)] public class CreateAssetMenuAttribute : Attribute { }
+    public abstract class PropertyAttribute : Attribute { }
 
     public static class Application
     {
@@ -28,6 +32,7 @@ namespace UnityEngine
             }
         }
         public static string dataPath { get { return Path.Combine(AppContext.BaseDirectory, "Data"); } }
+        public static int targetFrameRate { get; set; }
         public static AsyncOperation LoadLevelAsync(int index) { Debug.Log("LoadLevelAsync " + index); return new AsyncOperation(); }
     }
 
@@ -119,6 +124,7 @@ namespace UnityEngine
         public Shader shader;
         public void SetTexture(string name, Texture value) { mainTexture = value; }
     }
+    public class Mesh : Object { public Vector3[] vertices = new Vector3[0]; public Color[] colors = new Color[0]; }
     public class Shader : Object { public static Shader Find(string name) { return new Shader { name = name }; } }
 
     /// <summary>Assets from the Resources folder beside the program (copied there from src/Resources).</summary>

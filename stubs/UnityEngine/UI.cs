@@ -1,5 +1,5 @@
-// Stand-in for Unity's UI (UnityEngine.UI, CanvasGroup): widgets hold what they show (a Text's text,
-// an Image's fill, a Slider's value). Nothing is drawn.
+// Stand-in for Unity's UI (UnityEngine.UI, CanvasGroup, UnityEngine.EventSystems): widgets hold what
+// they show (a Text's text, an Image's fill, a Slider's value). Nothing is drawn.
 namespace UnityEngine
 {
     public class CanvasGroup : Behaviour
@@ -61,4 +61,13 @@ namespace UnityEngine.UI
     }
 
     public class ScrollRect : Behaviour { }
+}
+
+namespace UnityEngine.EventSystems
+{
+    /// <summary>A pointer event as the host would deliver it to the handlers below.</summary>
+    public class PointerEventData { }
+    public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerExitHandler { void OnPointerExit(PointerEventData eventData); }
 }
