@@ -17,6 +17,7 @@ public class GuiManager : MonoBehaviour
     public PopUpMessagePanel popUpMessagePanel;
     public LevelLoadingPopUp loaderPopup;
     public PopUpView popUpView;
+    public InAppView inAppView;
     public GameObject upgradeAvailableMark;
 
     [Header("Career")]

@@ -341,11 +341,13 @@ public class InAppPurchaseManager : MonoBehaviour
             }
         }
 
-        // The store's prices replace the listed ones of the products it priced.
+        // The store's prices replace the listed ones of the products it priced. The market prices
+        // its product id, which is not the item id for every pack (TTGameAssetStore).
         foreach (ProductAndId product in products)
         {
-            if (tmpPrices.ContainsKey(product.productId))
-                product.productPrice = tmpPrices[product.productId];
+            string marketId = ((PurchaseWithMarket)((PurchasableVirtualItem)StoreInfo.GetItemByItemId(product.productId)).PurchaseType).MarketItem.ProductId;
+            if (tmpPrices.ContainsKey(marketId))
+                product.productPrice = tmpPrices[marketId];
         }
     }
 

@@ -11,6 +11,7 @@ public class SoundManager : MonoBehaviour
 
     public AudioClip batHitLevel, powerShotHitLevel, motionPowerShotHitLevel, ballSoundLevelMode, ballHighLobLevelMode;
     public AudioClip applause, cheers, gamePlayMusic, specialButtonClick;
+    public AudioClip popupOpen, popupClose;
 
     void Awake()
     {
@@ -30,6 +31,7 @@ public class SoundManager : MonoBehaviour
     public void PlayApplause() { Play(applause); }
     public void PlayCheers() { Play(cheers); }
     public void PlaySpecialButtonClick() { Play(specialButtonClick); }
+    public void PlayPopupSound(bool isOpening) { Play(isOpening ? popupOpen : popupClose); }
 
     public void PlayBallSpinSoundLevel()
     {

@@ -37,6 +37,12 @@ public class TopBarView : MonoBehaviour
         GuiManager.instance.gameStateLabel.text = string.Empty + value;
     }
 
+    /// <summary>The bar's shop button: opens the golden-ball store.</summary>
+    public void OnShop()
+    {
+        GuiManager.instance.inAppView.gameObject.SetActive(true);
+    }
+
     /// <summary>Plays the bar's way out after the given delay.</summary>
     public void ReverseAnimation(float delay)
     {

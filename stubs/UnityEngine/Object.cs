@@ -188,6 +188,7 @@ namespace UnityEngine
         }
         public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
         public Vector3 eulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
         public void SetParent(Transform newParent) { SetParent(newParent, true); }
         public void SetParent(Transform newParent, bool worldPositionStays)
