@@ -93,20 +93,21 @@ namespace TableTennisHost
             catch (TargetInvocationException e) { throw e.InnerException; }
         }
 
-        /// <summary>A one-finger drag from (x1, y1) to (x2, y2) in screen points over the given seconds (default 0.2), a step a frame.</summary>
+        /// <summary>A one-finger drag from (x1, y1) to (x2, y2) in screen points over the given seconds (default 0.2), a step a frame, to every live recognizer.</summary>
         static void Drag(float[] a)
         {
-            DragRecognizer recognizer = (DragRecognizer)Find("DragRecognizer");
+            DragRecognizer[] recognizers = Engine.AllObjects().SelectMany(g => g.GetComponents<DragRecognizer>()).Where(r => r.isActiveAndEnabled).ToArray();
+            Action<ContinuousGesturePhase, Vector2> deliver = (phase, position) => { foreach (DragRecognizer r in recognizers) r.Deliver(phase, position); };
             Vector2 from = new Vector2(a[0], a[1]), to = new Vector2(a[2], a[3]);
             int frames = Math.Max(1, (int)Math.Round((a.Length > 4 ? a[4] : 0.2f) / FrameSeconds));
-            recognizer.Deliver(ContinuousGesturePhase.Started, from);
+            deliver(ContinuousGesturePhase.Started, from);
             Engine.Frame(FrameSeconds);
             for (int i = 1; i < frames; i++)
             {
-                recognizer.Deliver(ContinuousGesturePhase.Updated, Vector2.Lerp(from, to, (float)i / frames));
+                deliver(ContinuousGesturePhase.Updated, Vector2.Lerp(from, to, (float)i / frames));
                 Engine.Frame(FrameSeconds);
             }
-            recognizer.Deliver(ContinuousGesturePhase.Ended, to);
+            deliver(ContinuousGesturePhase.Ended, to);
             Engine.Frame(FrameSeconds);
         }
 

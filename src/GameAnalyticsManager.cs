@@ -27,4 +27,9 @@ public class GameAnalyticsManager : MonoBehaviour
     {
         NewDesignEvent("SocialSharing:" + sharing);
     }
+
+    public void TrackPowerShotUsed()
+    {
+        NewDesignEvent("PowerShotUsed");
+    }
 }

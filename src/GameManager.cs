@@ -21,6 +21,32 @@ public class GameManager : MonoBehaviour
     /// <summary>The table, net, ball and camera that every match and level plays with.</summary>
     public GameObject[] gameplayGenerals;
 
+    [Header("Match")]
+    public MatchMode matchMode;
+    public DifficultyLevel difficultyLevel;
+    public int noOfPointsToWin;
+    public TennisPlayers frontPlayer;
+    public bool isGameRunning;
+    public bool isPlayerTurn;
+    public bool isServiceStarted;
+    public bool isServiceOver;
+    public bool isBallSpinning;
+    public float gameSpeed;
+    public int UserSet;
+    public int CpuSet;
+    public Player winningPlayer;
+
+    public static event OnPowerShotBarAnimation onPowerShotBarAnimation;
+    public delegate void OnPowerShotBarAnimation(float time);
+
+    public static void RaiseOnPowerShotBarAnimation(float time)
+    {
+        if (onPowerShotBarAnimation != null)
+        {
+            onPowerShotBarAnimation(time);
+        }
+    }
+
     void Awake()
     {
         instance = this;
@@ -39,5 +65,27 @@ public class GameManager : MonoBehaviour
             general.SetActive(isActive);
         if (isNewGame)
             isGameOver = false;
+    }
+
+    /// <summary>
+    /// A new match: no set won, no rally running, the speed of the chosen difficulty (as a level's
+    /// difficulty gives it).
+    /// </summary>
+    public void InitConfig()
+    {
+        ActivateGameplayGenerals(true, true);
+        UserSet = 0;
+        CpuSet = 0;
+        isGameRunning = false;
+        isServiceStarted = false;
+        isServiceOver = false;
+        gameSpeed = difficultyLevel == DifficultyLevel.HARD ? 1.45f : difficultyLevel == DifficultyLevel.MEDIUM ? 1.35f : 1.2f;
+        SetGameSpeed(1);
+    }
+
+    /// <summary>The fraction scales the difficulty's speed, e.g. 0.25 on EASY gives timeScale 0.3.</summary>
+    public void SetGameSpeed(float fraction)
+    {
+        Time.timeScale = fraction * gameSpeed;
     }
 }

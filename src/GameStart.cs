@@ -4,7 +4,8 @@ using UnityEngine;
 /// What the game's first scene holds: its root objects, made together, given their values from
 /// Resources/Scene and woken in this order (GameManager and GuiManager before DataManager, whose
 /// Awake reads them; DataManager before the players, whose OnEnable reads the bats; RegionUpgradeManager, whose Start sets its instance, and the server time
-/// before the server's answers, which read them).
+/// before the server's answers, which read them). The match's objects start hidden and come before the
+/// level's, whose ball shares their tag.
 /// </summary>
 public static class GameStart
 {
@@ -26,6 +27,12 @@ public static class GameStart
             new GameObject("BoostManager", typeof(BoostManager)),
             new GameObject("LevelManager", typeof(LevelManager)),
             new GameObject("PracticeModeManager", typeof(PracticeModeManager)),
+            new GameObject("TableTennisBall", typeof(TableTennisBall), typeof(Rigidbody), typeof(SphereCollider)),
+            new GameObject("TableTennisPlayer", typeof(TableTennisPlayer), typeof(BoxCollider)),
+            new GameObject("TableTennisAI", typeof(TableTennisAI), typeof(BoxCollider)),
+            new GameObject("ScoreControler", typeof(ScoreControler)),
+            new GameObject("MainCamera", typeof(MainCamera), typeof(Camera)),
+            new GameObject("DragDetector", typeof(DragDetector), typeof(DragRecognizer), typeof(FingerMotionDetector), typeof(TapRecognizer)),
             levelGamePlay,
             new GameObject("DragDetectorLevel", typeof(DragDetectorLevel), typeof(DragRecognizer), typeof(FingerMotionDetector), typeof(TapRecognizer)),
             new GameObject("LevelBall", typeof(LevelBall), typeof(Rigidbody), typeof(SphereCollider), typeof(MeshRenderer)),

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -37,6 +38,18 @@ public class GuiManager : MonoBehaviour
     public UpgradeScreen upgradeScreen;
     public DailyRewardView dailyRewardView;
     public GuideLineMsgView guideLineMsgView;
+
+    [Header("Match")]
+    public MainView mainView;
+    public GamePlayView gamePlayView;
+    /// <summary>The table, ball, strikers, score keeper, camera and racket input a match plays with.</summary>
+    public GameObject[] matchGamePlayObjects;
+    public Slider userPowerStrengthProgress;
+    public Slider cpuPowerStrengthProgress;
+    public Text faultInstruction;
+    public GameObject setFinishPopup;
+
+    float lastTimeScale;
 
     void Awake()
     {
@@ -79,5 +92,61 @@ public class GuiManager : MonoBehaviour
     public void SetActiveLevelGamePlayObject(bool isActive)
     {
         levelGamePlayObject.SetActive(isActive);
+    }
+
+    /// <summary>The difficulty the player chose, stored one-based in the GameMode pref (1 is EASY).</summary>
+    public void SetGameMode()
+    {
+        GameManager.instance.difficultyLevel = (DifficultyLevel)PlayerPrefs.GetInt("GameMode", 0);
+    }
+
+    /// <summary>A quick match: the match objects and view are shown, from 0 - 0 with the player's serve.</summary>
+    public void OnPlay()
+    {
+        GameManager.instance.matchMode = MatchMode.QUICK;
+        GameManager.instance.InitConfig();
+        foreach (GameObject matchObject in matchGamePlayObjects)
+        {
+            matchObject.SetActive(true);
+        }
+        gamePlayView.gameObject.SetActive(true);
+        ResetScores();
+        ScoreControler.instance.StartService(0);
+    }
+
+    /// <summary>Both sides' points back to zero, on the score keeper and on the match view.</summary>
+    public void ResetScores()
+    {
+        ScoreControler.instance.userPoints = 0;
+        ScoreControler.instance.cpuPoints = 0;
+        gamePlayView.targetUserLabel.text = "0";
+        gamePlayView.targetCpuLabel.text = "0";
+    }
+
+    /// <summary>Stops the match, or lets it go on at the speed it had.</summary>
+    public void OnPause()
+    {
+        if (Time.timeScale != 0)
+        {
+            lastTimeScale = Time.timeScale;
+            Time.timeScale = 0;
+        }
+        else
+        {
+            Time.timeScale = lastTimeScale;
+        }
+    }
+
+    public void ShowFaultInstruction(string instruction)
+    {
+        faultInstruction.gameObject.SetActive(true);
+        faultInstruction.text = instruction;
+        StartCoroutine(HideFaultInstruction(4));
+    }
+
+    IEnumerator HideFaultInstruction(float time)
+    {
+        yield return new WaitForSeconds(time);
+        faultInstruction.gameObject.SetActive(false);
     }
 }

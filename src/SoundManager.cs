@@ -9,6 +9,7 @@ public class SoundManager : MonoBehaviour
     public AudioSource musicSource;
     public AudioSource spinSource;
 
+    public AudioClip panelSlideIn, panelSlideOut, scoreSliderIn, scoreSliderOut;
     public AudioClip batHitLevel, powerShotHitLevel, motionPowerShotHitLevel, ballSoundLevelMode, ballHighLobLevelMode;
     public AudioClip applause, cheers, gamePlayMusic, specialButtonClick;
 
@@ -46,4 +47,9 @@ public class SoundManager : MonoBehaviour
         musicSource.clip = gamePlayMusic;
         musicSource.Play();
     }
+
+    public void PlayPanelSlideIn() { Play(panelSlideIn); }
+    public void PlayPanelSlideOut() { Play(panelSlideOut); }
+    public void PlayGamePlayScoreSliderIn() { Play(scoreSliderIn); }
+    public void PlayGamePlayScoreSliderOut() { Play(scoreSliderOut); }
 }

@@ -10,4 +10,10 @@ public class TournamentGui : MonoBehaviour
         gameObject.SetActive(true);
         newProfilePanel.SetActive(true);
     }
+
+    /// <summary>Saves the career's tournament as it stands.</summary>
+    public void UpdateCareerTournamentData()
+    {
+        DataManager.instance.WriteCareerData();
+    }
 }

@@ -169,14 +169,27 @@ namespace UnityEngine
     }
 
     /// <summary>No clips are loaded: each clip's state is one second long.</summary>
-    public class AnimationState { public float normalizedTime, length = 1f; public WrapMode wrapMode; }
+    public class AnimationState
+    {
+        public float normalizedTime, length = 1f, speed = 1f, time;
+        public WrapMode wrapMode;
+        internal float playingUntil;
+    }
 
-    /// <summary>Plays nothing: holds the state of each clip it is asked for; animation events come from the host.</summary>
+    /// <summary>Plays nothing: holds the state of each clip it is asked for; a clip plays from its time
+    /// to its end (or back to 0 at a negative speed) in game time; animation events come from the host.</summary>
     public class Animation : Behaviour
     {
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         public AnimationState this[string name] { get { AnimationState s; if (!states.TryGetValue(name, out s)) states[name] = s = new AnimationState(); return s; } }
-        public bool Play(string name) { return this[name] != null; }
+        public bool isPlaying { get { foreach (AnimationState s in states.Values) if (Time.time < s.playingUntil) return true; return false; } }
+        public bool Play(string name)
+        {
+            AnimationState s = this[name];
+            s.playingUntil = Time.time + (s.speed < 0 ? s.time : s.length - s.time) / Math.Abs(s.speed);
+            return true;
+        }
+        public void Stop(string name) { this[name].playingUntil = 0; }
         public void Sample() { }
     }
 
@@ -184,5 +197,6 @@ namespace UnityEngine
     {
         public bool enableEmission = true;
         public void Play() { }
+        public void Stop() { }
     }
 }

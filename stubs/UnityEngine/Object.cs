@@ -72,6 +72,7 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return (Transform)components[0]; } }
+        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return activeSelfValue; } }
         public bool activeInHierarchy
         {
@@ -188,6 +189,7 @@ namespace UnityEngine
         }
         public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
         public Vector3 eulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
         public void SetParent(Transform newParent) { SetParent(newParent, true); }
         public void SetParent(Transform newParent, bool worldPositionStays)
@@ -202,6 +204,13 @@ namespace UnityEngine
             else Engine.roots.Add(gameObject);
             if (worldPositionStays) position = world;
             Engine.ActiveChanged(gameObject, was);
+        }
+        /// <summary>Moves this object to the end of its parent's children (or of the scene's roots), drawn last.</summary>
+        public void SetAsLastSibling()
+        {
+            List<Transform> siblings = parentValue != null ? parentValue.children : null;
+            if (siblings != null) { siblings.Remove(this); siblings.Add(this); }
+            else { Engine.roots.Remove(gameObject); Engine.roots.Add(gameObject); }
         }
         public Transform Find(string path)
         {

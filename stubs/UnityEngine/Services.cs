@@ -169,7 +169,7 @@ namespace UnityEngine
         internal static void Forget() { loaded.Clear(); }
     }
 
-    public enum KeyCode { Space = 32, A = 97, Y = 121 }
+    public enum KeyCode { Escape = 27, Space = 32, A = 97, Y = 121 }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public struct Touch
     {
@@ -189,6 +189,8 @@ namespace UnityEngine
         internal static void Reset() { EndFrame(); }
 
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
+        /// <summary>A delivered key is held for its one frame.</summary>
+        public static bool GetKey(KeyCode key) { return down.Contains(key); }
         public static int touchCount { get { return touches.Count; } }
         public static Touch GetTouch(int index) { return touches[index]; }
     }

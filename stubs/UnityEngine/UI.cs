@@ -33,6 +33,7 @@ namespace UnityEngine.UI
     public class RawImage : MaskableGraphic
     {
         public Texture texture;
+        public Texture mainTexture { get { return texture; } }
     }
 
     public class Selectable : Behaviour
