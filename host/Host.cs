@@ -26,6 +26,8 @@ namespace TableTennisHost
         public void Start()
         {
             Engine.Reset();
+            // the build's scene list: the game's scene is index 1, the one it loads to go back to its menus
+            Engine.AddScene(1, GameStart.Start);
             GameStart.Start();
             Engine.Frame(FrameSeconds);
         }

@@ -23,6 +23,11 @@ public class GameAnalyticsManager : MonoBehaviour
         NewDesignEvent("BatUsed:" + bat);
     }
 
+    public void TrackEnvironmentUsed(string environment)
+    {
+        NewDesignEvent("EnvironmentUsed:" + environment);
+    }
+
     public void TrackSocialSharing(SocialSharingTrack sharing)
     {
         NewDesignEvent("SocialSharing:" + sharing);

@@ -14,6 +14,8 @@ public class GameManager : MonoBehaviour
     public bool isTaped;
     public bool isSpecialEffectsOn = true;
     public bool isGameOver;
+    /// <summary>Whether the room being shown has loaded (set false while one loads).</summary>
+    public bool isSceneLoaded;
 
     public Transform initPositionAI;
     public Transform initPositionUser;

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -19,6 +20,15 @@ public class GuiManager : MonoBehaviour
     public PopUpView popUpView;
     public InAppView inAppView;
     public GameObject upgradeAvailableMark;
+
+    [Header("Rooms")]
+    public SelectionView selectionPanel;
+    public GameObject environmentSelectionListPanel;
+    public LockMessageView lockMessageView;
+
+    /// <summary>The top bar's back button.</summary>
+    public static event OnTopBack onTopBack;
+    public delegate void OnTopBack();
 
     [Header("Career")]
     public TournamentGui tournamentGui;
@@ -42,6 +52,73 @@ public class GuiManager : MonoBehaviour
     void Awake()
     {
         instance = this;
+    }
+
+    /// <summary>The room screen opens on the room the player last chose.</summary>
+    void Start()
+    {
+        environmentSelectionListPanel.GetComponent<EnvironmentSelectionView>().selectedRoomIndex = GetLastActivetedRoomID();
+    }
+
+    public static void RaiseOnTopBack()
+    {
+        if (onTopBack != null)
+        {
+            onTopBack();
+        }
+    }
+
+    /// <summary>
+    /// Goes from one screen to another over the given time: the first objects are shown and their
+    /// alpha rises, the second ones' alpha falls and they are hidden, the third ones are shown at once.
+    /// </summary>
+    public void StartFadeInOutAlpha(float time, GameObject[] fadeIns, GameObject[] fadeOuts, GameObject[] shows)
+    {
+        StartCoroutine(FadeInOutAlpha(time, fadeIns, fadeOuts, shows));
+    }
+
+    IEnumerator FadeInOutAlpha(float time, GameObject[] fadeIns, GameObject[] fadeOuts, GameObject[] shows)
+    {
+        SetActive(shows, true);
+        SetActive(fadeIns, true);
+        for (float t = 0; t < time; t += Time.deltaTime)
+        {
+            SetAlpha(fadeIns, t / time);
+            SetAlpha(fadeOuts, 1 - t / time);
+            yield return null;
+        }
+        SetAlpha(fadeIns, 1);
+        SetActive(fadeOuts, false);
+        SetAlpha(fadeOuts, 1);
+    }
+
+    static void SetActive(GameObject[] objects, bool isActive)
+    {
+        foreach (GameObject go in objects)
+            go.SetActive(isActive);
+    }
+
+    static void SetAlpha(GameObject[] objects, float alpha)
+    {
+        foreach (GameObject go in objects)
+        {
+            CanvasGroup group = go.GetComponent<CanvasGroup>();
+            if (group != null)
+                group.alpha = alpha;
+        }
+    }
+
+    /// <summary>Shows the panel for two seconds.</summary>
+    public void ShowRoomSelectedInfo(CanvasGroup panel)
+    {
+        StartCoroutine(ShowForAWhile(panel, 2f));
+    }
+
+    IEnumerator ShowForAWhile(CanvasGroup panel, float time)
+    {
+        panel.gameObject.SetActive(true);
+        yield return new WaitForSeconds(time);
+        panel.gameObject.SetActive(false);
     }
 
     /// <summary>
@@ -74,7 +151,7 @@ public class GuiManager : MonoBehaviour
     /// <summary>The room the player last chose, as the room screen saves it.</summary>
     public int GetLastActivetedRoomID()
     {
-        return PlayerPrefs.GetInt("SelectedRoomID", 0);
+        return environmentSelectionListPanel.GetComponent<EnvironmentSelectionView>().GetLastActivetedRoomID();
     }
 
     public void SetActiveLevelGamePlayObject(bool isActive)

@@ -12,6 +12,7 @@ public class SoundManager : MonoBehaviour
     public AudioClip batHitLevel, powerShotHitLevel, motionPowerShotHitLevel, ballSoundLevelMode, ballHighLobLevelMode;
     public AudioClip applause, cheers, gamePlayMusic, specialButtonClick;
     public AudioClip popupOpen, popupClose;
+    public AudioClip buttonClickDuo;
 
     void Awake()
     {
@@ -32,6 +33,7 @@ public class SoundManager : MonoBehaviour
     public void PlayCheers() { Play(cheers); }
     public void PlaySpecialButtonClick() { Play(specialButtonClick); }
     public void PlayPopupSound(bool isOpening) { Play(isOpening ? popupOpen : popupClose); }
+    public void PlayButtonClickDuo() { Play(buttonClickDuo); }
 
     public void PlayBallSpinSoundLevel()
     {

@@ -9,6 +9,7 @@ public class TopBarView : MonoBehaviour
     public Text coinsLabelScoreDisplay;
     public Text coinsLabelShop;
     public Text careerContentUILabel;
+    public Text labelTitle;
     public Animator animator;
 
     /// <summary>Counts every coin label from one total to the other over the given time.</summary>
@@ -43,8 +44,14 @@ public class TopBarView : MonoBehaviour
         GuiManager.instance.inAppView.gameObject.SetActive(true);
     }
 
+    /// <summary>The bar's back button.</summary>
+    public void OnTopBack()
+    {
+        GuiManager.RaiseOnTopBack();
+    }
+
     /// <summary>Plays the bar's way out after the given delay.</summary>
-    public void ReverseAnimation(float delay)
+    public void ReverseAnimation(float delay = 0)
     {
         StartCoroutine(Reverse(delay));
     }

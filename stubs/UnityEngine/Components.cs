@@ -67,6 +67,9 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
+        /// <summary>Cameras draw from the lowest depth up, each into its rect (fractions of the screen).</summary>
+        public float depth;
+        public Rect rect = new Rect(0, 0, 1, 1);
         /// <summary>The enabled camera tagged MainCamera.</summary>
         public static Camera main
         {

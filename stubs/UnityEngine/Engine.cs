@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's player loop: lifecycle messages (Awake, OnEnable, Start, Update,
 // LateUpdate, FixedUpdate, OnDisable, OnDestroy), frames of a given length, coroutines, timed and
-// end-of-frame Destroy and the loading of a scene's root objects. Time comes from the frames only.
+// end-of-frame Destroy, the loading of a scene's root objects and Application.LoadLevel's reload at
+// the end of a frame. Time comes from the frames only.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -41,6 +42,8 @@ namespace UnityEngine
         static readonly HashSet<GameObject> held = new HashSet<GameObject>();
         static bool loading;
         static float fixedAccumulator;
+        static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
+        static int levelToLoad = -1;
 
         /// <summary>Every error a message or coroutine threw, as Unity's console would show it.</summary>
         public static readonly List<Exception> errors = new List<Exception>();
@@ -51,6 +54,7 @@ namespace UnityEngine
             foreach (GameObject root in roots.ToArray()) DestroyNow(root);
             roots.Clear(); destroyQueue.Clear(); toStart.Clear(); running.Clear(); later.Clear(); errors.Clear();
             held.Clear(); loading = false; fixedAccumulator = 0;
+            levelToLoad = -1;
             Resources.Forget();
             Time.deltaTime = Time.unscaledDeltaTime = Time.time = Time.realtimeSinceStartup = Time.timeSinceLevelLoad = 0;
             Time.timeScale = 1f;
@@ -93,6 +97,25 @@ namespace UnityEngine
         {
             SceneValues.Apply(valuesFolder, sceneRoots);
             EndLoading(sceneRoots);
+        }
+
+        /// <summary>The build's scene list: what makes the scene of that index (its roots, then LoadScene).</summary>
+        public static void AddScene(int index, Action makeScene) { scenes[index] = makeScene; }
+
+        internal static void LoadLevel(int index) { levelToLoad = index; }
+
+        /// <summary>At the end of the frame a level asked for replaces the scene: every object of the scene is destroyed, then the scene is made afresh.</summary>
+        static void LoadPendingLevel()
+        {
+            int index = levelToLoad;
+            levelToLoad = -1;
+            if (index < 0) return;
+            Action makeScene;
+            if (!scenes.TryGetValue(index, out makeScene)) { Debug.LogError("Scene " + index + " couldn't be loaded: it is not in the scene list"); return; }
+            foreach (GameObject root in roots.ToArray()) DestroyNow(root);
+            levelToLoad = -1; // a load asked for by the old scene's OnDisable is dropped
+            Time.timeSinceLevelLoad = 0;
+            makeScene();
         }
 
         /// <summary>Holds every object created from now on asleep until LoadScene.</summary>
@@ -193,6 +216,7 @@ namespace UnityEngine
             StepCoroutines(true);
             Input.EndFrame();
             FlushDestroy();
+            LoadPendingLevel();
         }
 
         /// <summary>Runs frames of 1/60 s for that much unscaled time.</summary>

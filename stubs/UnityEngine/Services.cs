@@ -34,6 +34,8 @@ namespace UnityEngine
         public static string dataPath { get { return Path.Combine(AppContext.BaseDirectory, "Data"); } }
         public static int targetFrameRate { get; set; }
         public static AsyncOperation LoadLevelAsync(int index) { Debug.Log("LoadLevelAsync " + index); return new AsyncOperation(); }
+        /// <summary>Loads the scene of that index afresh at the end of the frame (the scene list is the host's, Engine.AddScene).</summary>
+        public static void LoadLevel(int index) { Engine.LoadLevel(index); }
     }
 
     public class AsyncOperation : YieldInstruction { }
@@ -169,7 +171,7 @@ namespace UnityEngine
         internal static void Forget() { loaded.Clear(); }
     }
 
-    public enum KeyCode { Space = 32, A = 97, Y = 121 }
+    public enum KeyCode { Escape = 27, Space = 32, A = 97, Y = 121 }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public struct Touch
     {

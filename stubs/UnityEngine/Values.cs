@@ -1,4 +1,4 @@
-// Stand-in for Unity's value types and number rules: Vector2/3, Quaternion, Color, Mathf
+// Stand-in for Unity's value types and number rules: Vector2/3, Rect, Quaternion, Color, Mathf
 // (Lerp clamps, RoundToInt rounds half to even) and Random (int bounds exclude the maximum, float
 // bounds include it; seed and state make runs repeat).
 using System;
@@ -59,6 +59,13 @@ namespace UnityEngine
         public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
         public override string ToString() { return "(" + x.ToString("F1") + ", " + y.ToString("F1") + ", " + z.ToString("F1") + ")"; }
+    }
+
+    [Serializable]
+    public struct Rect
+    {
+        public float x, y, width, height;
+        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
     }
 
     [Serializable]
