@@ -34,6 +34,8 @@ namespace UnityEngine
         public static string dataPath { get { return Path.Combine(AppContext.BaseDirectory, "Data"); } }
         public static int targetFrameRate { get; set; }
         public static AsyncOperation LoadLevelAsync(int index) { Debug.Log("LoadLevelAsync " + index); return new AsyncOperation(); }
+        /// <summary>Loads the scene of that index afresh at the end of the frame (the scene list is the host's, Engine.AddScene).</summary>
+        public static void LoadLevel(int index) { Engine.LoadLevel(index); }
     }
 
     public class AsyncOperation : YieldInstruction { }
