@@ -177,6 +177,7 @@ namespace TableTennisHost
                 try { host.Execute(line); }
                 catch (Exception e) { Console.WriteLine("error: " + e.Message); }
             }
+            Engine.Quit();
             return 0;
         }
     }

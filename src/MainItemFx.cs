@@ -104,3 +104,13 @@ public class MainItemFx : MonoBehaviour
         }
     }
 }
+
+/// <summary>
+/// One particle item of the effect, swept from start to end.
+/// </summary>
+[System.Serializable]
+public class MainItemFxTemplate
+{
+    public ParticleSystem ps;
+    public Transform start, end;
+}

@@ -86,7 +86,7 @@ public class PromotionManager : MonoBehaviour
             viewData.appUrl = data[imageGetIndex].appUrl;
             viewData.sprite = sprite;
             viewData.index = data[imageGetIndex].index;
-            viewData.color = data[imageGetIndex].color.ToColor();
+            viewData.color = CustomColor.ToColor(data[imageGetIndex].color);
             this.viewData.Add(viewData);
             if (imageGetIndex == data.Count - 1)
             {
@@ -170,7 +170,7 @@ public class PromotionManager : MonoBehaviour
                 // sprite.
                 viewData.sprite = LoadSprite(PROMOTION_IMAGE_PATH + list[i].imgPath);
                 viewData.index = list[i].index;
-                viewData.color = list[i].color.ToColor();
+                viewData.color = CustomColor.ToColor(list[i].color);
                 viewDataList.Add(viewData);
             }
             SetPromotionView(viewDataList);

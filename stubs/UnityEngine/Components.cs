@@ -183,6 +183,7 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public bool enableEmission = true;
+        public Color startColor = Color.white;
         public void Play() { }
     }
 }

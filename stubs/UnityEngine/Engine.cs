@@ -195,6 +195,9 @@ namespace UnityEngine
             FlushDestroy();
         }
 
+        /// <summary>The application quits: OnApplicationQuit reaches the live behaviours, as Unity sends it before it closes.</summary>
+        public static void Quit() { ForEachLive("OnApplicationQuit"); }
+
         /// <summary>Runs frames of 1/60 s for that much unscaled time.</summary>
         public static void Run(float seconds)
         {

@@ -164,6 +164,8 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.stopped = true; }
         public void StopCoroutine(string methodName) { foreach (Coroutine c in coroutines.Where(c => c.methodName == methodName)) c.stopped = true; }
         public void StopAllCoroutines() { foreach (Coroutine c in coroutines) c.stopped = true; }
+        /// <summary>Calls the method (public or not) after that much game time, unless the behaviour is destroyed by then.</summary>
+        public void Invoke(string methodName, float time) { Engine.Later(time, () => { if (!destroyed) Messages.Call(this, methodName, new object[0]); }); }
     }
 
     public class Transform : Component, IEnumerable
@@ -213,6 +215,16 @@ namespace UnityEngine
                 if (t == null) return null;
             }
             return t;
+        }
+        /// <summary>Find under its old name, since removed from Unity.</summary>
+        public Transform FindChild(string name) { return Find(name); }
+        /// <summary>Moves it to that place among its siblings, clamped to the first and the last.</summary>
+        public void SetSiblingIndex(int index)
+        {
+            IList siblings = parentValue != null ? (IList)parentValue.children : Engine.roots;
+            object item = parentValue != null ? (object)this : gameObject;
+            siblings.Remove(item);
+            siblings.Insert(Mathf.Clamp(index, 0, siblings.Count), item);
         }
         public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }

@@ -18,6 +18,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)] public class CreateAssetMenuAttribute : Attribute { }
     public abstract class PropertyAttribute : Attribute { }
 
+    public enum RuntimePlatform { Android = 11 }
+
     public static class Application
     {
         /// <summary>The save folder: the TABLETENNIS_DATA setting, else a folder in the user's home.</summary>
@@ -33,6 +35,11 @@ namespace UnityEngine
         }
         public static string dataPath { get { return Path.Combine(AppContext.BaseDirectory, "Data"); } }
         public static int targetFrameRate { get; set; }
+        /// <summary>The phone the game is made for: the host's Escape key is its back button.</summary>
+        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+        /// <summary>Every address the game opened, in order; no browser opens here.</summary>
+        public static readonly List<string> openedUrls = new List<string>();
+        public static void OpenURL(string url) { openedUrls.Add(url); Debug.Log("OpenURL " + url); }
         public static AsyncOperation LoadLevelAsync(int index) { Debug.Log("LoadLevelAsync " + index); return new AsyncOperation(); }
     }
 
@@ -115,8 +122,6 @@ namespace UnityEngine
     }
 
     public class Texture : Object { }
-    public class Texture2D : Texture { }
-    public class Sprite : Object { }
     public class Material : Object
     {
         public Color color = Color.white;
@@ -169,7 +174,7 @@ namespace UnityEngine
         internal static void Forget() { loaded.Clear(); }
     }
 
-    public enum KeyCode { Space = 32, A = 97, Y = 121 }
+    public enum KeyCode { Escape = 27, Space = 32, A = 97, Y = 121 }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public struct Touch
     {

@@ -156,6 +156,13 @@ namespace UnityEngine
         }
     }
 
+    [Serializable]
+    public struct Rect
+    {
+        public float x, y, width, height;
+        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+    }
+
     public static class Mathf
     {
         public const float PI = (float)Math.PI;
