@@ -1,9 +1,5 @@
-using DG.Tweening;
-using ES2Types;
 using System;
 using Tag.TT.UI;
-using TMPro;
-using Tween;
 using UnityEngine;
 using UnityEngine.UI;
 

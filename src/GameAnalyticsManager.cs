@@ -32,4 +32,20 @@ public class GameAnalyticsManager : MonoBehaviour
     {
         NewDesignEvent("PowerShotUsed");
     }
+
+    /// <summary>A rewarded ad paid out: golden balls or else energy, and how many.</summary>
+    public void TrackVideoAds(bool isGoldenBalls, int reward)
+    {
+        NewDesignEvent("VideoAds:" + (isGoldenBalls ? "GoldenBalls" : "Energy") + ":" + reward);
+    }
+
+    public void TrackVideoAdForRandomRewardRequest()
+    {
+        NewDesignEvent("VideoAdForRandomReward:Request");
+    }
+
+    public void TrackVideoAdForRandomRewardApplied()
+    {
+        NewDesignEvent("VideoAdForRandomReward:Applied");
+    }
 }

@@ -35,6 +35,8 @@ public class GameManager : MonoBehaviour
     public int UserSet;
     public int CpuSet;
     public Player winningPlayer;
+    /// <summary>A career match of a tournament (issue 19, the career, sets it).</summary>
+    public bool isTournamentMatch;
 
     public static event OnPowerShotBarAnimation onPowerShotBarAnimation;
     public delegate void OnPowerShotBarAnimation(float time);
@@ -87,5 +89,13 @@ public class GameManager : MonoBehaviour
     public void SetGameSpeed(float fraction)
     {
         Time.timeScale = fraction * gameSpeed;
+    }
+
+    /// <summary>Whether a message, question or the store is open over the screens, taking their back key.</summary>
+    public bool IsAnyPopupActive()
+    {
+        GuiManager gui = GuiManager.instance;
+        return gui.popUpMessagePanel.gameObject.activeSelf || gui.buttonMessagePopup.gameObject.activeSelf
+            || gui.confirmationDialog.gameObject.activeSelf || gui.inAppView.gameObject.activeSelf;
     }
 }

@@ -19,6 +19,8 @@ public static class GameStart
             new GameObject("GameManager", typeof(GameManager)),
             new GameObject("GuiManager", typeof(GuiManager)),
             new GameObject("GameAnalyticsManager", typeof(GameAnalyticsManager)),
+            new GameObject("AnalyticsManager", typeof(AnalyticsManager)),
+            new GameObject("AdManager1", typeof(AdManager1)),
             new GameObject("SoundManager", typeof(SoundManager)),
             new GameObject("DataManager", typeof(DataManager)),
             new GameObject("RegionUpgradeManager", typeof(RegionUpgradeManager)),

@@ -4,9 +4,6 @@ using System.Collections;
 using com.tabletennis.UI;
 using System;
 using System.Collections.Generic;
-using TableTennis;
-using ALF.Helpers;
-using com.ootii.Messages;
 
 /// <summary>
 /// End-of-match popup. It opens animated on enable, hides itself through HideConfirmation, and is

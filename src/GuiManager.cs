@@ -19,11 +19,15 @@ public class GuiManager : MonoBehaviour
     public LevelLoadingPopUp loaderPopup;
     public PopUpView popUpView;
     public InAppView inAppView;
+    public ButtonMessageView buttonMessagePopup;
+    public ConfirmationDialog confirmationDialog;
     public GameObject upgradeAvailableMark;
 
     [Header("Career")]
     public TournamentGui tournamentGui;
     public GameObject batSelectionListPanel;
+    /// <summary>The skip of the career match just lost (issue 19, the career, sets and buys it).</summary>
+    public InAppPurchaseManager.InAppProducts lastProduct;
 
     [Header("Level mode")]
     public GameObject levelGamePlayObject;
@@ -49,6 +53,10 @@ public class GuiManager : MonoBehaviour
     public Slider cpuPowerStrengthProgress;
     public Text faultInstruction;
     public GameObject setFinishPopup;
+    public GameStatePopup gameStatePopup;
+    /// <summary>Enabled while the finish can't be left: the popup's back key waits for it.</summary>
+    public Collider gameFinishStateCollider;
+    public Text playerLable, cpuLable;
 
     float lastTimeScale;
 
@@ -149,5 +157,54 @@ public class GuiManager : MonoBehaviour
     {
         yield return new WaitForSeconds(time);
         faultInstruction.gameObject.SetActive(false);
+    }
+
+    /// <summary>The end popup's play again: the same kind of match from 0 - 0.</summary>
+    public void OnGameStatePlayAgain()
+    {
+        OnPlay();
+    }
+
+    /// <summary>The end popup's leave: the match's objects and view go, the menu stays.</summary>
+    public void OnGameStateLeave()
+    {
+        foreach (GameObject matchObject in matchGamePlayObjects)
+        {
+            matchObject.SetActive(false);
+        }
+        gamePlayView.gameObject.SetActive(false);
+    }
+
+    /// <summary>The career's next match (issue 19, the career, fills it).</summary>
+    public void OnTournamentNext()
+    {
+    }
+
+    /// <summary>The career match skipped with the paid skip (issue 19, the career, fills it).</summary>
+    public void OnSkipMission()
+    {
+    }
+
+    /// <summary>
+    /// A fade from one screen to another: the fader covers the screen for the given time, then the first
+    /// objects are shown, the second hidden and the top bar's title set; as the fader clears, the third
+    /// are shown and the fourth hidden.
+    /// </summary>
+    public void StartFadeInOutAlpha(float time, GameObject[] activate, GameObject[] deactivate, GameObject[] activateAfter, GameObject[] deactivateAfter, string title)
+    {
+        StartCoroutine(FadeInOutAlpha(time, activate, deactivate, activateAfter, deactivateAfter, title));
+    }
+
+    IEnumerator FadeInOutAlpha(float time, GameObject[] activate, GameObject[] deactivate, GameObject[] activateAfter, GameObject[] deactivateAfter, string title)
+    {
+        fadeController.TriggerFadeIn();
+        yield return new WaitForSeconds(time);
+        foreach (GameObject go in activate) go.SetActive(true);
+        foreach (GameObject go in deactivate) go.SetActive(false);
+        topBarView.labelTitle.text = title;
+        fadeController.TriggerFadeOut();
+        yield return new WaitForSeconds(fadeController.fadetime);
+        foreach (GameObject go in activateAfter) go.SetActive(true);
+        foreach (GameObject go in deactivateAfter) go.SetActive(false);
     }
 }

@@ -55,11 +55,12 @@ public class ScoreControler : MonoBehaviour
         }
     }
 
-    /// <summary>The match is over: its winner is kept for the result, and no serve follows.</summary>
+    /// <summary>The match is over: its winner is kept for the result, no serve follows, and the end popup shows it.</summary>
     void GameOver(Player winner)
     {
         GameManager.instance.winningPlayer = winner;
         GameManager.instance.isGameOver = true;
+        GuiManager.instance.gameStatePopup.ShowGameOverPopup(winner == Player.PLAYER);
     }
 
     /// <summary>The next serve after the wait; the serve changes sides every two points.</summary>

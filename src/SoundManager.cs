@@ -12,7 +12,7 @@ public class SoundManager : MonoBehaviour
     public AudioClip panelSlideIn, panelSlideOut, scoreSliderIn, scoreSliderOut;
     public AudioClip batHitLevel, powerShotHitLevel, motionPowerShotHitLevel, ballSoundLevelMode, ballHighLobLevelMode;
     public AudioClip applause, cheers, gamePlayMusic, specialButtonClick;
-    public AudioClip popupOpen, popupClose;
+    public AudioClip popupOpen, popupClose, buttonClickDuo, loaderSound;
 
     void Awake()
     {
@@ -54,4 +54,6 @@ public class SoundManager : MonoBehaviour
     public void PlayPanelSlideOut() { Play(panelSlideOut); }
     public void PlayGamePlayScoreSliderIn() { Play(scoreSliderIn); }
     public void PlayGamePlayScoreSliderOut() { Play(scoreSliderOut); }
+    public void PlayButtonClickDuo() { Play(buttonClickDuo); }
+    public void PlayLoaderSound() { Play(loaderSound); }
 }

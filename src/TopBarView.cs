@@ -9,6 +9,7 @@ public class TopBarView : MonoBehaviour
     public Text coinsLabelScoreDisplay;
     public Text coinsLabelShop;
     public Text careerContentUILabel;
+    public Text labelTitle;
     public Animator animator;
 
     /// <summary>Counts every coin label from one total to the other over the given time.</summary>

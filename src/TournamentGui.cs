@@ -4,6 +4,8 @@ using UnityEngine;
 public class TournamentGui : MonoBehaviour
 {
     public GameObject newProfilePanel;
+    /// <summary>The career level being played (issue 19, the career, sets it).</summary>
+    public CareerLevel careerLevel;
 
     public void OnNewProfileCreate()
     {

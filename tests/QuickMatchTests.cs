@@ -53,13 +53,12 @@ namespace TableTennisTests
             Assert.True(GameManager.instance.isServiceStarted);
             Assert.False(GameManager.instance.isPlayerTurn);
 
-            while (!GameManager.instance.isGameOver)
+            while (Score.userPoints < 11)
                 PlayerWinsPoint(game);
             Assert.Equal(11, Score.userPoints);
-            Assert.Equal(1, GameManager.instance.UserSet);
-            Assert.Equal(0, GameManager.instance.CpuSet);
+            Assert.Equal("11", GuiManager.instance.gamePlayView.targetUserLabel.text);
             Assert.Equal(Player.PLAYER, GameManager.instance.winningPlayer);
-            Assert.Contains("scorePanel/userScore: \"11\"", game.Screen());
+            Assert.Contains("gameStatePopup/labelStateUser: \"player : 1\"", game.Screen());
         }
 
         [Fact]
@@ -105,9 +104,7 @@ namespace TableTennisTests
             game.Do("run 2");
             Assert.False(GameManager.instance.isGameOver);
             game.Contacts(PlayerHits, OnAIHalf);
-            Assert.Equal(1, GameManager.instance.CpuSet);
-            Assert.Equal(0, GameManager.instance.UserSet);
-            Assert.True(GameManager.instance.isGameOver);
+            Assert.Contains("gameStatePopup/labelStateBot: \"1 : cpu\"", game.Screen());
             Assert.Equal(Player.AI, GameManager.instance.winningPlayer);
 
             game.Do("run 3");

@@ -165,6 +165,7 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.stopped = true; }
         public void StopCoroutine(string methodName) { foreach (Coroutine c in coroutines.Where(c => c.methodName == methodName)) c.stopped = true; }
         public void StopAllCoroutines() { foreach (Coroutine c in coroutines) c.stopped = true; }
+        public static void print(object message) { Debug.Log(message); }
     }
 
     public class Transform : Component, IEnumerable

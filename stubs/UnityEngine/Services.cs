@@ -33,10 +33,14 @@ namespace UnityEngine
         }
         public static string dataPath { get { return Path.Combine(AppContext.BaseDirectory, "Data"); } }
         public static int targetFrameRate { get; set; }
+        /// <summary>The host plays a phone: Android, whose back key arrives as Escape.</summary>
+        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static AsyncOperation LoadLevelAsync(int index) { Debug.Log("LoadLevelAsync " + index); return new AsyncOperation(); }
     }
 
     public class AsyncOperation : YieldInstruction { }
+
+    public enum RuntimePlatform { Android = 11 }
 
     /// <summary>Saved in PlayerPrefs.json under persistentDataPath on every change.</summary>
     public static class PlayerPrefs
