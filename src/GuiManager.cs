@@ -19,6 +19,8 @@ public class GuiManager : MonoBehaviour
     public LevelLoadingPopUp loaderPopup;
     public PopUpView popUpView;
     public InAppView inAppView;
+    public ButtonMessageView buttonMessagePopup;
+    public ConfirmationDialog confirmationDialog;
     public GameObject upgradeAvailableMark;
 
     [Header("Rooms")]
@@ -33,6 +35,8 @@ public class GuiManager : MonoBehaviour
     [Header("Career")]
     public TournamentGui tournamentGui;
     public GameObject batSelectionListPanel;
+    /// <summary>The skip of the career match just lost (issue 19, the career, sets and buys it).</summary>
+    public InAppPurchaseManager.InAppProducts lastProduct;
 
     [Header("Level mode")]
     public GameObject levelGamePlayObject;
@@ -58,6 +62,10 @@ public class GuiManager : MonoBehaviour
     public Slider cpuPowerStrengthProgress;
     public Text faultInstruction;
     public GameObject setFinishPopup;
+    public GameStatePopup gameStatePopup;
+    /// <summary>Enabled while the finish can't be left: the popup's back key waits for it.</summary>
+    public Collider gameFinishStateCollider;
+    public Text playerLable, cpuLable;
 
     float lastTimeScale;
 
@@ -225,5 +233,39 @@ public class GuiManager : MonoBehaviour
     {
         yield return new WaitForSeconds(time);
         faultInstruction.gameObject.SetActive(false);
+    }
+
+    /// <summary>The end popup's play again: the same kind of match from 0 - 0.</summary>
+    public void OnGameStatePlayAgain()
+    {
+        OnPlay();
+    }
+
+    /// <summary>The end popup's leave: the match's objects and view go, the menu stays.</summary>
+    public void OnGameStateLeave()
+    {
+        foreach (GameObject matchObject in matchGamePlayObjects)
+        {
+            matchObject.SetActive(false);
+        }
+        gamePlayView.gameObject.SetActive(false);
+    }
+
+    /// <summary>The career's next match (issue 19, the career, fills it).</summary>
+    public void OnTournamentNext()
+    {
+    }
+
+    /// <summary>The career match skipped with the paid skip (issue 19, the career, fills it).</summary>
+    public void OnSkipMission()
+    {
+    }
+
+    /// <summary>The same fade, with objects hidden at once and the top bar's title set.</summary>
+    public void StartFadeInOutAlpha(float time, GameObject[] fadeIns, GameObject[] fadeOuts, GameObject[] shows, GameObject[] hides, string title)
+    {
+        SetActive(hides, false);
+        topBarView.labelTitle.text = title;
+        StartFadeInOutAlpha(time, fadeIns, fadeOuts, shows);
     }
 }

@@ -12,8 +12,7 @@ public class SoundManager : MonoBehaviour
     public AudioClip panelSlideIn, panelSlideOut, scoreSliderIn, scoreSliderOut;
     public AudioClip batHitLevel, powerShotHitLevel, motionPowerShotHitLevel, ballSoundLevelMode, ballHighLobLevelMode;
     public AudioClip applause, cheers, gamePlayMusic, specialButtonClick;
-    public AudioClip popupOpen, popupClose;
-    public AudioClip buttonClickDuo;
+    public AudioClip popupOpen, popupClose, buttonClickDuo, loaderSound;
 
     void Awake()
     {
@@ -56,4 +55,5 @@ public class SoundManager : MonoBehaviour
     public void PlayPanelSlideOut() { Play(panelSlideOut); }
     public void PlayGamePlayScoreSliderIn() { Play(scoreSliderIn); }
     public void PlayGamePlayScoreSliderOut() { Play(scoreSliderOut); }
+    public void PlayLoaderSound() { Play(loaderSound); }
 }

@@ -167,6 +167,7 @@ namespace UnityEngine
         public void StopAllCoroutines() { foreach (Coroutine c in coroutines) c.stopped = true; }
         /// <summary>Calls the method (public or not) after that much game time, unless the behaviour is destroyed by then.</summary>
         public void Invoke(string methodName, float time) { Engine.Later(time, () => { if (!destroyed) Messages.Call(this, methodName, new object[0]); }); }
+        public static void print(object message) { Debug.Log(message); }
     }
 
     public class Transform : Component, IEnumerable
