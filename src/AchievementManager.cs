@@ -8,4 +8,12 @@ public static class AchievementManager
         achievement.IsAchieved = !achievement.IsStarAchieved.Contains(false);
         DataManager.instance.WriteAchievementsData();
     }
+
+    /// <summary>The text with its first letter in upper case: "win 5 matches" gives "Win 5 matches".</summary>
+    public static string UppercaseFirst(string text)
+    {
+        if (string.IsNullOrEmpty(text))
+            return text;
+        return char.ToUpper(text[0]) + text.Substring(1);
+    }
 }

@@ -115,8 +115,45 @@ public class ButtonMessageView : BaseView
         // Hides before invoking, so an action that opens this dialog again is not closed by this
         // hide.
         HideView();
+        // The skip panel's button shows the skip's price: the skip is bought before its action runs.
+        if (skipMatchPanel.activeSelf)
+        {
+            BuySkip();
+            return;
+        }
         if (confirmAction != null)
             confirmAction();
+    }
+
+    /// <summary>
+    /// Buys the skip the end popup priced (GuiManager.lastProduct): the store's answer runs the
+    /// confirm action when paid, the close action when not.
+    /// </summary>
+    void BuySkip()
+    {
+        InAppPurchaseManager.onInAppPurchaseSuccess += OnSkipPaid;
+        InAppPurchaseManager.onInAppPurchaseFail += OnSkipUnpaid;
+        Singleton<InAppPurchaseManager>.Instance.PurchaseProduct(GuiManager.instance.lastProduct);
+    }
+
+    void OnSkipPaid(InAppPurchaseManager.InAppProducts product, InAppPurchaseManager.InAppProductsTypes productType)
+    {
+        StopWaitingForSkip();
+        if (confirmAction != null)
+            confirmAction();
+    }
+
+    void OnSkipUnpaid(string error)
+    {
+        StopWaitingForSkip();
+        if (closeAction != null)
+            closeAction();
+    }
+
+    void StopWaitingForSkip()
+    {
+        InAppPurchaseManager.onInAppPurchaseSuccess -= OnSkipPaid;
+        InAppPurchaseManager.onInAppPurchaseFail -= OnSkipUnpaid;
     }
 
     public void OnCancel()

@@ -37,7 +37,7 @@ public class GameManager : MonoBehaviour
     public int UserSet;
     public int CpuSet;
     public Player winningPlayer;
-    /// <summary>A career match of a tournament (issue 19, the career, sets it).</summary>
+    /// <summary>A career match of a tournament (not of the warm-up's single matches).</summary>
     public bool isTournamentMatch;
 
     public static event OnPowerShotBarAnimation onPowerShotBarAnimation;

@@ -35,7 +35,7 @@ public class GuiManager : MonoBehaviour
     [Header("Career")]
     public TournamentGui tournamentGui;
     public GameObject batSelectionListPanel;
-    /// <summary>The skip of the career match just lost (issue 19, the career, sets and buys it).</summary>
+    /// <summary>The skip of the career match just lost: the end popup sets it, the skip panel's button buys it.</summary>
     public InAppPurchaseManager.InAppProducts lastProduct;
 
     [Header("Level mode")]
@@ -189,6 +189,12 @@ public class GuiManager : MonoBehaviour
     public void OnPlay()
     {
         GameManager.instance.matchMode = MatchMode.QUICK;
+        PlayMatch();
+    }
+
+    /// <summary>A match of the mode set (a quick or a career one), shown from 0 - 0 with the player's serve.</summary>
+    public void PlayMatch()
+    {
         GameManager.instance.InitConfig();
         foreach (GameObject matchObject in matchGamePlayObjects)
         {
@@ -235,10 +241,13 @@ public class GuiManager : MonoBehaviour
         faultInstruction.gameObject.SetActive(false);
     }
 
-    /// <summary>The end popup's play again: the same kind of match from 0 - 0.</summary>
+    /// <summary>The end popup's play again: the same kind of match from 0 - 0 (a career match against the same opponent).</summary>
     public void OnGameStatePlayAgain()
     {
-        OnPlay();
+        if (GameManager.instance.matchMode == MatchMode.CAREER)
+            tournamentGui.LoadTournament();
+        else
+            OnPlay();
     }
 
     /// <summary>The end popup's leave: the match's objects and view go, the menu stays.</summary>
@@ -251,14 +260,16 @@ public class GuiManager : MonoBehaviour
         gamePlayView.gameObject.SetActive(false);
     }
 
-    /// <summary>The career's next match (issue 19, the career, fills it).</summary>
+    /// <summary>After a career match: the career's next match, or the career screen.</summary>
     public void OnTournamentNext()
     {
+        tournamentGui.NextMatch();
     }
 
-    /// <summary>The career match skipped with the paid skip (issue 19, the career, fills it).</summary>
+    /// <summary>The career match skipped with the paid skip: it counts as won.</summary>
     public void OnSkipMission()
     {
+        GameManager.instance.winningPlayer = Player.PLAYER;
     }
 
     /// <summary>The same fade, with objects hidden at once and the top bar's title set.</summary>

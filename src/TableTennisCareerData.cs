@@ -43,9 +43,19 @@ public class TableTennisCareerData
         InternationaLevel = NewLevel(PlayerLevel.INTERNATIONAL, false, false);
     }
 
+    /// <summary>Each of the level's five clubs has 15 different players of the career tables' player names (their ids).</summary>
     static CareerLevel NewLevel(PlayerLevel level, bool isUnlocked, bool isSingleMatchLevel)
     {
-        return new CareerLevel(level, 3, isUnlocked, isSingleMatchLevel, 5, 0, new List<string>(), new List<List<string>>(), new List<List<GameDifficultyConfig>>());
+        List<object> players = DataManager.instance.playerList;
+        List<List<string>> clubPlayers = new List<List<string>>();
+        for (int club = 0; club < 5; club++)
+        {
+            List<string> ids = new List<string>();
+            foreach (int row in Utility.GetUniqueNumbers(0, players.Count, 15))
+                ids.Add(((Dictionary<string, object>)players[row])["ID"].ToString());
+            clubPlayers.Add(ids);
+        }
+        return new CareerLevel(level, 3, isUnlocked, isSingleMatchLevel, 5, 0, new List<string>(), clubPlayers, new List<List<GameDifficultyConfig>>());
     }
 
     public Energy UserEnergy { get; set; }

@@ -23,7 +23,7 @@ namespace TableTennisTests
         }
 
         /// <summary>The player wins points on either side's serve until the match is won (and the popup's animation ends).</summary>
-        static void Win(Game game)
+        internal static void Win(Game game)
         {
             while (ScoreControler.instance.userPoints < GameManager.instance.noOfPointsToWin)
             {

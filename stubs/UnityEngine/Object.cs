@@ -215,6 +215,8 @@ namespace UnityEngine
             if (siblings != null) { siblings.Remove(this); siblings.Add(this); }
             else { Engine.roots.Remove(gameObject); Engine.roots.Add(gameObject); }
         }
+        /// <summary>Moves this object to the start of its parent's children (or of the scene's roots), drawn first.</summary>
+        public void SetAsFirstSibling() { SetSiblingIndex(0); }
         public Transform Find(string path)
         {
             Transform t = this;
