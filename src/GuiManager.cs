@@ -67,6 +67,11 @@ public class GuiManager : MonoBehaviour
     public Collider gameFinishStateCollider;
     public Text playerLable, cpuLable;
 
+    [Header("Wi-Fi")]
+    public BetView betView;
+    public WifiListView wifiListView;
+    public ConnectionView connectionView;
+
     float lastTimeScale;
 
     void Awake()

@@ -1,19 +1,37 @@
+using TAG.LocalNetwork.Peer2Peer;
 using UnityEngine;
 
 /// <summary>
-/// The Wi-Fi match's link to the other player. Wi-Fi play (issue 22) brings it in; until then no Wi-Fi
-/// match runs, so no opponent is connected and there is nothing to disconnect.
+/// The Wi-Fi match's link to the other player: the joined game's bet (its room's scene and its golden
+/// balls), whether the other game is still connected, and its name on the match view.
 /// </summary>
 public class MultiplayerManager : MonoBehaviour
 {
     public static MultiplayerManager Instance;
 
-    public bool IsOpponentConnected()
+    public int sceneID;
+    public long betAmount;
+
+    void Awake()
     {
-        return false;
+        Instance = this;
     }
 
+    public bool IsOpponentConnected()
+    {
+        return NetworkManager.Instance.isConnected;
+    }
+
+    /// <summary>Leaves the Wi-Fi game: the connection closes and the Wi-Fi is reset.</summary>
     public void Disconnect()
     {
+        NetworkManager.Instance.DisconnectFromNetwork();
+        WifiManager.Instance.ResetWifiHotspot();
+    }
+
+    /// <summary>The other game sent its name: the match view shows both players' names.</summary>
+    void OnOpponentName(string opponentName)
+    {
+        GuiManager.instance.gamePlayView.SetWifiPlayersName(GameManager.instance.currentSelectedProfile.UserProfileName, opponentName);
     }
 }

@@ -75,6 +75,7 @@ public class OfflineGameStarter : MonoBehaviour
 	{
 		Debug.Log ("OnInitializeCancel");
 		NetworkManager.Instance.DisconnectFromNetwork ();
+		WifiManager.Instance.OnCancelGame ();
 	}
 
 	/*
@@ -91,7 +92,9 @@ public class OfflineGameStarter : MonoBehaviour
 	public void OnFindingCancel ()
 	{
 		Debug.Log ("OnFindingCancel");
+		StopCoroutine ("FindingServerThread");
 		NetworkManager.Instance.DisconnectFromNetwork ();
+		WifiManager.Instance.OnCancelGame ();
 	}
 
 	/*

@@ -121,6 +121,8 @@ namespace UnityEngine
                 if (c is MonoBehaviour) Messages.Send(c, methodName, value);
         }
         public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.AllObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
+        /// <summary>The first active object of that name, or null.</summary>
+        public static GameObject Find(string name) { return Engine.AllObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy); }
     }
 
     public class Component : Object
@@ -162,6 +164,7 @@ namespace UnityEngine
             IEnumerator routine = (IEnumerator)Messages.Call(this, methodName, value == null ? new object[0] : new[] { value });
             return Engine.StartCoroutine(this, routine, methodName);
         }
+        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.stopped = true; }
         public void StopCoroutine(string methodName) { foreach (Coroutine c in coroutines.Where(c => c.methodName == methodName)) c.stopped = true; }
         public void StopAllCoroutines() { foreach (Coroutine c in coroutines) c.stopped = true; }
