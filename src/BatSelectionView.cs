@@ -1,10 +1,11 @@
 using UnityEngine;
 
 /// <summary>The bat list: one object per bat (with its BatConfig) and the panel showing the chosen bat.</summary>
-public class BatSelectionView : MonoBehaviour
+public class BatSelectionView : Tag.TT.UI.BaseView
 {
     public GameObject[] bats;
     public GameObject batViewPanel;
+    public UpgradeView upgradeView;
     /// <summary>Opened from the match's end popup.</summary>
     public bool isFromGamePlay;
 
@@ -16,5 +17,13 @@ public class BatSelectionView : MonoBehaviour
         {
             batRenderers[i].gameObject.SetActive(i == DataManager.instance.tableTennisData.SelectedBatID);
         }
+    }
+
+    /// <summary>The chosen bat (the saved SelectedBatID) is unlocked and saved.</summary>
+    public void UnlockItem()
+    {
+        TableTennisData data = DataManager.instance.tableTennisData;
+        data.BatUpgrades[data.SelectedBatID].IsUnlock = true;
+        DataManager.instance.WriteData();
     }
 }

@@ -7,6 +7,7 @@ public class GameAnalyticsManager : MonoBehaviour
 
     public enum BatNameTrack { Smasher }
     public enum SocialSharingTrack { FBSimpleMatchFeed, FBAppRequest }
+    public enum EnergyProductsTrack { TAGDrink, FastEnergyUpdate, BoostEnergyUpdate, TwoXEnergy, FourXEnergy, InfiniteEnergy }
 
     void Awake()
     {
@@ -31,6 +32,11 @@ public class GameAnalyticsManager : MonoBehaviour
     public void TrackSocialSharing(SocialSharingTrack sharing)
     {
         NewDesignEvent("SocialSharing:" + sharing);
+    }
+
+    public void TrackEnergyProductPurchase(EnergyProductsTrack product)
+    {
+        NewDesignEvent("EnergyProductPurchase:" + product);
     }
 
     public void TrackPowerShotUsed()

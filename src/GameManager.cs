@@ -39,6 +39,8 @@ public class GameManager : MonoBehaviour
     public Player winningPlayer;
     /// <summary>A career match of a tournament (not of the warm-up's single matches).</summary>
     public bool isTournamentMatch;
+    /// <summary>The bat the player has chosen.</summary>
+    public int selectedRacket;
 
     public static event OnPowerShotBarAnimation onPowerShotBarAnimation;
     public delegate void OnPowerShotBarAnimation(float time);
@@ -48,6 +50,18 @@ public class GameManager : MonoBehaviour
         if (onPowerShotBarAnimation != null)
         {
             onPowerShotBarAnimation(time);
+        }
+    }
+
+    /// <summary>The golden balls have changed.</summary>
+    public static event OnGBUpdate onGBUpdate;
+    public delegate void OnGBUpdate();
+
+    public static void RaiseOnGBUpdate()
+    {
+        if (onGBUpdate != null)
+        {
+            onGBUpdate();
         }
     }
 

@@ -34,7 +34,8 @@ public class GuiManager : MonoBehaviour
 
     [Header("Career")]
     public TournamentGui tournamentGui;
-    public GameObject batSelectionListPanel;
+    public BatSelectionView batSelectionListPanel;
+    public EnergyShop energyShop;
     /// <summary>The skip of the career match just lost: the end popup sets it, the skip panel's button buys it.</summary>
     public InAppPurchaseManager.InAppProducts lastProduct;
 
@@ -264,6 +265,12 @@ public class GuiManager : MonoBehaviour
     public void OnTournamentNext()
     {
         tournamentGui.NextMatch();
+    }
+
+    /// <summary>The energy shop's free energy: the rewarded video, which pays the career's free energy.</summary>
+    public void OnGetFreeEnergy()
+    {
+        Singleton<AdManager1>.Instance.ShowVideoAD(VideoAdPurpose.XTRAENERGY);
     }
 
     /// <summary>The career match skipped with the paid skip: it counts as won.</summary>

@@ -389,7 +389,8 @@ public class InAppPurchaseManager : MonoBehaviour
         LevelSC3,
         LevelSC4,
         LevelSC5,
-        LevelSC6
+        LevelSC6,
+        StarterPack
     }
 
     public enum InAppProductsTypes

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -18,5 +19,24 @@ public class PopUpMessagePanel : MonoBehaviour
         labelGoldenBalls.gameObject.SetActive(goldenBalls != null);
         successEffect.SetActive(isSuccess || keepEffect);
         gameObject.SetActive(true);
+    }
+
+    Action closeAction;
+
+    /// <summary>The same message; the action runs when it is closed.</summary>
+    public void SetInstructionsWithAction(string message, string energy, string goldenBalls, bool isSuccess, bool keepEffect, Action action)
+    {
+        SetInstructions(message, energy, goldenBalls, isSuccess, keepEffect);
+        closeAction = action;
+    }
+
+    /// <summary>The close button.</summary>
+    public void OnClose()
+    {
+        gameObject.SetActive(false);
+        Action action = closeAction;
+        closeAction = null;
+        if (action != null)
+            action();
     }
 }

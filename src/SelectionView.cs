@@ -10,4 +10,11 @@ public class SelectionView : MonoBehaviour
     {
         animator.SetTrigger("Shake");
     }
+
+    /// <summary>The bats button: the bat list comes in over the top bar as the panel goes.</summary>
+    public void OnBatSelections()
+    {
+        GuiManager.instance.StartFadeInOutAlpha(0.6f, new GameObject[] { GuiManager.instance.batSelectionListPanel.gameObject },
+            new GameObject[] { gameObject }, new GameObject[] { GuiManager.instance.topBarView.gameObject });
+    }
 }

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>The bat list's upgrade panel.</summary>
+public class UpgradeView : MonoBehaviour
+{
+    public void OnUpgradeClose()
+    {
+        gameObject.SetActive(false);
+    }
+}
