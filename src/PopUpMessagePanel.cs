@@ -30,6 +30,13 @@ public class PopUpMessagePanel : MonoBehaviour
         SetInstructions(message);
     }
 
+    /// <summary>The same message; the action runs when it is closed.</summary>
+    public void SetInstructionsWithAction(string message, string energy, string goldenBalls, bool isSuccess, bool keepEffect, Action action)
+    {
+        SetInstructions(message, energy, goldenBalls, isSuccess, keepEffect);
+        closeAction = action;
+    }
+
     /// <summary>The close button.</summary>
     public void OnClose()
     {
