@@ -91,7 +91,6 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void InitConfig()
     {
-        ActivateGameplayGenerals(true, true);
         UserSet = 0;
         CpuSet = 0;
         isGameRunning = false;

@@ -202,10 +202,8 @@ public class GuiManager : MonoBehaviour
     public void PlayMatch()
     {
         GameManager.instance.InitConfig();
-        foreach (GameObject matchObject in matchGamePlayObjects)
-        {
-            matchObject.SetActive(true);
-        }
+        GameManager.instance.ActivateGameplayGenerals(true, true);
+        SetActive(matchGamePlayObjects, true);
         gamePlayView.gameObject.SetActive(true);
         ResetScores();
         ScoreControler.instance.StartService(0);
@@ -238,7 +236,9 @@ public class GuiManager : MonoBehaviour
     {
         faultInstruction.gameObject.SetActive(true);
         faultInstruction.text = instruction;
-        StartCoroutine(HideFaultInstruction(4));
+        // a new fault's text stays its full time
+        StopCoroutine("HideFaultInstruction");
+        StartCoroutine("HideFaultInstruction", 4f);
     }
 
     IEnumerator HideFaultInstruction(float time)
@@ -259,10 +259,7 @@ public class GuiManager : MonoBehaviour
     /// <summary>The end popup's leave: the match's objects and view go, the menu stays.</summary>
     public void OnGameStateLeave()
     {
-        foreach (GameObject matchObject in matchGamePlayObjects)
-        {
-            matchObject.SetActive(false);
-        }
+        SetActive(matchGamePlayObjects, false);
         gamePlayView.gameObject.SetActive(false);
     }
 

@@ -37,8 +37,8 @@ public class OfflineGameStarter : MonoBehaviour
 			elapseTime += waitTime;
 		}
 
-		// Reached only if the coroutine was not stopped by a found server, so this ends the search
-		// and reports that no game was found.
+		// Reached only if the coroutine was not stopped by a found server or by the cancel, so this
+		// ends the search and reports that no game was found.
 		NetworkManager.Instance.DisconnectFromNetwork ();
 		GuiManager.instance.loaderPopup.HideLoader (false);
 		GuiManager.instance.popUpMessagePanel.ShowMessageWithAction ("Sorry ! \n No Game Found.");

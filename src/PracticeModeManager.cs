@@ -12,7 +12,7 @@ public class PracticeModeManager : MonoBehaviour
     [Header("Practice")]
     public GameObject serviceAnimation;
     /// <summary>The strokes one drag of the drag practice must make to pass it.</summary>
-    public int dragPracticeStrokes = 3;
+    const int DragPracticeStrokes = 3;
     public bool isDragPracticeOver;
 
     void Awake()
@@ -26,7 +26,7 @@ public class PracticeModeManager : MonoBehaviour
     /// </summary>
     public void OnDragOver(float time, int strokes)
     {
-        isDragPracticeOver = strokes >= dragPracticeStrokes;
+        isDragPracticeOver = strokes >= DragPracticeStrokes;
         batRoamingAnimation.SetActive(!isDragPracticeOver);
         serviceAnimation.SetActive(isDragPracticeOver);
     }

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using AppodealAds.Unity.Api;
 using UnityEngine;
 using Xunit;
 
@@ -105,13 +104,12 @@ namespace TableTennisTests
         public void AnInterstitialClosedForGoldenBallsPaysHalfBeforeTheLevelMultiplier()
         {
             Game game = new Game();
-            // a career's data, as a selected profile loads it
-            DataManager.instance.careerData = new TableTennisCareerData(true);
+            game.Do("call TournamentGui OnCreateProfile Asha 1");
             DataManager.instance.careerData.RewardAndAddvertising.FreeRewardGB = 5;
             DataManager.instance.careerData.PlayerLevel = PlayerLevel.STATE;
             long balls = Balls;
             Singleton<AdManager1>.Instance.adPurpose = VideoAdPurpose.XTRAGB;
-            Appodeal.show(Appodeal.INTERSTITIAL);
+            game.Do("call AdManager1 onInterstitialClosed");
             game.Do("run 0.1");
             Assert.Equal(balls + 6, Balls);
             Assert.Contains("popUpMessagePanel/labelGoldenBalls: \"6\"", game.Screen());

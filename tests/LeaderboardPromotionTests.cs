@@ -50,7 +50,9 @@ namespace TableTennisTests
             Assert.DoesNotContain("[PromotionItemView]", game.Screen());
 
             Directory.CreateDirectory(Path.Combine(game.dataFolder, "PromotionImage"));
-            File.WriteAllBytes(Path.Combine(game.dataFolder, "PromotionImage", "racing.png"), new Texture2D(4, 2, TextureFormat.ARGB4444, false).EncodeToPNG());
+            // a PNG's signature and the start of its header: 4 x 2 pixels
+            File.WriteAllBytes(Path.Combine(game.dataFolder, "PromotionImage", "racing.png"),
+                new byte[] { 137, 80, 78, 71, 13, 10, 26, 10, 0, 0, 0, 13, 73, 72, 68, 82, 0, 0, 0, 4, 0, 0, 0, 2 });
             PlayerPrefs.SetString("PromotionData", "[{\"appUrl\":\"market://details?id=racing\",\"imgPath\":\"racing.png\",\"index\":0,\"color\":{\"r\":255,\"g\":0,\"b\":51}}]");
             game = game.Restart();
             Assert.Contains("PromotionManager/panel/PromotionItem(Clone): [PromotionItemView]", game.Screen());

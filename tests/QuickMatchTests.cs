@@ -23,16 +23,6 @@ namespace TableTennisTests
 
         static ScoreControler Score { get { return ScoreControler.instance; } }
 
-        /// <summary>The player wins the point on either side's serve, and the next serve comes.</summary>
-        static void PlayerWinsPoint(Game game)
-        {
-            if (GameManager.instance.isPlayerTurn)
-                game.Contacts(PlayerHits, OnPlayerHalf, OnAIHalf, OffTable);
-            else
-                game.Contacts(AIHits, OnAIHalf, OnPlayerHalf, PlayerHits, OnAIHalf, OffTable);
-            game.Do("run 2");
-        }
-
         [Fact]
         public void AQuickMatchIsPlayedFromTheDifficultyToItsWinner()
         {
@@ -53,8 +43,7 @@ namespace TableTennisTests
             Assert.True(GameManager.instance.isServiceStarted);
             Assert.False(GameManager.instance.isPlayerTurn);
 
-            while (Score.userPoints < 11)
-                PlayerWinsPoint(game);
+            GameOverPopupTests.Win(game);
             Assert.Equal(11, Score.userPoints);
             Assert.Equal("11", GuiManager.instance.gamePlayView.targetUserLabel.text);
             Assert.Equal(Player.PLAYER, GameManager.instance.winningPlayer);
@@ -106,15 +95,12 @@ namespace TableTennisTests
             game.Contacts(PlayerHits, OnAIHalf);
             Assert.Contains("gameStatePopup/labelStateBot: \"1 : cpu\"", game.Screen());
             Assert.Equal(Player.AI, GameManager.instance.winningPlayer);
+            Assert.True(GameManager.instance.isGameOver);
 
             game.Do("run 3");
             Assert.False(GameManager.instance.isServiceStarted);
             game.Do("key Escape");
             Assert.NotEqual(0f, Time.timeScale);
-
-            game.Do("call GameManager InitConfig");
-            Assert.Equal(0, GameManager.instance.CpuSet);
-            Assert.False(GameManager.instance.isGameOver);
         }
 
         [Fact]

@@ -9,9 +9,10 @@ namespace TableTennisTests
     public class RoomSelectionTests : IDisposable
     {
         readonly StringWriter log = new StringWriter();
+        readonly TextWriter output = Debug.output;
 
         public RoomSelectionTests() { Debug.output = log; }
-        public void Dispose() { Debug.output = Console.Error; }
+        public void Dispose() { Debug.output = output; }
 
         /// <summary>The selection panel's room button, and the room's fade until it has loaded.</summary>
         static void Open(Game game)

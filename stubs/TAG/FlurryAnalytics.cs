@@ -1,7 +1,8 @@
 // Stands in for the studio's Flurry wrapper (TAG.FlurryAnalytics), the analytics the level mode
-// reports to: the scene's instance writes the session and each event to the log; nothing is sent.
+// reports to: the scene's instance hands the session and each event on to the Flurry SDK's
+// stand-in (stubs/Flurry), which writes them to the log; nothing is sent.
 using System.Collections.Generic;
-using System.Linq;
+using FlurrySDK;
 using UnityEngine;
 
 namespace TAG
@@ -17,12 +18,12 @@ namespace TAG
 
         public void StartSession(string apiKey, bool reportCrashes)
         {
-            Debug.Log("Flurry session started");
+            new Flurry.Builder().WithCrashReporting(reportCrashes).Build(apiKey);
         }
 
         public void LogEventWithParameters(string eventName, Dictionary<string, string> parameters, bool timed)
         {
-            Debug.Log("Flurry event " + eventName + ": " + string.Join(", ", parameters.Select(p => p.Key + " = " + p.Value)));
+            Flurry.LogEvent(eventName, parameters);
         }
     }
 }

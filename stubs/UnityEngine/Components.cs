@@ -117,8 +117,7 @@ namespace UnityEngine
         public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
     }
 
-    /// <summary>A curve through its keys: straight between keys without tangents, Unity's cubic
-    /// (Hermite) segment where a key gives a tangent.</summary>
+    /// <summary>A piecewise-linear curve through its keys.</summary>
     [Serializable]
     public class AnimationCurve
     {
@@ -134,35 +133,17 @@ namespace UnityEngine
                 if (t <= keys[i].time)
                 {
                     Keyframe a = keys[i - 1], b = keys[i];
-                    if (b.time == a.time) return b.value;
-                    float dt = b.time - a.time, s = (t - a.time) / dt;
-                    if (a.outTangent == 0f && b.inTangent == 0f) return a.value + (b.value - a.value) * s;
-                    float s2 = s * s, s3 = s2 * s;
-                    return (2 * s3 - 3 * s2 + 1) * a.value + (s3 - 2 * s2 + s) * a.outTangent * dt + (-2 * s3 + 3 * s2) * b.value + (s3 - s2) * b.inTangent * dt;
+                    return b.time == a.time ? b.value : a.value + (b.value - a.value) * (t - a.time) / (b.time - a.time);
                 }
             return keys[keys.Length - 1].value;
         }
     }
 
-    [Serializable]
-    public class GradientColorKey { public Color color; public float time; }
-    /// <summary>Blends between its colour keys (alpha with them).</summary>
+    /// <summary>No keys are set anywhere: Unity's default gradient, white all along.</summary>
     [Serializable]
     public class Gradient
     {
-        public GradientColorKey[] colorKeys = new GradientColorKey[0];
-        public Color Evaluate(float t)
-        {
-            if (colorKeys.Length == 0) return Color.white;
-            if (t <= colorKeys[0].time) return colorKeys[0].color;
-            for (int i = 1; i < colorKeys.Length; i++)
-                if (t <= colorKeys[i].time)
-                {
-                    GradientColorKey a = colorKeys[i - 1], b = colorKeys[i];
-                    return Color.Lerp(a.color, b.color, b.time == a.time ? 1f : (t - a.time) / (b.time - a.time));
-                }
-            return colorKeys[colorKeys.Length - 1].color;
-        }
+        public Color Evaluate(float t) { return Color.white; }
     }
 
     /// <summary>Takes triggers and plays nothing; animation events come from the host.</summary>

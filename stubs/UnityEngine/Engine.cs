@@ -38,7 +38,8 @@ namespace UnityEngine
         internal static readonly List<Object> destroyQueue = new List<Object>();
         static readonly List<MonoBehaviour> toStart = new List<MonoBehaviour>();
         static readonly List<Coroutine> running = new List<Coroutine>();
-        static readonly List<(float at, Action action)> later = new List<(float, Action)>();
+        static readonly List<(float at, int frame, Action action)> later = new List<(float, int, Action)>();
+        static int frameCount;
         static readonly HashSet<GameObject> held = new HashSet<GameObject>();
         static bool loading;
         static float fixedAccumulator;
@@ -201,6 +202,7 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             Time.realtimeSinceStartup += seconds;
             Time.timeSinceLevelLoad += Time.deltaTime;
+            frameCount++;
 
             RunStarts();
             fixedAccumulator += Time.deltaTime;
@@ -316,10 +318,11 @@ namespace UnityEngine
 
         // ---- timed actions
 
-        internal static void Later(float seconds, Action action) { later.Add((Time.time + seconds, action)); }
+        /// <summary>The action runs once that much game time has passed, on a later frame than this one.</summary>
+        internal static void Later(float seconds, Action action) { later.Add((Time.time + seconds, frameCount, action)); }
         static void RunLater()
         {
-            foreach (var item in later.Where(l => l.at <= Time.time + 1e-5f).ToArray())
+            foreach (var item in later.Where(l => l.at <= Time.time + 1e-5f && l.frame < frameCount).ToArray())
             {
                 later.Remove(item);
                 try { item.action(); } catch (Exception e) { Report(e); }

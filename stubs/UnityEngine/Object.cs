@@ -212,12 +212,7 @@ namespace UnityEngine
             Engine.ActiveChanged(gameObject, was);
         }
         /// <summary>Moves this object to the end of its parent's children (or of the scene's roots), drawn last.</summary>
-        public void SetAsLastSibling()
-        {
-            List<Transform> siblings = parentValue != null ? parentValue.children : null;
-            if (siblings != null) { siblings.Remove(this); siblings.Add(this); }
-            else { Engine.roots.Remove(gameObject); Engine.roots.Add(gameObject); }
-        }
+        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
         /// <summary>Moves this object to the start of its parent's children (or of the scene's roots), drawn first.</summary>
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
         public Transform Find(string path)

@@ -66,7 +66,7 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.EventSystems
 {
-    /// <summary>A pointer event as the host would deliver it to the handlers below.</summary>
+    /// <summary>A pointer event for the handlers below; the host delivers none.</summary>
     public class PointerEventData { }
     public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
