@@ -11,4 +11,10 @@ public class LockMessageView : MonoBehaviour
         labelPrice.text = string.Empty + price;
         gameObject.SetActive(isActive);
     }
+
+    /// <summary>The close button.</summary>
+    public void OnClose()
+    {
+        gameObject.SetActive(false);
+    }
 }

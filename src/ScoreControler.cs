@@ -63,7 +63,7 @@ public class ScoreControler : MonoBehaviour
         GuiManager.instance.gameStatePopup.ShowGameOverPopup(winner == Player.PLAYER);
     }
 
-    /// <summary>The next serve after the wait; the serve changes sides every two points.</summary>
+    /// <summary>The next serve after the wait (and any pause); the serve changes sides every two points.</summary>
     public void StartService(float wait)
     {
         StartCoroutine(DoStartService(wait));
@@ -74,6 +74,11 @@ public class ScoreControler : MonoBehaviour
         if (wait > 0)
         {
             yield return new WaitForSecondsRealtime(wait);
+        }
+        // a match paused in the wait serves once the pause is lifted
+        while (Time.timeScale == 0)
+        {
+            yield return null;
         }
 
         if ((userPoints + cpuPoints) / 2 % 2 == 0)

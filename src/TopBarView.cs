@@ -12,6 +12,24 @@ public class TopBarView : MonoBehaviour
     public Text labelTitle;
     public Animator animator;
 
+    void Awake()
+    {
+        GameManager.onGBUpdate += OnGBUpdate;
+    }
+
+    void OnDestroy()
+    {
+        GameManager.onGBUpdate -= OnGBUpdate;
+    }
+
+    /// <summary>Golden balls added without the total's setter (a starter pack) show at once.</summary>
+    void OnGBUpdate()
+    {
+        // a count still running would end on the old total
+        StopAllCoroutines();
+        SetCoins(DataManager.instance.tableTennisData.TotalPoints);
+    }
+
     /// <summary>Counts every coin label from one total to the other over the given time.</summary>
     public void AnimateGoldCoins(float duration, long from, long to)
     {

@@ -55,6 +55,15 @@ namespace TableTennisTests
             Assert.False(DataManager.instance.tableTennisData.HasPurchasedStarterPack);
             Assert.True(GuiManager.instance.mainView.starterPackButton.gameObject.activeSelf);
             Assert.Equal(100, Energy.TotalEnergy);
+
+            // paid by the test's own call: the top bar shows the new count
+            game.Do("call StarterPackView OnCloseClicked");
+            game.Do("call StarterPackView ShowView");
+            Soomla.Store.SoomlaStore.TestPayNextPurchase();
+            game.Do("call StarterPackView OnPackClicked");
+            game.Do("run 0.1");
+            Assert.Equal(251000, Balls);
+            Assert.Contains("topBarView/coinsLabelMain: \"251000\"", game.Screen());
             Assert.Empty(Engine.errors);
         }
 

@@ -83,6 +83,17 @@ namespace TableTennisTests
             Assert.True(Popup.quickLossContent.activeSelf && !Popup.quickWinnerContent.activeSelf);
             Assert.Equal(smasher, Achievement(AchievementType.SMASHER_MASTER));
 
+            // the bat list opened from the popup goes back to it, and the popup takes the back key again
+            game.Do("call GameStatePopup OnUpgrade");
+            game.Do("run 1");
+            Assert.Equal(0f, Popup.thisPanel.alpha);
+            Assert.True(GuiManager.instance.batSelectionListPanel.gameObject.activeSelf);
+            game.Do("key Escape");
+            game.Do("run 1");
+            Assert.False(GuiManager.instance.batSelectionListPanel.gameObject.activeSelf);
+            Assert.Equal(1f, Popup.thisPanel.alpha);
+            Assert.Contains("gameStatePopup/labelStateBot: \"1 : cpu\"", game.Screen());
+
             game.Do("key Escape");
             game.Do("run 1");
             Assert.DoesNotContain("gameStatePopup/", game.Screen());

@@ -123,6 +123,18 @@ namespace TableTennisTests
             Assert.Equal(1.2f, Time.timeScale, 3);
             game.Do("call GamePlayView OnApplicationPause True");
             Assert.Equal(0f, Time.timeScale);
+
+            // paused in the wait before the next serve: the serve waits for the resume
+            game.Do("call GamePlayView OnPause");
+            game.Contacts(PlayerHits, OnAIHalf);
+            game.Do("call GamePlayView OnPause");
+            game.Do("run 3");
+            Assert.Equal(0f, Time.timeScale);
+            Assert.False(GameManager.instance.isGameRunning);
+            game.Do("call GamePlayView OnPause");
+            game.Do("run 0.1");
+            Assert.Equal(1.2f, Time.timeScale, 3);
+            Assert.True(GameManager.instance.isGameRunning);
         }
 
         [Fact]
