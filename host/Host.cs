@@ -79,12 +79,15 @@ namespace TableTennisHost
             return found[index];
         }
 
-        /// <summary>Calls the method (public or not) as a button or an animation event would.</summary>
+        /// <summary>Calls the method (public or not) as a button or an animation event would; none that takes a billing product.</summary>
         public static object Call(Component target, string method, string[] args)
         {
             MethodInfo m = Messages.Find(target.GetType(), method).FirstOrDefault(x => x.GetParameters().Length == args.Length);
             if (m == null) throw new ArgumentException(target.GetType().Name + " has no " + method + " taking " + args.Length);
             ParameterInfo[] ps = m.GetParameters();
+            // a billing product's answer comes from the store, never from a button
+            if (ps.Any(p => p.ParameterType == typeof(InAppPurchaseManager.InAppProducts)))
+                throw new ArgumentException(target.GetType().Name + "." + method + " takes a billing product: only the store answers it");
             object[] values = new object[args.Length];
             for (int i = 0; i < args.Length; i++)
             {

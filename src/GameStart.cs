@@ -3,9 +3,10 @@ using UnityEngine;
 /// <summary>
 /// What the game's first scene holds: its root objects, made together, given their values from
 /// Resources/Scene and woken in this order (GameManager and GuiManager before DataManager, whose
-/// Awake reads them; DataManager before the players, whose OnEnable reads the bats; RegionUpgradeManager, whose Start sets its instance, and the server time
-/// before the server's answers, which read them). The match's objects start hidden and come before the
-/// level's, whose ball shares their tag.
+/// Awake reads them; DataManager before the players, whose OnEnable reads the bats;
+/// RegionUpgradeManager, whose Start sets its instance, and the server time before the server's
+/// answers, which read them). The match's objects start hidden and come before the level's, whose
+/// ball shares their tag.
 /// </summary>
 public static class GameStart
 {

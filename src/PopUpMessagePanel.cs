@@ -13,9 +13,9 @@ public class PopUpMessagePanel : MonoBehaviour
     public void SetInstructions(string message, string energy = null, string goldenBalls = null, bool isSuccess = false, bool keepEffect = false)
     {
         labelMessage.text = message;
-        labelEnergy.text = energy ?? string.Empty;
+        labelEnergy.text = energy != null ? energy : string.Empty;
         labelEnergy.gameObject.SetActive(energy != null);
-        labelGoldenBalls.text = goldenBalls ?? string.Empty;
+        labelGoldenBalls.text = goldenBalls != null ? goldenBalls : string.Empty;
         labelGoldenBalls.gameObject.SetActive(goldenBalls != null);
         successEffect.SetActive(isSuccess || keepEffect);
         gameObject.SetActive(true);

@@ -24,16 +24,55 @@ public class SoundManager : MonoBehaviour
         soundSource.PlayOneShot(clip);
     }
 
-    public void PlayBatHitSoundLevel() { Play(batHitLevel); }
-    public void PlayPowerShotHitLevel() { Play(powerShotHitLevel); }
-    public void PlayMotionPowerShotHitLevel() { Play(motionPowerShotHitLevel); }
-    public void PlayBallSoundLevelMode() { Play(ballSoundLevelMode); }
-    public void PlayBallHighLobLevelMode() { Play(ballHighLobLevelMode); }
-    public void PlayApplause() { Play(applause); }
-    public void PlayCheers() { Play(cheers); }
-    public void PlaySpecialButtonClick() { Play(specialButtonClick); }
-    public void PlayPopupSound(bool isOpening) { Play(isOpening ? popupOpen : popupClose); }
-    public void PlayButtonClickDuo() { Play(buttonClickDuo); }
+    public void PlayBatHitSoundLevel()
+    {
+        Play(batHitLevel);
+    }
+
+    public void PlayPowerShotHitLevel()
+    {
+        Play(powerShotHitLevel);
+    }
+
+    public void PlayMotionPowerShotHitLevel()
+    {
+        Play(motionPowerShotHitLevel);
+    }
+
+    public void PlayBallSoundLevelMode()
+    {
+        Play(ballSoundLevelMode);
+    }
+
+    public void PlayBallHighLobLevelMode()
+    {
+        Play(ballHighLobLevelMode);
+    }
+
+    public void PlayApplause()
+    {
+        Play(applause);
+    }
+
+    public void PlayCheers()
+    {
+        Play(cheers);
+    }
+
+    public void PlaySpecialButtonClick()
+    {
+        Play(specialButtonClick);
+    }
+
+    public void PlayPopupSound(bool isOpening)
+    {
+        Play(isOpening ? popupOpen : popupClose);
+    }
+
+    public void PlayButtonClickDuo()
+    {
+        Play(buttonClickDuo);
+    }
 
     public void PlayBallSpinSoundLevel()
     {
@@ -51,9 +90,28 @@ public class SoundManager : MonoBehaviour
         musicSource.Play();
     }
 
-    public void PlayPanelSlideIn() { Play(panelSlideIn); }
-    public void PlayPanelSlideOut() { Play(panelSlideOut); }
-    public void PlayGamePlayScoreSliderIn() { Play(scoreSliderIn); }
-    public void PlayGamePlayScoreSliderOut() { Play(scoreSliderOut); }
-    public void PlayLoaderSound() { Play(loaderSound); }
+    public void PlayPanelSlideIn()
+    {
+        Play(panelSlideIn);
+    }
+
+    public void PlayPanelSlideOut()
+    {
+        Play(panelSlideOut);
+    }
+
+    public void PlayGamePlayScoreSliderIn()
+    {
+        Play(scoreSliderIn);
+    }
+
+    public void PlayGamePlayScoreSliderOut()
+    {
+        Play(scoreSliderOut);
+    }
+
+    public void PlayLoaderSound()
+    {
+        Play(loaderSound);
+    }
 }

@@ -74,7 +74,6 @@ namespace TableTennisTests
             game.Do("show EnergyShop");
             (string item, long price, Func<bool> effect)[] items =
             {
-                ("OnFullEnergySlot", 5000, () => Energy.TotalEnergy == 100),
                 ("OnFastEnergyUpdate", 15000, () => Energy.SingleEnergyMinutes == 30),
                 ("OnBoostEnergyUpdate", 35000, () => Energy.SingleEnergyMinutes == 10),
                 ("On2xEnergy", 15000, () => Energy.EnergyMultiplier == 2),

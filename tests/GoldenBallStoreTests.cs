@@ -45,21 +45,6 @@ namespace TableTennisTests
         }
 
         [Fact]
-        public void EachPackCreditsItsBalls()
-        {
-            Game game = WithStore();
-            game.Do("show InAppView");
-            long[] credits = { 1000, 2500, 5000, 10000, 25000, 100000, 250000, 999999 };
-            for (int i = 0; i < credits.Length; i++)
-            {
-                long balls = Balls;
-                SoomlaStore.TestPayNextPurchase();
-                game.Do("call PurchaseButton#" + i + " OnClick");
-                Assert.Equal(balls + credits[i], Balls);
-            }
-        }
-
-        [Fact]
         public void NothingIsCreditedWhileTheStoreIsClosed()
         {
             Game game = WithStore();

@@ -139,7 +139,10 @@ namespace Facebook.Unity
             if (callback != null) callback(result);
         }
 
-        /// <summary>The feed dialog: always posts, answering a result without error.</summary>
+        /// <summary>
+        /// The feed dialog: posts for the user the settings name; without one the dialog is cancelled
+        /// (ResultDictionary["cancelled"], no error), as the login is.
+        /// </summary>
         public static void FeedShare(string toId = "", Uri link = null, string linkName = "", string linkCaption = "",
             string linkDescription = "", Uri picture = null, string mediaSource = "", FacebookDelegate<IShareResult> callback = null)
         {
@@ -148,7 +151,13 @@ namespace Facebook.Unity
 
         private static void Share(FacebookDelegate<IShareResult> callback)
         {
-            ShareResult result = IsInitialized ? new ShareResult("post-" + (++postCount)) : new ShareResult(null, NotInitialized);
+            ShareResult result;
+            if (!IsInitialized)
+                result = new ShareResult(null, NotInitialized);
+            else if (FacebookSettings.Read() == null)
+                result = new ShareResult(null);
+            else
+                result = new ShareResult("post-" + (++postCount));
             if (callback != null) callback(result);
         }
 

@@ -90,10 +90,12 @@ namespace Facebook.Unity
 
     internal class ShareResult : ResultBase, IShareResult
     {
+        /// <summary>A post, an error, or (neither) a cancelled dialog.</summary>
         public ShareResult(string postId, string error = null)
         {
-            if (error != null) { SetError(error); return; }
-            SetDictionary(new Dictionary<string, object> { { "id", postId } });
+            if (error != null) SetError(error);
+            else if (postId == null) SetDictionary(new Dictionary<string, object> { { "cancelled", true } });
+            else SetDictionary(new Dictionary<string, object> { { "id", postId } });
         }
     }
 }

@@ -10,11 +10,7 @@ namespace Soomla.Store
 {
     public interface IStoreAssets
     {
-        int GetVersion();
-        VirtualCurrency[] GetCurrencies();
         VirtualGood[] GetGoods();
-        VirtualCurrencyPack[] GetCurrencyPacks();
-        VirtualCategory[] GetCategories();
     }
 
     public static class SoomlaStore
@@ -25,19 +21,15 @@ namespace Soomla.Store
         public static bool Initialized { get; private set; }
 
         /// <summary>
-        /// Takes the catalogue (item ids must be unique), starts a fresh in-memory inventory, raises
-        /// OnSoomlaStoreInitialized, then OnMarketItemsRefreshFinished with the market items of the
-        /// catalogue at the prices it declares. Calling it again replaces the catalogue.
+        /// Takes the catalogue's goods (item ids must be unique), starts a fresh in-memory inventory,
+        /// raises OnSoomlaStoreInitialized, then OnMarketItemsRefreshFinished with the market items of
+        /// the catalogue at the prices it declares. Calling it again replaces the catalogue.
         /// </summary>
         public static bool Initialize(IStoreAssets storeAssets)
         {
             if (storeAssets == null) throw new ArgumentNullException("storeAssets");
-            var all = new List<VirtualItem>();
-            all.AddRange(storeAssets.GetCurrencies() ?? new VirtualCurrency[0]);
-            all.AddRange(storeAssets.GetGoods() ?? new VirtualGood[0]);
-            all.AddRange(storeAssets.GetCurrencyPacks() ?? new VirtualCurrencyPack[0]);
             items.Clear();
-            foreach (VirtualItem item in all)
+            foreach (VirtualItem item in storeAssets.GetGoods() ?? new VirtualGood[0])
             {
                 if (item == null || string.IsNullOrEmpty(item.ItemId))
                     throw new ArgumentException("A store item has no item id.");

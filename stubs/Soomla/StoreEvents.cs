@@ -42,7 +42,6 @@ namespace Soomla.Store
         internal static void RaiseMarketPurchase(PurchasableVirtualItem item, string payload, Dictionary<string, string> extra) { if (OnMarketPurchase != null) OnMarketPurchase(item, payload, extra); }
         internal static void RaiseMarketPurchaseCancelled(PurchasableVirtualItem item) { if (OnMarketPurchaseCancelled != null) OnMarketPurchaseCancelled(item); }
         internal static void RaiseItemPurchased(PurchasableVirtualItem item, string payload) { if (OnItemPurchased != null) OnItemPurchased(item, payload); }
-        internal static void RaiseCurrencyBalanceChanged(VirtualCurrency currency, int balance, int added) { if (OnCurrencyBalanceChanged != null) OnCurrencyBalanceChanged(currency, balance, added); }
         internal static void RaiseGoodBalanceChanged(VirtualGood good, int balance, int added) { if (OnGoodBalanceChanged != null) OnGoodBalanceChanged(good, balance, added); }
         internal static void RaiseRestoreTransactionsStarted() { if (OnRestoreTransactionsStarted != null) OnRestoreTransactionsStarted(); }
         internal static void RaiseRestoreTransactionsFinished(bool success) { if (OnRestoreTransactionsFinished != null) OnRestoreTransactionsFinished(success); }

@@ -1,7 +1,7 @@
 // Stands in for Soomla Store's catalogue items (Soomla.Store.VirtualItem, PurchasableVirtualItem,
-// VirtualGood, SingleUseVG, EquippableVG, UpgradeVG, VirtualCurrency, VirtualCurrencyPack,
-// VirtualCategory). Giving changes the in-memory balances of StoreInventory and raises the
-// balance events.
+// VirtualGood, SingleUseVG, EquippableVG, UpgradeVG; VirtualCurrency, VirtualCurrencyPack and
+// VirtualCategory by name only). Giving a good changes the in-memory balances of StoreInventory and
+// raises the balance event.
 namespace Soomla.Store
 {
     public abstract class VirtualItem
@@ -62,36 +62,10 @@ namespace Soomla.Store
             : base(name, description, itemId, purchaseType) { }
     }
 
-    public class VirtualCurrency : VirtualItem
-    {
-        public VirtualCurrency(string name, string description, string itemId)
-            : base(name, description, itemId) { }
+    /// <summary>The catalogue names these kinds; it makes none of them.</summary>
+    public class VirtualCurrency { }
 
-        public override int Give(int amount)
-        {
-            int before = StoreInventory.Balance(ItemId);
-            int balance = StoreInventory.Change(ItemId, amount);
-            StoreEvents.RaiseCurrencyBalanceChanged(this, balance, balance - before);
-            return balance;
-        }
-    }
-
-    /// <summary>A pack of CurrencyAmount units of the currency CurrencyItemId; it has no balance of its own.</summary>
-    public class VirtualCurrencyPack : PurchasableVirtualItem
-    {
-        public int CurrencyAmount { get; private set; }
-        public string CurrencyItemId { get; private set; }
-
-        public VirtualCurrencyPack(string name, string description, string itemId, int currencyAmount,
-            string currencyItemId, PurchaseType purchaseType)
-            : base(name, description, itemId, purchaseType)
-        {
-            CurrencyAmount = currencyAmount;
-            CurrencyItemId = currencyItemId;
-        }
-
-        public override int Give(int amount) { SoomlaStore.GetItem(CurrencyItemId).Give(amount * CurrencyAmount); return 0; }
-    }
+    public class VirtualCurrencyPack { }
 
     public class VirtualCategory { }
 }

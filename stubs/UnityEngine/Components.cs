@@ -6,7 +6,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum ForceMode { Force, Impulse, VelocityChange }
-    public enum WrapMode { Default = 0, Loop = 2 }
+    public enum WrapMode { Loop = 2 }
 
     public class Rigidbody : Component
     {
@@ -46,7 +46,7 @@ namespace UnityEngine
         public static implicit operator int(LayerMask m) { return m.value; }
     }
 
-    /// <summary>No simulation: a ray hits nothing unless the host says so.</summary>
+    /// <summary>No simulation: no colliders are simulated, so every ray misses.</summary>
     public static class Physics
     {
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
@@ -111,10 +111,11 @@ namespace UnityEngine
     [Serializable]
     public class Keyframe
     {
-        public float time, value, inTangent, outTangent;
+        public float time, value;
         public Keyframe() { }
         public Keyframe(float time, float value) { this.time = time; this.value = value; }
-        public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
+        /// <summary>The curve is linear between its keys, so the tangents are not kept.</summary>
+        public Keyframe(float time, float value, float inTangent, float outTangent) : this(time, value) { }
     }
 
     /// <summary>A piecewise-linear curve through its keys.</summary>

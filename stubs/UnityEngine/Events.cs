@@ -1,10 +1,8 @@
-// Stand-in for UnityEngine.Events: UnityAction and UnityEvent.
+// Stand-in for UnityEngine.Events: UnityEvent.
 using System;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
-
     /// <summary>The scene gives no persistent calls and src adds no listeners, so Invoke has none to call.</summary>
     [Serializable]
     public class UnityEvent

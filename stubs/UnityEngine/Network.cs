@@ -8,7 +8,7 @@ namespace UnityEngine
     /// <summary>A player connected to this game's server.</summary>
     public struct NetworkPlayer { }
 
-    public enum NetworkConnectionError { NoError = 0, ConnectionFailed = 15, TooManyConnectedPlayers = 18 }
+    public enum NetworkConnectionError { ConnectionFailed = 15, TooManyConnectedPlayers = 18 }
 
     /// <summary>A network view's state: values written are read back in the same order.</summary>
     public class BitStream

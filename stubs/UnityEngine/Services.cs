@@ -205,13 +205,24 @@ namespace UnityEngine
     /// <summary>Reads file:// URLs and plain paths on this machine at once; anything else gives an empty text.</summary>
     public class WWW : YieldInstruction, IDisposable
     {
+        readonly byte[] bytes;
         public string text { get; private set; }
-        public Texture2D texture { get { return new Texture2D(); } }
+        /// <summary>A new texture of the bytes read (a PNG); blank when nothing was read.</summary>
+        public Texture2D texture
+        {
+            get
+            {
+                Texture2D read = new Texture2D();
+                read.LoadImage(bytes);
+                return read;
+            }
+        }
 
         public WWW(string url)
         {
             string path = url.StartsWith("file://") ? new Uri(url).LocalPath : url;
-            text = File.Exists(path) ? System.Text.Encoding.UTF8.GetString(File.ReadAllBytes(path)) : "";
+            bytes = File.Exists(path) ? File.ReadAllBytes(path) : new byte[0];
+            text = System.Text.Encoding.UTF8.GetString(bytes);
         }
         public void Dispose() { }
     }
