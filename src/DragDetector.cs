@@ -427,6 +427,8 @@ public class DragDetector : MonoBehaviour
 				}else if (GameManager.instance.isSwipeOn && gesture.Phase == ContinuousGesturePhase.Ended && !GameManager.instance.isGameOver) {
 						onUserSwipe ();
 						ResetTouch (gesture.Position);
+						// A practice drag's TimeTester ends here too.
+						temp = false;
 				} else if (gesture.Phase == ContinuousGesturePhase.Ended && GameManager.instance.matchMode == MatchMode.PRACTICE) {
 						// Clearing temp ends the TimeTester loop.
 						temp = false;
@@ -441,8 +443,8 @@ public class DragDetector : MonoBehaviour
 							ResetTouchCurve (gesture.Position);
 						}
 
-						// A swipe held past 0.5 s fires mid-drag and restarts tracking from here.
-						if (Time.time - startTime > 0.5f) {
+						// A swipe held past minTimeForSwipe fires mid-drag and restarts tracking.
+						if (Time.time - startTime > minTimeForSwipe) {
 							onUserSwipe ();
 							ResetTouch (gesture.Position);
 						}

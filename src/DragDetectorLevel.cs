@@ -463,9 +463,9 @@ public class DragDetectorLevel : MonoBehaviour
                     ResetTouchCurve(gesture.Position);
                 }
 
-                // A swipe that is still held fires a shot every 0.5 s and then starts a fresh
-                // stroke.
-                if (Time.time - startTime > 0.5f)
+                // A swipe that is still held fires a shot every minTimeForSwipe seconds and then
+                // starts a fresh stroke.
+                if (Time.time - startTime > minTimeForSwipe)
                 {
                     onUserSwipe();
                     ResetTouch(gesture.Position);

@@ -158,9 +158,9 @@ public class GamePlayView : MonoBehaviour
 		{
 			if(!this.scoreAnimation.isPlaying)
 			{
-				// An x of 0 is the shown position. The clip is played backwards from its end to
-				// slide the panel in. ForwardScoreAnimation expects the other end, at -275.
-				if(this.scoreAnimation.transform.localPosition.x == 0)
+				// An x of 0 is the shown position, rounded as ForwardScoreAnimation rounds -275. The
+				// clip is played backwards from its end to slide the panel in.
+				if(Mathf.RoundToInt(this.scoreAnimation.transform.localPosition.x) == 0)
 				{	
 					SoundManager.instance.PlayGamePlayScoreSliderIn();
 					this.scoreAnimation.GetComponent<Animation>()["GamePlayScore"].speed  = -1;

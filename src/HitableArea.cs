@@ -61,14 +61,21 @@ public class HitableArea : MonoBehaviour
         return false;
     }
 
+    bool isPulsing;
+    float originalAlpha;
+
     public void PlayHitAnimation()
     {
-        StartCoroutine(DoPlayHitAnimation());
+        StopCoroutine("DoPlayHitAnimation");
+        StartCoroutine("DoPlayHitAnimation");
     }
     private IEnumerator DoPlayHitAnimation()
     {
         Color c = sr.color;
-        float originalAlpha = c.a;
+        // A pulse cut short by this one left the sprite opaque, so its recorded alpha is kept.
+        if (!isPulsing)
+            originalAlpha = c.a;
+        isPulsing = true;
         // The sprite is shown fully opaque during the pulse, then restored to its original alpha.
         c.a = 1;
         sr.color = c;
@@ -85,5 +92,6 @@ public class HitableArea : MonoBehaviour
         }
         c.a = originalAlpha;
         sr.color = c;
+        isPulsing = false;
     }
 }

@@ -336,13 +336,13 @@ public class LevelAIPlayer : BaseLevelPlayer
             float ballToRightClamp = Mathf.Abs(LevelBall.Instance.transform.position.x - rigthTargetClamp.position.x);
             int tricky = Random.Range(0, 5);
             // The wide aim only becomes possible after more than six returns in the rally, with a
-            // 1 in 5 chance. It aims away from the clamp nearer the ball.
+            // 1 in 5 chance. It aims to the half of the clamp nearer the ball, up to 2 past it.
             if (tricky == 0 && returnCounter > 6)
             {
                 if (ballToLeftClamp > ballToRightClamp)
                     xPos = Random.Range(leftTargetClamp.position.x + 3.25f, leftTargetClamp.position.x + 8f);
                 else
-                    xPos = Random.Range(rigthTargetClamp.position.x - 8f, rigthTargetClamp.position.x + 3.25f);
+                    xPos = Random.Range(rigthTargetClamp.position.x - 8f, rigthTargetClamp.position.x - 3.25f);
             }
             else if (Random.Range(0, 3) != 0)
             {

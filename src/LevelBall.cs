@@ -217,7 +217,9 @@ public class LevelBall : MonoBehaviour
 
 		SoundManager.instance.PlayBallSpinSoundLevel ();
 		
-		StartCoroutine(DoSpinTheBall());
+		// A spin still running from the last shot would flip this one's side and end it early.
+		StopCoroutine ("DoSpinTheBall");
+		StartCoroutine ("DoSpinTheBall");
 	}
 
 	public void EnablePowerShotParticle()

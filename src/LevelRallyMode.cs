@@ -62,7 +62,9 @@ public class LevelRallyMode : BaseLevel
     {
         base.StartLevel();
         LevelGuider.Instance.Show(new GuideLineType[] { GuideLineType.CONSTRAINT_TIME, GuideLineType.CONSTRAINT_RALLY });
-        LevelManager.Instance.StartService(LevelPlayerType.PLAYER, 0f);
+        // The tutorial serves after its messages instead.
+        if (!(this is LevelRallyModeWithTutorial))
+            LevelManager.Instance.StartService(LevelPlayerType.PLAYER, 0f);
     }
 
     private void SetUpgradeData()

@@ -5,10 +5,7 @@ using UnityEngine;
 /// </summary>
 public class LevelTemp : BaseLevel
 {
-    /// <summary>
-    /// Casts to LevelContinousPointSO, so it needs that asset type rather than LevelTempSO.
-    /// </summary>
-    LevelContinousPointSO so;
+    LevelTempSO so;
 
     #region MonoBehaviour
     public override void OnEnable()
@@ -26,7 +23,7 @@ public class LevelTemp : BaseLevel
     public override void InitLevel(BaseLevelSO levelSO)
     {
         base.InitLevel(levelSO);
-        so = (LevelContinousPointSO)levelSO;
+        so = (LevelTempSO)levelSO;
     }
     public override void StartLevel()
     {

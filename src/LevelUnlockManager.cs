@@ -114,7 +114,7 @@ public class LevelUnlockManager : MonoBehaviour
 
 	void OnRegionCompleted ()
 	{
-		// No upper bound; GetCurrentRegion then indexes past the last region.
+		// No upper bound; past the last region GetCurrentRegion gives the last one.
 		regionsData.currentRegionIndex++;
 	}
 }

@@ -24,9 +24,12 @@ public class RegionsData : ScriptableObject
 		LoadCurrentRegionIndex ();
 	}
 
+	/// <summary>
+	/// With every region complete the index equals regions.Length, and the last region is given.
+	/// </summary>
 	public Region GetCurrentRegion ()
 	{
-		return regions [currentRegionIndex];
+		return regions [currentRegionIndex < regions.Length ? currentRegionIndex : regions.Length - 1];
 	}
 
 	public int GetTickets ()

@@ -173,7 +173,7 @@ public class TennisPlayers : MonoBehaviour
         if (!GameManager.instance.isPlayerTurn)
             dist = Mathf.Abs(TableTennisBall.instance.GetTransform().position.y - ballPrediction.position.y);
         else
-            dist = Mathf.Abs(TableTennisBall.instance.GetTransform().position.z - TableTennisBall.instance.net.position.z);
+            dist = Mathf.Abs(TableTennisBall.instance.GetTransform().position.z - ballPrediction.position.z);
         while (Time.timeScale < GameManager.instance.gameSpeed && isPowerShotActived)
         {
             float cDist = 0f;
@@ -436,7 +436,7 @@ public class TennisPlayers : MonoBehaviour
     {
         if (player == Player.AI && !GameManager.instance.isServiceOver && ScoreControler.instance.collisionCounter < 2)
             return true;
-        if (player == Player.AI && !GameManager.instance.isServiceOver && ScoreControler.instance.collisionCounter < 2)
+        if (player == Player.PLAYER && !GameManager.instance.isServiceOver && ScoreControler.instance.collisionCounter < 2)
             return true;
 
         return false;

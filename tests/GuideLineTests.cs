@@ -112,6 +112,9 @@ namespace TableTennisTests
             Game game = TutorialsOpen();
             game.Do("call TicketBoxButton OnTicketBoxClicked");
             game.Do("call TicketHintView OnButtonClicked");
+            int serves = 0;
+            LevelManager.OnServiceStarted serve = player => serves++;
+            LevelManager.onServiceStarted += serve;
             game.Play(9);
             Assert.Equal(Guider().msgs.moveBat, Message());
             Tap(game);
@@ -128,7 +131,10 @@ namespace TableTennisTests
             Assert.Equal(Guider().msgs.moveBatAgainFeedback, Message());
             Tap(game);
             Assert.Equal(Guider().msgs.serveBall, Message());
+            Assert.Equal(0, serves);
             Tap(game);
+            LevelManager.onServiceStarted -= serve;
+            Assert.Equal(1, serves);
             Assert.True(PracticeModeManager.instance.ServiceAnimationStraightForLevel.activeSelf);
             game.Do("drag 100 200 1200 200");
             Assert.False(PracticeModeManager.instance.ServiceAnimationStraightForLevel.activeSelf);

@@ -106,6 +106,27 @@ namespace TableTennisTests
         }
 
         [Fact]
+        public void AHardAIAimsWideOnlyTowardsTheBallsSide()
+        {
+            Game game = Game.WithProgress(2, 1, 1);
+            BaseLevelSO so = LevelUnlockManager.instance.regionsData.regions[0].levels[3].subLevels[0].levelSO;
+            so.difficultyLevel = DifficultyLevel.HARD;
+            try
+            {
+                game.Play(3);
+                game.Contacts(Game.PlayerHits, Game.OnPlayerHalf, Game.OnAIHalf);
+                for (int i = 0; i < 30; i++)
+                {
+                    game.Contacts(Game.AIHits);
+                    // the ball is midway between the clamps: never past the right one
+                    Assert.InRange(LevelAIPlayer.Instance.ballPrediction.position.x, LevelAIPlayer.Instance.leftTargetClamp.position.x - 2, LevelAIPlayer.Instance.rigthTargetClamp.position.x);
+                    game.Contacts(Game.OnPlayerHalf, Game.PlayerHits, Game.OnAIHalf);
+                }
+            }
+            finally { so.difficultyLevel = DifficultyLevel.EASY; }
+        }
+
+        [Fact]
         public void AnInstructionLeavesTheScreenWithItsObject()
         {
             Game game = new Game();
