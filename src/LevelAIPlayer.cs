@@ -336,7 +336,7 @@ public class LevelAIPlayer : BaseLevelPlayer
             float ballToRightClamp = Mathf.Abs(LevelBall.Instance.transform.position.x - rigthTargetClamp.position.x);
             int tricky = Random.Range(0, 5);
             // The wide aim only becomes possible after more than six returns in the rally, with a
-            // 1 in 5 chance. It aims to the half of the clamp nearer the ball, up to 2 past it.
+            // 1 in 5 chance. It aims 3.25 to 8 in from the clamp farther from the ball.
             if (tricky == 0 && returnCounter > 6)
             {
                 if (ballToLeftClamp > ballToRightClamp)
