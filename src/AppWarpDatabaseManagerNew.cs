@@ -186,10 +186,13 @@ public class AppWarpDatabaseManagerNew : MonoBehaviour
         
         Debug.LogError("ON UPDATE DATA FAILED");
 
+        // The document was read and its energy is counted up here; the next energy save sends it.
+        isDataLoaded = true;
+        LevelUnlockManager.instance.OnPlayerDataRecieved();
     }
     private void OnGetUserFail(Exception obj)
     {        
-        appWarpManager.userService.CreateUser(userId, userId, userId + "@device.example", new UnityCallBack(OnDeviceUserCreated, OnFail));
+        appWarpManager.userService.CreateUser(userId, NewPassword(), userId + "@device.example", new UnityCallBack(OnDeviceUserCreated, OnFail));
     }    
 
     private void OnDeviceUserCreated(object response)
@@ -235,7 +238,21 @@ public class AppWarpDatabaseManagerNew : MonoBehaviour
 
     private void OnFBGetUserFail(Exception e)
     {
-        appWarpManager.userService.CreateUser(userId, userId, userId + "@fb.com", new UnityCallBack(OnFbUserCreated, OnFail));
+        appWarpManager.userService.CreateUser(userId, NewPassword(), userId + "@fb.com", new UnityCallBack(OnFbUserCreated, OnFail));
+    }
+
+    /// <summary>
+    /// A random password for a new user: the game finds its user by name and never signs in with
+    /// the password, so none is kept.
+    /// </summary>
+    public static string NewPassword()
+    {
+        byte[] secret = new byte[24];
+        using (System.Security.Cryptography.RandomNumberGenerator random = System.Security.Cryptography.RandomNumberGenerator.Create())
+        {
+            random.GetBytes(secret);
+        }
+        return Convert.ToBase64String(secret);
     }
 
     private void OnFbUserCreated(object response)
@@ -253,6 +270,8 @@ public class AppWarpDatabaseManagerNew : MonoBehaviour
     private void OnGiftDistributeFail(Exception e)
     {
         Debug.LogError("Exception : " + e);
+        // The gifts are an extra; the new user is linked to its document all the same.
+        UpdateUserProfile(serverUser, userName, documentId, OnFbProfileUpdateSuccess, OnFail);
     }
 
     private void OnFbProfileUpdateSuccess(object response)

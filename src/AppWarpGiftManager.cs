@@ -70,7 +70,7 @@ public class AppWarpGiftManager : MonoBehaviour
     
     public void CreateUser(string name, Action<object> onSuccess, Action<Exception> onException)
     {        
-        appWarpManager.userService.CreateUser(name, name, name + "@fb.com", new UnityCallBack(onSuccess, onException));
+        appWarpManager.userService.CreateUser(name, AppWarpDatabaseManagerNew.NewPassword(), name + "@fb.com", new UnityCallBack(onSuccess, onException));
     }
 
     public void UpdateUserProfile(com.shephertz.app42.paas.sdk.csharp.user.User user, string docId, Action<object> onSuccess, Action<Exception> onException)

@@ -147,6 +147,12 @@ public class AppWarpLevelManager : MonoBehaviour
         WWW progressRequest = new WWW(url);
         yield return progressRequest;
 
+        // A failed download saves and applies nothing, as a failed file lookup does.
+        if (!string.IsNullOrEmpty(progressRequest.error))
+        {
+            yield break;
+        }
+
         ES2.Save(progressRequest.text, (getRalativePath()+ "?encrypt=true&password=" + pass));
         levelDataStructure = JsonConvert.DeserializeObject<LevelDataStructure>(progressRequest.text);
 

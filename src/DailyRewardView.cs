@@ -7,6 +7,9 @@ public class DailyRewardView : MonoBehaviour
     public int currentDay;
     public List<DailyRewardItem> dailyRewards;
     public GameObject panelLoading;
+    // The day index and date before a claim, put back when its save fails.
+    private int claimedDayIndex;
+    private string claimedLoginDateTime;
     public void CheckForDailyReward()
     {
         if (DataManager.instance.levelPlayerData.rewardDayIndex == -1)
@@ -51,6 +54,8 @@ public class DailyRewardView : MonoBehaviour
     public void OnClaim()
     {
         panelLoading.SetActive(true);
+        claimedDayIndex = DataManager.instance.levelPlayerData.rewardDayIndex;
+        claimedLoginDateTime = DataManager.instance.levelPlayerData.lastLoginDateTime;
         if (currentDay == 0)
         {
             DataManager.instance.levelPlayerData.rewardDayIndex = 1;
@@ -78,6 +83,11 @@ public class DailyRewardView : MonoBehaviour
     private void OnUpdateDataFailed(Exception e)
     {
         Debug.LogError("Something Went Wrong");
+        // Nothing of the claim stays, so claiming again gives the reward once.
+        DataManager.instance.levelPlayerData.rewardDayIndex = claimedDayIndex;
+        DataManager.instance.levelPlayerData.lastLoginDateTime = claimedLoginDateTime;
+        DataManager.instance.levelPlayerData.PC = DataManager.instance.levelPlayerData.PC - dailyRewards[currentDay].reward.pc;
+        DataManager.instance.levelPlayerData.SC = DataManager.instance.levelPlayerData.SC - dailyRewards[currentDay].reward.sc;
         panelLoading.SetActive(false);
     }
 }

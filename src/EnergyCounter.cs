@@ -54,7 +54,11 @@ public class EnergyCounter : MonoBehaviour
         StartCoroutine(EnergyCountDown(time));
         yield return new WaitForSecondsRealtime(time);
 
+        // The point is added to the player's energy as it is now, then saved and shown.
+        currentEnergy = DataManager.instance.levelPlayerData.energy;
         currentEnergy++;
+        DataManager.instance.levelPlayerData.energy = currentEnergy;
+        energyText.text = currentEnergy.ToString();
 
         if (currentEnergy >= maxEnergy)
         {
@@ -63,8 +67,11 @@ public class EnergyCounter : MonoBehaviour
         }
         else
         {
+            // The next point is counted from when this one was due.
+            DataManager.instance.levelPlayerData.energyTime = (lastEnergyUpdateTime + energyUpdateTimeInSeconds).ToString();
             CalculateNextEnergy();
         }
+        DataManager.instance.levelPlayerData.UpdateEnergyData();
 
     }
     IEnumerator EnergyCountDown(long time)

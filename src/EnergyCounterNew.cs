@@ -63,6 +63,8 @@ public class EnergyCounterNew : MonoBehaviour
     private void OnUpdateDataFailed(Exception e)
     {
         Debug.Log("Exception : " + e);
+        // The energy stays counted here and goes with the next save; the countdown goes on.
+        OnUpdateDataSuccess(null);
     }
     IEnumerator StartTimer()
     {

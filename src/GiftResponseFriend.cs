@@ -8,6 +8,8 @@ public class GiftResponseFriend : MonoBehaviour
     public Text playerName;
     public GiftView giftView;
     string playerId;
+    // The refill time before a claim, put back when its save fails.
+    string claimedEnergyTime;
 
     void OnEnable()
     {
@@ -27,6 +29,7 @@ public class GiftResponseFriend : MonoBehaviour
     }
     void UpdatePlayerData()
     {
+        claimedEnergyTime = DataManager.instance.levelPlayerData.energyTime;
         DataManager.instance.levelPlayerData.energy++;
         if (DataManager.instance.levelPlayerData.energy >= 5)
         {
@@ -44,6 +47,9 @@ public class GiftResponseFriend : MonoBehaviour
 
     void OnUpdateDataFailed(System.Exception e)
     {
+        // The energy goes back, so claiming again gives it once.
+        DataManager.instance.levelPlayerData.energy--;
+        DataManager.instance.levelPlayerData.energyTime = claimedEnergyTime;
         giftView.loadingPanel.SetActive(false);
         Debug.Log("Exception : " + e);
     }

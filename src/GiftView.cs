@@ -197,10 +197,17 @@ public class GiftView : MonoBehaviour
     }
 
     /// <summary>
-    /// Uses fbFriends as fetched by an earlier tab and makes no fetch of its own.
+    /// Uses fbFriends as fetched by an earlier tab; while there is none (a fetch failed or has not
+    /// answered yet), it fetches them itself and lists the gifts then.
     /// </summary>
     void GetReceivedGifts()
     {
+        if (fbFriends == null)
+        {
+            loadingPanel.SetActive(true);
+            AppWarpManager.Instance.appWarpGiftManager.GetFacebookFriends(response => { fbFriends = (Social)response; GetReceivedGifts(); }, new Action<Exception>(OnFBFrinedFail));
+            return;
+        }
         loadingPanel.SetActive(false);
         int itemAdded = 0;
         for (int i=0;i<fbFriends.GetFriendList().Count;i++)
@@ -314,6 +321,7 @@ public class GiftView : MonoBehaviour
     private void OnFBFrinedFail(Exception obj)
     {
         Debug.LogError("=== OnFBFrinedFail " + obj);
+        loadingPanel.SetActive(false);
     }
 
     void OnReceivedRequestFreindSuccess(object response)

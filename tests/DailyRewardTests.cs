@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.IO;
 using Xunit;
 
 namespace TableTennisTests
@@ -46,6 +47,29 @@ namespace TableTennisTests
             Assert.Equal(100, DataManager.instance.levelPlayerData.PC);
             game.Do("call LevelSelectionView ShowView");
             Assert.DoesNotContain("[DailyRewardView]", game.Screen());
+        }
+
+        [Fact]
+        public void AClaimTheServerDoesNotTakeGivesNothingAndCanBeMadeAgain()
+        {
+            Game game = new Game();
+            game.Do("call LevelSelectionView ShowView");
+            string storeFile = Path.Combine(game.dataFolder, "App42Server.json");
+            string store = File.ReadAllText(storeFile);
+            File.WriteAllText(storeFile, "down");
+            game.Do("call DailyRewardView OnClaim");
+            game.Do("run 0.2");
+            AssertToday(game, 1);
+            Assert.Equal(0, DataManager.instance.levelPlayerData.PC);
+            Assert.Equal(-1, DataManager.instance.levelPlayerData.rewardDayIndex);
+
+            File.WriteAllText(storeFile, store);
+            game.Do("call DailyRewardView OnClaim");
+            game.Do("run 0.2");
+            Assert.Equal(100, DataManager.instance.levelPlayerData.PC);
+            game.Restart();
+            Assert.Equal(100, DataManager.instance.levelPlayerData.PC);
+            Assert.Equal(1, DataManager.instance.levelPlayerData.rewardDayIndex);
         }
 
         [Fact]

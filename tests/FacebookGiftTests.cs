@@ -57,6 +57,7 @@ namespace TableTennisTests
             JObject users = (JObject)Store()["users"];
             Assert.Equal(document, (string)users["fbA"]["profile"]["lastName"]);
             Assert.Equal("Asha Rao", (string)users["fbA"]["profile"]["firstName"]);
+            Assert.NotEqual("fbA", (string)users["fbA"]["password"]);
             Assert.Null(users["deviceA"]);
             Assert.Equal(1, DataManager.instance.GetIntPrefData("IS_FB_LOGGEDIN"));
 
@@ -125,6 +126,36 @@ namespace TableTennisTests
             a.Restart();
             Assert.Equal(5, DataManager.instance.levelPlayerData.energy);
             Assert.Equal(77, DataManager.instance.levelPlayerData.SC);
+        }
+
+        [Fact]
+        public void WhatTheServerFailsToAnswerCanBeAskedAgainAndGivesTheEnergyOnce()
+        {
+            Game game = Linked("deviceA", "fbA", "Asha", "fbB");
+            DataManager.instance.levelPlayerData.energy = 3;
+            DataManager.instance.SetStringPrefData("fbB", "1000");  // fbB was asked and has given
+            GiftView view = (GiftView)TableTennisHost.Host.Find("GiftView");
+            string store = File.ReadAllText(server);
+
+            // the server is down: the friends do not come and the panel is free again
+            File.WriteAllText(server, "down");
+            game.Do("show GiftView");
+            game.Do("run 0.2");
+            Assert.False(view.loadingPanel.activeSelf);
+            File.WriteAllText(server, store);
+            game.Do("call GiftView OnReceivedGiftFromFriends");
+            game.Do("run 0.2");
+            Assert.Contains("GiftResponseFriend(Clone)/playerName: \"fbB\"", game.Screen());
+
+            File.WriteAllText(server, "down");
+            game.Do("call GiftResponseFriend OnClaimGift");
+            game.Do("run 0.2");
+            Assert.Equal(3, DataManager.instance.levelPlayerData.energy);
+            File.WriteAllText(server, store);
+            game.Do("call GiftResponseFriend OnClaimGift");
+            game.Do("run 0.2");
+            Assert.Equal(4, DataManager.instance.levelPlayerData.energy);
+            Assert.Equal(4, (int)Store()["storage"]["TEST"]["Levels"][AppWarpManager.Instance.appWarpDatabaseManager.documentId]["energy"]);
         }
 
         [Fact]

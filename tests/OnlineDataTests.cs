@@ -27,6 +27,7 @@ namespace TableTennisTests
             Assert.True(database.isDataLoaded);
             JObject user = (JObject)Store(game)["users"][SystemInfo.deviceUniqueIdentifier];
             Assert.Equal(database.documentId, (string)user["profile"]["lastName"]);
+            Assert.NotEqual(SystemInfo.deviceUniqueIdentifier, (string)user["password"]);
             JObject document = Document(game);
             Assert.Equal(5, (int)document["energy"]);
             Assert.Equal("-1", (string)document["energyTime"]);
@@ -95,6 +96,25 @@ namespace TableTennisTests
             Assert.Equal("-1", DataManager.instance.levelPlayerData.energyTime);
         }
 
+        [Fact]
+        public void OfflineEnergyTheServerDoesNotTakeStillLoadsThePlayer()
+        {
+            Game first = new Game();
+            LevelPlayerData data = DataManager.instance.levelPlayerData;
+            data.OnLevelPlayedCompleted(0, 1);
+            data.energy = 2;
+            data.energyTime = (Now() - 65 * 60).ToString();
+            data.UpdateEnergyData();
+            // the server takes no more changes: its store cannot be written
+            Directory.CreateDirectory(Path.Combine(first.dataFolder, "App42Server.json.tmp"));
+
+            first.Restart();
+            Assert.Equal(4, DataManager.instance.levelPlayerData.energy);
+            Assert.Equal("2", Document(first)["energy"].ToString());
+            Assert.True(AppWarpManager.Instance.appWarpDatabaseManager.isDataLoaded);
+            Assert.Equal(1, LevelUnlockManager.instance.noOfLevelCleared);
+        }
+
         static void ChangeServerConfig(Game game, string version)
         {
             string storeFile = Path.Combine(game.dataFolder, "App42Server.json");
@@ -124,6 +144,25 @@ namespace TableTennisTests
             Assert.Equal(7, level.subLevels[0].levelSO.targetPoint);
             Assert.Equal(0, level.ticketOnIndex);
             Assert.Equal(999, GuiManager.instance.dailyRewardView.dailyRewards[0].reward.pc);
+        }
+
+        [Fact]
+        public void AFailedDownloadKeepsTheLocalConfig()
+        {
+            Game first = new Game();
+            string storeFile = Path.Combine(first.dataFolder, "App42Server.json");
+            JObject store = Store(first);
+            File.Delete(Path.Combine(storeFile + ".files", (string)store["uploads"][0]["file"]));
+            store["uploads"][0]["description"] = "2";
+            File.WriteAllText(storeFile, store.ToString());
+
+            first.Restart();
+            Assert.Empty(Engine.errors);
+            store = Store(first);
+            store["uploads"][0]["description"] = "1";
+            File.WriteAllText(storeFile, store.ToString());
+            first.Restart();
+            Assert.True(AppWarpManager.Instance.appWarpLevelsManager.isDataLoaded);
         }
 
         [Fact]

@@ -207,6 +207,8 @@ namespace UnityEngine
     {
         readonly byte[] bytes;
         public string text { get; private set; }
+        /// <summary>Why nothing was read (the file is not there); null when it was read.</summary>
+        public string error { get; private set; }
         /// <summary>A new texture of the bytes read (a PNG); blank when nothing was read.</summary>
         public Texture2D texture
         {
@@ -222,6 +224,7 @@ namespace UnityEngine
         {
             string path = url.StartsWith("file://") ? new Uri(url).LocalPath : url;
             bytes = File.Exists(path) ? File.ReadAllBytes(path) : new byte[0];
+            error = File.Exists(path) ? null : "Cannot open " + url;
             text = System.Text.Encoding.UTF8.GetString(bytes);
         }
         public void Dispose() { }
