@@ -204,7 +204,7 @@ public class AchievementsData
 			IsStarsClaimed = new List<bool>{false,false,false},
 			RewardOnStars = new List<int>{1000,5000,15000},
 			Title = "Stadium King",
-			StarsDiscription = new List<string>{"Win 30 Matches In Standium Environment","Win 100 Matches In Drawing Environment","Win 150 Matches In Drawing Environment"},
+			StarsDiscription = new List<string>{"Win 30 Matches In Stadium Environment","Win 100 Matches In Stadium Environment","Win 150 Matches In Stadium Environment"},
 			IsPercentageBased = true
 		});
 		_achievements.Add (new Achievement {			

@@ -45,7 +45,7 @@ public class CoinAnimation : MonoBehaviour
 
         // Turns the root to face the target, so the sideways curve offset on childCoin bends the
         // path across the flight line.
-        Vector3 direction = (targetRectTransform.anchoredPosition - rect.anchoredPosition);
+        Vector3 direction = (targetRectTransform.transform.position - pos);
         rect.rotation = Quaternion.LookRotation(Vector3.forward, direction);
         childCoin.eulerAngles = Vector3.zero;
         starParticle.SetActive(true);

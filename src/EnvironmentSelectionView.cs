@@ -29,9 +29,8 @@ public class EnvironmentSelectionView : MonoBehaviour
 
     void OnDisable()
     {
-        // Disabling this view reloads scene index 1 before it hides the rooms, so every path that
-        // switches this object off also reloads that scene.
-        Application.LoadLevel(1);
+        // Every path that switches this object off leaves the next opening on the room last chosen.
+        selectedRoomIndex = GetLastActivetedRoomID();
 
         foreach (var gObj in rooms)
         {
@@ -98,6 +97,8 @@ public class EnvironmentSelectionView : MonoBehaviour
 
     public void OnSlideLeft() 
     {
+        if (isAnimationRunning)
+            return;
         SoundManager.instance.PlayButtonClickDuo();
 
         selectedRoomIndex--;
@@ -110,6 +111,8 @@ public class EnvironmentSelectionView : MonoBehaviour
 
     public void OnSlideRight()
     {
+        if (isAnimationRunning)
+            return;
         SoundManager.instance.PlayButtonClickDuo();
 
         selectedRoomIndex++;
@@ -119,6 +122,8 @@ public class EnvironmentSelectionView : MonoBehaviour
 
     public void SelectRoom()
     {
+        if (isAnimationRunning)
+            return;
         SoundManager.instance.PlayButtonClickDuo();
 
         activatedRoom = selectedRoomIndex;
@@ -142,6 +147,8 @@ public class EnvironmentSelectionView : MonoBehaviour
 
     public void CancelSelection()
     {
+        if (isAnimationRunning)
+            return;
         SoundManager.instance.PlayButtonClickDuo();
 
         GuiManager.instance.topBarView.ReverseAnimation(0.6f);

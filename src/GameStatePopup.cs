@@ -410,7 +410,7 @@ public class GameStatePopup : MonoBehaviour
             i += rate * Time.deltaTime;
             content.localScale = Vector3.Lerp(initScale, targetScale, thisCurve.Evaluate(i));
             content.localEulerAngles = Vector3.Lerp(initRotation, targetRotation, thisCurve.Evaluate(i));
-            thisPanel.alpha = Mathf.Lerp(initAlpha, targetAlpha, actCurve.Evaluate(i));
+            thisPanel.alpha = Mathf.Lerp(initAlpha, targetAlpha, thisCurve.Evaluate(i));
             yield return 0;
         }
         // Particles are restarted only after the open animation has finished.

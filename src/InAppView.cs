@@ -124,7 +124,7 @@ public class InAppView : MonoBehaviour
         Vector3 initScale, targetScale;
         Vector3 initRotation, targetRotation;
         float initAlpha, targetAlpha;
-        AnimationCurve thisCurve = deactCurve;
+        AnimationCurve thisCurve = enableCurve;
 
         initScale = new Vector3(3f, 3f, 1f);
         targetScale = Vector3.one;
@@ -143,7 +143,7 @@ public class InAppView : MonoBehaviour
             targetRotation = new Vector3(0f, 0f, 120f);
             initAlpha = 1f;
             targetAlpha = 0f;
-            thisCurve = enableCurve;
+            thisCurve = deactCurve;
         }
 
         // itemPanel alpha follows thisPanel on every frame.

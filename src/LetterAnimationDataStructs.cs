@@ -91,6 +91,7 @@ public class LetterAnimation
 	{
 		this.m_action_index = 0;
 		this.m_action_progress = 0;
+		this.m_reverse = false;
 
 		// Only loops that start at action 0 become active here; others are picked up by later
 		// UpdateLoopList calls.

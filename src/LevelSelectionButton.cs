@@ -21,6 +21,7 @@ public class LevelSelectionButton : MonoBehaviour
     private int id;
     private bool canPlay;
     private Coroutine buttonAnimation;
+    private Vector3 restRotation, restPos1, restPos2;
 
     public void SetButtonDetail(int id, RectTransform lastRect)
     {
@@ -79,9 +80,16 @@ public class LevelSelectionButton : MonoBehaviour
 
     public void AnimateBat()
     {
-        // Stopping the running spin first keeps two coroutines from writing the same transforms.
+        // Stopping the running spin first keeps two coroutines from writing the same transforms;
+        // the new spin starts from the pose taken before the first one, not from mid-spin.
         if (buttonAnimation != null)
             StopCoroutine(buttonAnimation);
+        else
+        {
+            restRotation = backgroundImage.transform.eulerAngles;
+            restPos1 = wing1.transform.localPosition;
+            restPos2 = wing2.transform.localPosition;
+        }
         buttonAnimation = StartCoroutine(RotateBat());
     }
 
@@ -161,11 +169,11 @@ public class LevelSelectionButton : MonoBehaviour
     {
         float i = 0;
         float rate = 2f;
-        Vector3 curretRotation = backgroundImage.transform.eulerAngles;
+        Vector3 curretRotation = restRotation;
         Vector3 targetRotation = curretRotation + Vector3.up * 360;
 
-        Vector3 pos1 = wing1.transform.localPosition;
-        Vector3 pos2 = wing2.transform.localPosition;
+        Vector3 pos1 = restPos1;
+        Vector3 pos2 = restPos2;
         // At rate 2 the spin takes about half a second; i can pass 1 on the last frame, and Lerp
         // clamps it so the turn ends at 360.
         while (i < 1.0f)

@@ -83,12 +83,12 @@ public class PopUpInOutAnimation : MonoBehaviour
         // Stopping first keeps an in-animation and an out-animation from fighting over the same
         // scale.
         StopAllCoroutines();
-        StartCoroutine(AnimateAll(startScale, endScale, speed, colorCurve, scaleCurve, action, deactivateSelf));
+        if (!ignorBlackBG)
+            StartCoroutine(AnimateAll(startScale, endScale, speed, colorCurve, scaleCurve, action, deactivateSelf));
 
         if (ignorBlackBG)
         {
-            // With ignorBlackBG both coroutines run together, so the callback fires twice and the
-            // background is still tinted by AnimateAll.
+            // With ignorBlackBG only the scale is animated, so the background keeps its colour.
             StartCoroutine(AnimateAllWithoutBlackBg(startScale, endScale, speed, colorCurve, scaleCurve, action, deactivateSelf));
         }
     }

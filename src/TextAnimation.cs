@@ -13,6 +13,14 @@ public class TextAnimation : MonoBehaviour
 
 	public AnimationCurve scaleCurve;
 
+	Color endColor;
+
+	void Awake ()
+	{
+		// Taken once, so a fade cut off by a disable does not become the next fade's target.
+		endColor = text.color;
+	}
+
 	void OnEnable ()
 	{
 		StartCoroutine (AnimationOfText ());
@@ -23,13 +31,12 @@ public class TextAnimation : MonoBehaviour
 		float rate = 1.0f / animationTime;
 		float i = 0.0f;
 
-		Color endColor = text.color;
-		Color startColor = text.color;
+		Color startColor = endColor;
 
 		startColor.a = 0;
 
 		// i can overshoot 1 on the last frame; Color.Lerp clamps it, so the final colour is the
-		// one the text had at start.
+		// one the text had when it woke.
 		while (i < 1.0f) {
 			i += Time.deltaTime * rate;
 

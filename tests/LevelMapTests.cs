@@ -39,6 +39,22 @@ namespace TableTennisTests
         }
 
         [Fact]
+        public void ALockedLevelClickedAgainMidSpinEndsWhereItStarted()
+        {
+            Game game = new Game();
+            game.Do("call LevelSelectionView ShowView");
+            LevelSelectionButton button = Buttons()[1];
+            Vector3 wing1 = button.wing1.transform.localPosition, wing2 = button.wing2.transform.localPosition;
+            game.Do("call LevelSelectionButton#1 OnLevelButtonClicked");
+            game.Do("run 0.2");
+            game.Do("call LevelSelectionButton#1 OnLevelButtonClicked");
+            game.Do("run 1");
+            Assert.Equal(wing1, button.wing1.transform.localPosition);
+            Assert.Equal(wing2, button.wing2.transform.localPosition);
+            Assert.Equal(0, button.backgroundImage.transform.eulerAngles.y % 360, 2);
+        }
+
+        [Fact]
         public void SavedProgressOpensTheMapUpToTheNextLevel()
         {
             Game game = StartWithProgress(1, 1, 1);

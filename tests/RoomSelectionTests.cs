@@ -46,9 +46,9 @@ namespace TableTennisTests
             Assert.Equal(1, PlayerPrefs.GetInt("SelectedRoomID"));
             Assert.Contains("roomSelectedPanel/label: \"Stadium has been selected.\"", game.Screen());
             Assert.Contains("Design event : EnvironmentUsed:Stadium", log.ToString());
-            // hiding the view reloads the game's scene: the menus are made afresh
+            // hiding the view goes back to the selection panel, in the same menus
             game.Do("run 1");
-            Assert.True(menus == null);
+            Assert.True(menus == GuiManager.instance);
             Assert.DoesNotContain("[EnvironmentSelectionView]", game.Screen());
 
             game.Play(0);
@@ -73,6 +73,23 @@ namespace TableTennisTests
         }
 
         [Fact]
+        public void ArrowsAndSelectWaitForTheRoomOnItsWay()
+        {
+            Game game = new Game();
+            Open(game);
+            game.Do("call EnvironmentSelectionView OnSlideRight");
+            game.Do("call EnvironmentSelectionView OnSlideRight");
+            game.Do("call EnvironmentSelectionView SelectRoom");
+            game.Do("call EnvironmentSelectionView CancelSelection");
+            game.Do("run 3.5");
+            Assert.Contains("labelTitle: \"[ Stadium ]\"", game.Screen());
+            Assert.False(PlayerPrefs.HasKey("SelectedRoomID"));
+            game.Do("call EnvironmentSelectionView SelectRoom");
+            Assert.Equal(1, PlayerPrefs.GetInt("SelectedRoomID"));
+            Assert.Contains("roomSelectedPanel/label: \"Stadium has been selected.\"", game.Screen());
+        }
+
+        [Fact]
         public void CancelTheTopBarsBackAndEscapeKeepTheSavedRoom()
         {
             Game game = new Game();
@@ -86,6 +103,7 @@ namespace TableTennisTests
                 game.Do(back);
                 game.Do("run 1");
                 Assert.DoesNotContain("[EnvironmentSelectionView]", game.Screen());
+                Assert.Contains("GuiManager/selectionPanel: [SelectionView]", game.Screen());
                 Assert.Equal(2, PlayerPrefs.GetInt("SelectedRoomID"));
             }
             Assert.Empty(Engine.errors);

@@ -152,13 +152,15 @@ namespace UnityEngine
 
         static void Deactivate(GameObject go)
         {
+            // the children active before this object's OnDisable, which may switch some of them off
+            Transform[] children = go.transform.children.Where(child => child.gameObject.activeSelf).ToArray();
             foreach (Component c in go.components.ToArray())
             {
                 MonoBehaviour mb = c as MonoBehaviour;
                 if (mb != null && mb.enabledCalled) { mb.enabledCalled = false; Send(mb, "OnDisable"); }
             }
-            foreach (Transform child in go.transform.children.ToArray())
-                if (child.gameObject.activeSelf) Deactivate(child.gameObject);
+            foreach (Transform child in children)
+                Deactivate(child.gameObject);
         }
 
         static void Wake(Component c)

@@ -38,8 +38,8 @@ namespace Bomberman.UI
             }
 
             image = gameObject.GetComponent<Image>();
-            // Throws if the GameObject has no Image, even when colorChangeEffect is off.
-            mainColor = image.color;
+            if (image != null)
+                mainColor = image.color;
         }
 
         void OnEnable()
