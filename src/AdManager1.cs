@@ -252,6 +252,7 @@ public class AdManager1 : Singleton<AdManager1>, IInterstitialAdListener,IReward
         {
 			tempCollider.SetActive (true);
 			Debug.Log ("Vedio Available");
+			Appodeal.show (adType);
         }
         else
         {
@@ -287,6 +288,8 @@ public class AdManager1 : Singleton<AdManager1>, IInterstitialAdListener,IReward
 		}else
 		if (Appodeal.isLoaded (Appodeal.INTERSTITIAL)) {
 			Appodeal.show (Appodeal.INTERSTITIAL);
+		}else{
+			tempCollider.SetActive (false);
 		}
 		return ;
 	}
@@ -395,6 +398,9 @@ public class AdManager1 : Singleton<AdManager1>, IInterstitialAdListener,IReward
 
     public void onRewardedVideoClosed(bool finished)
     {
+		// Closed before its end: no finish handler comes to disable the collider.
+		if (!finished)
+			tempCollider.SetActive (false);
     }
 
     #endregion

@@ -428,7 +428,7 @@ public class AnalyticsManager : MonoBehaviour {
 		case PlayerLevel.INTERSTATE:
 			param.Add(AnalyticsConstants.CAREER_LEVEL, AnalyticsConstants.INTERSTATE);
 			param.Add(AnalyticsConstants.TOURNAMENT_NO, AnalyticsConstants.INTERSTATE_TOURNAMENT + tournamentNo);
-			param.Add(AnalyticsConstants.MATCH_NO, AnalyticsConstants.INTERSTATE_TOURNAMENT + tournamentNo + AnalyticsConstants.INTERNATIONAL_TOURNAMENT_MATCH + matchNo);
+			param.Add(AnalyticsConstants.MATCH_NO, AnalyticsConstants.INTERSTATE_TOURNAMENT + tournamentNo + AnalyticsConstants.INTERSTATE_TOURNAMENT_MATCH + matchNo);
 			break;
 		case PlayerLevel.CONTINENTAL:
 			param.Add(AnalyticsConstants.CAREER_LEVEL, AnalyticsConstants.CONTINENTAL);
@@ -486,7 +486,7 @@ public class AnalyticsManager : MonoBehaviour {
 			matchName = AnalyticsConstants.STATE_TOURNAMENT + tournamentNo + AnalyticsConstants.STATE_TOURNAMENT_MATCH + matchNo;
 			break;
 		case PlayerLevel.INTERSTATE:
-			matchName = AnalyticsConstants.INTERSTATE_TOURNAMENT + tournamentNo + AnalyticsConstants.INTERNATIONAL_TOURNAMENT_MATCH + matchNo;
+			matchName = AnalyticsConstants.INTERSTATE_TOURNAMENT + tournamentNo + AnalyticsConstants.INTERSTATE_TOURNAMENT_MATCH + matchNo;
 			break;
 		case PlayerLevel.CONTINENTAL:
 			matchName = AnalyticsConstants.CONTINENTAL_TOURNAMENT + tournamentNo + AnalyticsConstants.CONTINENTAL_TOURNAMENT_MATCH + matchNo;

@@ -37,10 +37,13 @@ public class FacebookManager1 : MonoBehaviour {
 	// Update is called once per frame
 	void Update ()
 	{
-		// A Space key press grants the invite reward for five friends without any Facebook call.
+		// In the editor only, a Space key press grants the invite reward for five friends without any
+		// Facebook call.
+		#if UNITY_EDITOR
 		if (Input.GetKeyDown (KeyCode.Space)) {
 			TestMethod ();
 		}
+		#endif
 	}
 
 

@@ -44,19 +44,17 @@ public class FlurryManager : MonoBehaviour
 	
 	void OnApplicationQuit ()
 	{
-		// Stored total is the loaded value plus time since the current scene loaded, so a run that
-		// changed scenes counts only from its last scene load; e.g. 120 stored and 30 in the scene
-		// saves 150.
-		DataManager.instance.SetFloatPrefData(GAME_TIME_PREFS, gameTime + Time.timeSinceLevelLoad);
+		// Stored total is the loaded value plus the game time of this run, whichever scenes it went
+		// through; e.g. 120 stored and 30 played saves 150.
+		DataManager.instance.SetFloatPrefData(GAME_TIME_PREFS, gameTime + Time.time);
 	}
 	
 	IEnumerator Start ()
 	{
+		// Loaded whether or not the session starts here, so the quit adds to the stored total.
+		LoadGameTime ();
 		if (startSessionFromCode)
 		{
-			// Loaded before the wait so gameTime is set even if the analytics instance never
-			// appears.
-			LoadGameTime ();
 			// Waits one frame at a time until the analytics singleton exists, so the session
 			// starts regardless of which object's Awake runs first.
 			while(FlurryAnalytics.instance == null)
@@ -71,12 +69,12 @@ public class FlurryManager : MonoBehaviour
 	{
 		// The field region is the parameter key; the argument of the same name is its value, hence
 		// this.region.
-		FlurryAnalytics.instance.LogEventWithParameters("Region Cleared", new Dictionary<string, string>() { {this.region, region}, {time, (gameTime + Time.timeSinceLevelLoad).ToString()} }, false);
+		FlurryAnalytics.instance.LogEventWithParameters("Region Cleared", new Dictionary<string, string>() { {this.region, region}, {time, (gameTime + Time.time).ToString()} }, false);
 	}
 	
 	public void OnLevelCleared(string regionNo, int levelNo)
 	{
-		FlurryAnalytics.instance.LogEventWithParameters("Level Cleared", new Dictionary<string, string>() { {region, regionNo}, {level, levelNo.ToString()}, {time, (gameTime + Time.timeSinceLevelLoad).ToString()} }, false);
+		FlurryAnalytics.instance.LogEventWithParameters("Level Cleared", new Dictionary<string, string>() { {region, regionNo}, {level, levelNo.ToString()}, {time, (gameTime + Time.time).ToString()} }, false);
 	}
 	
 	public void OnLevelFailed(string region, int levelIndex)
@@ -87,22 +85,22 @@ public class FlurryManager : MonoBehaviour
 	
 	public void OnCurrencyUsed(string currency, string forItem, int cost)
 	{
-		FlurryAnalytics.instance.LogEventWithParameters("Currency Used", new Dictionary<string, string>() { {time, (gameTime + Time.timeSinceLevelLoad).ToString()}, { this.currency, currency}, {amount, cost.ToString()}, { item, forItem} }, false);
+		FlurryAnalytics.instance.LogEventWithParameters("Currency Used", new Dictionary<string, string>() { {time, (gameTime + Time.time).ToString()}, { this.currency, currency}, {amount, cost.ToString()}, { item, forItem} }, false);
 	}
 	
 	public void OnUpgrade(string mode, string item, int upgradeLevel)
 	{
-		FlurryAnalytics.instance.LogEventWithParameters("Item Upgraded", new Dictionary<string, string>() { {levelMode, mode}, { this.item, item}, {this.upgradeLevel, upgradeLevel.ToString()}, {time, (gameTime + Time.timeSinceLevelLoad).ToString()} }, false);
+		FlurryAnalytics.instance.LogEventWithParameters("Item Upgraded", new Dictionary<string, string>() { {levelMode, mode}, { this.item, item}, {this.upgradeLevel, upgradeLevel.ToString()}, {time, (gameTime + Time.time).ToString()} }, false);
 	}
 	
 	public void OnBoostUsed(int levelNo, string boostType)
 	{
-		FlurryAnalytics.instance.LogEventWithParameters("Boost Used", new Dictionary<string, string>() { {level, levelNo.ToString()}, {this.boostType, boostType}, {time, (gameTime + Time.timeSinceLevelLoad).ToString()} }, false);
+		FlurryAnalytics.instance.LogEventWithParameters("Boost Used", new Dictionary<string, string>() { {level, levelNo.ToString()}, {this.boostType, boostType}, {time, (gameTime + Time.time).ToString()} }, false);
 	}
 	
 	public void OnAdvertisementWatched(string region, int levelIndex, string forItem)
 	{
-		FlurryAnalytics.instance.LogEventWithParameters("On Advertisement Watched", new Dictionary<string, string>() { {this.region, region}, {level, levelIndex.ToString()}, {item, forItem}, {time, (gameTime + Time.timeSinceLevelLoad).ToString()} }, false);
+		FlurryAnalytics.instance.LogEventWithParameters("On Advertisement Watched", new Dictionary<string, string>() { {this.region, region}, {level, levelIndex.ToString()}, {item, forItem}, {time, (gameTime + Time.time).ToString()} }, false);
 	}
 	
 	

@@ -120,6 +120,7 @@ public class LeaderboardView : MonoBehaviour
         yield return request;
 
         targetTexture.mainTexture = request.texture;
+        request.Dispose();
         
     }
 

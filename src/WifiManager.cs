@@ -15,6 +15,11 @@ public class WifiManager : MonoBehaviour
 		WifiListView.joinWifi += OnJoinSpecificWifi;
 	}
 
+	void OnDestroy()
+	{
+		WifiListView.joinWifi -= OnJoinSpecificWifi;
+	}
+
 	void Start()
 	{
 		#if UNITY_ANDROID

@@ -132,8 +132,10 @@ namespace TableTennisTests
         {
             As("deviceA", "fbA", "Asha", "f1,f2,f3");
             Game game = new Game();
+            game.Do("key Space");
             game.Do("call FacebookManager1 InviteFriends");
             Assert.Equal(500, DataManager.instance.tableTennisData.TotalPoints);
+            Assert.Equal(0, DataManager.instance.achievementData.GetAchievement(AchievementType.INVITE_FRIENDS).Value);
             game.Do("call FacebookManager1 InviteFriends");
             Assert.Equal(560, DataManager.instance.tableTennisData.TotalPoints);
             Assert.Equal(3, DataManager.instance.achievementData.GetAchievement(AchievementType.INVITE_FRIENDS).Value);

@@ -127,6 +127,34 @@ namespace TableTennisTests
         }
 
         [Fact]
+        public void AVideoAskedWithItsAdTypeIsShownAndPaysAndOneClosedEarlyPaysNothingAndLeavesTheScreenFree()
+        {
+            Game game = new Game();
+            game.Do("call TournamentGui OnCreateProfile Asha 1");
+            DataManager.instance.careerData.RewardAndAddvertising.FreeRewardGB = 5;
+            DataManager.instance.careerData.PlayerLevel = PlayerLevel.STATE;
+            long balls = Balls;
+            game.Do("call AdManager1 ShowVideoAD XTRAGB " + AppodealAds.Unity.Api.Appodeal.REWARDED_VIDEO);
+            game.Do("run 0.1");
+            Assert.Equal(balls + 15, Balls);
+            Assert.False(Singleton<AdManager1>.Instance.tempCollider.activeSelf);
+
+            Environment.SetEnvironmentVariable("APPODEAL_VIDEO_CLOSED_EARLY", "1");
+            try
+            {
+                int energy = DataManager.instance.careerData.UserEnergy.TotalEnergy;
+                game.Do("call EnergyShop OnGetFreeEnergy");
+                game.Do("run 0.1");
+                Assert.Equal(energy, DataManager.instance.careerData.UserEnergy.TotalEnergy);
+                Assert.False(Singleton<AdManager1>.Instance.tempCollider.activeSelf);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("APPODEAL_VIDEO_CLOSED_EARLY", null);
+            }
+        }
+
+        [Fact]
         public void FreeRewardsWithNoAdShowTheNoAdMessageAndCreditNothing()
         {
             TextWriter output = Debug.output;
@@ -144,6 +172,10 @@ namespace TableTennisTests
                 Assert.Contains("popUpMessagePanel/labelMessage: \"Oops! No Ad available. Try After Sometime.\"", game.Screen());
                 Assert.Equal(balls, Balls);
                 Assert.Contains("Flurry event : ad_not_shown Status : FlurryEventRecorded", log.ToString());
+
+                // an ad after the match with none to show leaves the screen free
+                game.Do("call AdManager1 ShowVideoOrIntertitialAd");
+                Assert.False(Singleton<AdManager1>.Instance.tempCollider.activeSelf);
             }
             finally
             {

@@ -63,6 +63,26 @@ namespace TableTennisTests
         }
 
         [Fact]
+        public void AGameIsJoinedAfterTheSceneIsMadeAfresh()
+        {
+            // closing the room selection makes the game's scene afresh
+            game.Do("show SelectionView");
+            game.Do("show EnvironmentSelectionView");
+            game.Do("run 3.5");
+            game.Do("call EnvironmentSelectionView CancelSelection");
+            game.Do("run 1");
+            GameManager.instance.currentSelectedProfile = new PlayerProfile { UserProfileName = "Ann" };
+            using (Peer host = Peer.Host(lan, "PB-Bob-2"))
+            {
+                Join();
+                host.Accept("ACCEPT");
+                game.Do("run 0.1");
+                Assert.Equal("NAME Ann", host.Read());
+            }
+            Assert.Empty(Engine.errors);
+        }
+
+        [Fact]
         public void AHostedGameSendsItsNameAndInitGameWhenAPlayerJoins()
         {
             game.Do("call BetView OnSelectBet 1");

@@ -3,7 +3,9 @@
 // is reached. Every ad type given to initialize has an ad loaded, unless the setting APPODEAL_NO_ADS
 // (an environment variable, read at each call) is set, which leaves the service with no ad at all.
 // An ad that is shown is reported to its listener after the call returns, as the service does: shown
-// on the next frame, then finished and closed on the frame after.
+// on the next frame, then finished and closed on the frame after. With the setting
+// APPODEAL_VIDEO_CLOSED_EARLY set, the player closes each rewarded video before its end: it is closed,
+// not finished.
 using System;
 using UnityEngine;
 using AppodealAds.Unity.Common;
@@ -20,7 +22,7 @@ namespace AppodealAds.Unity.Common
     {
         void onRewardedVideoShown();
         void onRewardedVideoFinished(int amount, string name);
-        void onRewardedVideoClosed();
+        void onRewardedVideoClosed(bool finished);
     }
 
     /// <summary>The game registers for this type but never shows it, so nothing is reported to it.</summary>
@@ -70,7 +72,10 @@ namespace AppodealAds.Unity.Api
             if (adTypes == INTERSTITIAL && interstitialListener != null)
                 Play(interstitialListener.onInterstitialShown, interstitialListener.onInterstitialClosed);
             else if (adTypes == REWARDED_VIDEO && rewardedVideoListener != null)
-                Play(rewardedVideoListener.onRewardedVideoShown, () => { rewardedVideoListener.onRewardedVideoFinished(0, ""); rewardedVideoListener.onRewardedVideoClosed(); });
+            {
+                bool finished = string.IsNullOrEmpty(Environment.GetEnvironmentVariable("APPODEAL_VIDEO_CLOSED_EARLY"));
+                Play(rewardedVideoListener.onRewardedVideoShown, () => { if (finished) rewardedVideoListener.onRewardedVideoFinished(0, ""); rewardedVideoListener.onRewardedVideoClosed(finished); });
+            }
             return true;
         }
 

@@ -265,6 +265,7 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
+            if (owner.destroyed) throw new MissingReferenceException("The object of type '" + owner.GetType().Name + "' has been destroyed but you are still trying to access it.");
             Coroutine co = new Coroutine { owner = owner, methodName = methodName };
             if (routine == null) { co.done = true; return co; }
             co.stack.Push(routine);

@@ -9,6 +9,9 @@ using System.Reflection;
 
 namespace UnityEngine
 {
+    /// <summary>What Unity throws when a destroyed object is used, e.g. a coroutine started on it.</summary>
+    public class MissingReferenceException : Exception { public MissingReferenceException(string message) : base(message) { } }
+
     public class Object
     {
         static int nextId;
