@@ -41,8 +41,6 @@ namespace UnityEngine
         public static readonly List<string> openedUrls = new List<string>();
         public static void OpenURL(string url) { openedUrls.Add(url); Debug.Log("OpenURL " + url); }
         public static AsyncOperation LoadLevelAsync(int index) { Debug.Log("LoadLevelAsync " + index); return new AsyncOperation(); }
-        /// <summary>Loads the scene of that index afresh at the end of the frame (the scene list is the host's, Engine.AddScene).</summary>
-        public static void LoadLevel(int index) { Engine.LoadLevel(index); }
     }
 
     public class AsyncOperation : YieldInstruction { }
