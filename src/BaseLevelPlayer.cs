@@ -40,11 +40,11 @@ public class BaseLevelPlayer : MonoBehaviour
     {
         // Each axis is cut toward zero at five decimals; for example, 1.234567 becomes 1.23456.
         int value = (int)(velocity.x * 100000.0f);
-        velocity.x = velocity.x = ((float)value) / 100000f;
+        velocity.x = ((float)value) / 100000f;
         value = (int)(velocity.y * 100000.0f);
-        velocity.y = velocity.y = ((float)value) / 100000f;
+        velocity.y = ((float)value) / 100000f;
         value = (int)(velocity.z * 100000.0f);
-        velocity.z = velocity.z = ((float)value) / 100000f;
+        velocity.z = ((float)value) / 100000f;
         return velocity;
     }
 
