@@ -440,8 +440,8 @@ public class LevelPlayer : BaseLevelPlayer
             return 0.25f + 0.025f;
         }
 
-        float xDist = Mathf.Abs(ballTargetPosition.position.z - LevelBall.Instance.transform.position.z);
-        speedFactor -= Mathf.Lerp(0.4f, 0f, xDist / 10f);
+        float zDist = Mathf.Abs(ballTargetPosition.position.z - LevelBall.Instance.transform.position.z);
+        speedFactor -= Mathf.Lerp(0.4f, 0f, zDist / 10f);
 
         speedFactor -= Mathf.Lerp(0f, 0.05f, dragDetector.GetSpinDepth() / 8f);
         float factorBasedBatConfig = Mathf.Lerp(1.5f, 0.75f, batConfig.speed / 100f);
