@@ -223,17 +223,17 @@ public class LevelPlayer : BaseLevelPlayer
         // right edge gives 0, so the yaw is -35 degrees, and at the left edge it gives 35. Lerp
         // clamps this range, so a ball outside the span stays at the extreme.
         float xRange = (rigthTargetClamp.position.x + 3f) - (leftTargetClamp.position.x - 3f);
-        float xTemp = (rigthTargetClamp.position.x + 3f) - LevelBall.Instance.transform.position.x;
+        float rightOffset = (rigthTargetClamp.position.x + 3f) - LevelBall.Instance.transform.position.x;
 
         // The roll uses the clamp span narrowed by 2.5 on each side, so it reaches its extremes of
         // -170 and -10 sooner than the yaw does.
         float xRangeSpin = (rigthTargetClamp.position.x - 2.5f) - (leftTargetClamp.position.x + 2.5f);
-        float xTempSpin = (rigthTargetClamp.position.x - 2.5f) - LevelBall.Instance.transform.position.x;
+        float rightOffsetSpin = (rigthTargetClamp.position.x - 2.5f) - LevelBall.Instance.transform.position.x;
 
-        float dotSpin = Mathf.Lerp(-170, -10f, xTempSpin / xRangeSpin);
-        float dotLook = Mathf.Lerp(-35, 35, xTemp / xRange);
+        float roll = Mathf.Lerp(-170, -10f, rightOffsetSpin / xRangeSpin);
+        float yaw = Mathf.Lerp(-35, 35, rightOffset / xRange);
 
-        transform.eulerAngles = new Vector3(transform.eulerAngles.x, dotLook, dotSpin);
+        transform.eulerAngles = new Vector3(transform.eulerAngles.x, yaw, roll);
     }
 
     public void ActiveRacket()
