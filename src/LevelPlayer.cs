@@ -173,11 +173,11 @@ public class LevelPlayer : BaseLevelPlayer
 
     void MoveBatVertical()
     {
-        Vector3 temp = transform.position;
-        temp.y = Mathf.Lerp(transform.position.y, LevelBall.Instance.transform.position.y, Time.deltaTime * 3f);
+        Vector3 pos = transform.position;
+        pos.y = Mathf.Lerp(transform.position.y, LevelBall.Instance.transform.position.y, Time.deltaTime * 3f);
         // The height stays within 0.347 to 0.5 above the net, however high or low the ball goes.
-        temp.y = Mathf.Clamp(temp.y, LevelBall.Instance.net.position.y + 0.347f, LevelBall.Instance.net.position.y + 0.5f);
-        transform.position = temp;
+        pos.y = Mathf.Clamp(pos.y, LevelBall.Instance.net.position.y + 0.347f, LevelBall.Instance.net.position.y + 0.5f);
+        transform.position = pos;
     }
 
     void MoveBatWithBall()
