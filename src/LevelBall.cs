@@ -488,24 +488,24 @@ public class LevelBall : MonoBehaviour
 	{
 		if(isBallSpinning && !rBody.isKinematic)
 		{
-			Vector3 anticlockwise = Vector3.zero;
+			Vector3 dir = Vector3.zero;
 			// Lerp clamps its input. A spinDepth of 0 gives -3, which pushes the other way; 6
 			// gives 8.5; 12 or more gives 20.
-			float rx = Mathf.Lerp(-3, 20, spinDepth/ 12f);
+			float force = Mathf.Lerp(-3, 20, spinDepth/ 12f);
 			if(spinSide == SpinSide.LEFT)
 			{
-				anticlockwise = Vector3.left;
+				dir = Vector3.left;
 			}
 			else
 			{
-				anticlockwise = Vector3.right;
+				dir = Vector3.right;
 			}
 			
 			// Applied every physics step while spinning, and faster shots drift less.
 			// lastShotSpeed 0 scales by 1.35, and 0.85 or more by 0.25. Depth 6 at speed 0.425
 			// gives 8.5 × 0.01 × 0.8 = 0.068 per step.
-			rBody.AddForce(anticlockwise * rx * 0.01f * Mathf.Lerp(1.35f, 0.25f, lastShotSpeed/ 0.85f), ForceMode.Impulse);
-			rBody.AddTorque(anticlockwise * rx * 500000f, ForceMode.Impulse);
+			rBody.AddForce(dir * force * 0.01f * Mathf.Lerp(1.35f, 0.25f, lastShotSpeed/ 0.85f), ForceMode.Impulse);
+			rBody.AddTorque(dir * force * 500000f, ForceMode.Impulse);
 		}
 	}
 
