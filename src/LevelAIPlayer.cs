@@ -308,8 +308,7 @@ public class LevelAIPlayer : BaseLevelPlayer
                 {
                     // Random.Range with ints excludes the upper bound, so this adds -3 or -2 on
                     // the left and 1 or 2 on the right. It can push the target past the clamps.
-                    var val = xPos < 0 ? Random.Range(-3, -1) : Random.Range(1, 3);
-                    xPos += val;
+                    xPos += xPos < 0 ? Random.Range(-3, -1) : Random.Range(1, 3);
                     LevelManager.Instance.lastBallHitType = BallHitType.NONE;
                 }
             }
@@ -324,8 +323,7 @@ public class LevelAIPlayer : BaseLevelPlayer
                 if (sideChance == 0)
                 {
                     // The integer ranges give exactly -2 or 1, so the shift is not symmetric.
-                    var val = xPos < 0 ? Random.Range(-2, -1) : Random.Range(1, 2);
-                    xPos += val;
+                    xPos += xPos < 0 ? Random.Range(-2, -1) : Random.Range(1, 2);
                     LevelManager.Instance.lastBallHitType = BallHitType.NONE;
                 }
             }
@@ -364,8 +362,7 @@ public class LevelAIPlayer : BaseLevelPlayer
                 {
                     // Float ranges here include both ends. Resetting lastBallHitType means a swirl
                     // shot affects at most one reply.
-                    var val = xPos < 0 ? Random.Range(-1.5f, 0) : Random.Range(0, 1.5f);
-                    xPos += val;
+                    xPos += xPos < 0 ? Random.Range(-1.5f, 0) : Random.Range(0, 1.5f);
                     LevelManager.Instance.lastBallHitType = BallHitType.NONE;
                 }
             }

@@ -272,8 +272,7 @@ public class LevelBall : MonoBehaviour
 	// Projector.
 	void MoveProjector()
 	{
-		Vector3 ballPos 	= transform.position;
-		projector.position 	= ballPos;
+		projector.position 	= transform.position;
 	}
 
 	void MoveBallWithBat()

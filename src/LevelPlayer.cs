@@ -164,8 +164,7 @@ public class LevelPlayer : BaseLevelPlayer
 
     bool canMoveVertical()
     {
-        float dot1 = GameManager.instance.GetDotValue(LevelBall.Instance.net, LevelBall.Instance.transform, Vector3.forward);
-        if (dot1 > 0)
+        if (GameManager.instance.GetDotValue(LevelBall.Instance.net, LevelBall.Instance.transform, Vector3.forward) > 0)
             return true;
         else
             return false;
@@ -542,8 +541,7 @@ public class LevelPlayer : BaseLevelPlayer
         float zDistance = Mathf.Abs(LevelBall.Instance.transform.position.z - targetPos.z);
         if (superSpeed.isActive)
         {
-            float shotFactor = 1.5f + Mathf.Lerp(1f, 0f, yDistance / 3f);
-            return shotFactor;
+            return 1.5f + Mathf.Lerp(1f, 0f, yDistance / 3f);
         }
         else
         {

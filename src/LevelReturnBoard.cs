@@ -163,8 +163,7 @@ public class LevelReturnBoard : BaseLevelPlayer
         float zSpeedFactor = 0;
         if (LevelManager.Instance.difficultyLevel == DifficultyLevel.EASY)
         {
-            var value = Random.Range(0, 3);
-            if (value != 0)
+            if (Random.Range(0, 3) != 0)
             {
                 zSpeedFactor = Mathf.Lerp(0.8f, 0.25f, distFactor / 15f);
             }
