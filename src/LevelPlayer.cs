@@ -164,8 +164,7 @@ public class LevelPlayer : BaseLevelPlayer
 
     bool canMoveVertical()
     {
-        float dot1 = GameManager.instance.GetDotValue(LevelBall.Instance.net, LevelBall.Instance.transform, Vector3.forward);
-        if (dot1 > 0)
+        if (GameManager.instance.GetDotValue(LevelBall.Instance.net, LevelBall.Instance.transform, Vector3.forward) > 0)
             return true;
         else
             return false;
@@ -173,11 +172,11 @@ public class LevelPlayer : BaseLevelPlayer
 
     void MoveBatVertical()
     {
-        Vector3 temp = transform.position;
-        temp.y = Mathf.Lerp(transform.position.y, LevelBall.Instance.transform.position.y, Time.deltaTime * 3f);
+        Vector3 pos = transform.position;
+        pos.y = Mathf.Lerp(transform.position.y, LevelBall.Instance.transform.position.y, Time.deltaTime * 3f);
         // The height stays within 0.347 to 0.5 above the net, however high or low the ball goes.
-        temp.y = Mathf.Clamp(temp.y, LevelBall.Instance.net.position.y + 0.347f, LevelBall.Instance.net.position.y + 0.5f);
-        transform.position = temp;
+        pos.y = Mathf.Clamp(pos.y, LevelBall.Instance.net.position.y + 0.347f, LevelBall.Instance.net.position.y + 0.5f);
+        transform.position = pos;
     }
 
     void MoveBatWithBall()
@@ -223,17 +222,17 @@ public class LevelPlayer : BaseLevelPlayer
         // right edge gives 0, so the yaw is -35 degrees, and at the left edge it gives 35. Lerp
         // clamps this range, so a ball outside the span stays at the extreme.
         float xRange = (rigthTargetClamp.position.x + 3f) - (leftTargetClamp.position.x - 3f);
-        float xTemp = (rigthTargetClamp.position.x + 3f) - LevelBall.Instance.transform.position.x;
+        float rightOffset = (rigthTargetClamp.position.x + 3f) - LevelBall.Instance.transform.position.x;
 
         // The roll uses the clamp span narrowed by 2.5 on each side, so it reaches its extremes of
         // -170 and -10 sooner than the yaw does.
         float xRangeSpin = (rigthTargetClamp.position.x - 2.5f) - (leftTargetClamp.position.x + 2.5f);
-        float xTempSpin = (rigthTargetClamp.position.x - 2.5f) - LevelBall.Instance.transform.position.x;
+        float rightOffsetSpin = (rigthTargetClamp.position.x - 2.5f) - LevelBall.Instance.transform.position.x;
 
-        float dotSpin = Mathf.Lerp(-170, -10f, xTempSpin / xRangeSpin);
-        float dotLook = Mathf.Lerp(-35, 35, xTemp / xRange);
+        float roll = Mathf.Lerp(-170, -10f, rightOffsetSpin / xRangeSpin);
+        float yaw = Mathf.Lerp(-35, 35, rightOffset / xRange);
 
-        transform.eulerAngles = new Vector3(transform.eulerAngles.x, dotLook, dotSpin);
+        transform.eulerAngles = new Vector3(transform.eulerAngles.x, yaw, roll);
     }
 
     public void ActiveRacket()
@@ -440,8 +439,8 @@ public class LevelPlayer : BaseLevelPlayer
             return 0.25f + 0.025f;
         }
 
-        float xDist = Mathf.Abs(ballTargetPosition.position.z - LevelBall.Instance.transform.position.z);
-        speedFactor -= Mathf.Lerp(0.4f, 0f, xDist / 10f);
+        float zDist = Mathf.Abs(ballTargetPosition.position.z - LevelBall.Instance.transform.position.z);
+        speedFactor -= Mathf.Lerp(0.4f, 0f, zDist / 10f);
 
         speedFactor -= Mathf.Lerp(0f, 0.05f, dragDetector.GetSpinDepth() / 8f);
         float factorBasedBatConfig = Mathf.Lerp(1.5f, 0.75f, batConfig.speed / 100f);
@@ -542,8 +541,7 @@ public class LevelPlayer : BaseLevelPlayer
         float zDistance = Mathf.Abs(LevelBall.Instance.transform.position.z - targetPos.z);
         if (superSpeed.isActive)
         {
-            float shotFactor = 1.5f + Mathf.Lerp(1f, 0f, yDistance / 3f);
-            return shotFactor;
+            return 1.5f + Mathf.Lerp(1f, 0f, yDistance / 3f);
         }
         else
         {
