@@ -28,9 +28,7 @@ public class LevelGuider : MonoBehaviour
 		for (int i = 0; i < types.Length; i++) {
 			for (int j = 0; j < guideLines.Length; j++) {
 				if (types [i] == guideLines [j].type) {
-					bool value = guideLines [j].Show ();
-
-					if (value) {
+					if (guideLines [j].Show ()) {
 						return;
 					}
 				}
