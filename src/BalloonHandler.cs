@@ -41,8 +41,7 @@ public class BalloonHandler : MonoBehaviour
             {
                 BalloonObject balloon = Instantiate(GetBalloonObjectToGenerate(), parent);
                 balloon.transform.localRotation = Quaternion.identity;
-                Vector3 localPosition = new Vector3(startX + col * spacing,startY + row * spacing);
-                balloon.transform.localPosition = localPosition;
+                balloon.transform.localPosition = new Vector3(startX + col * spacing,startY + row * spacing);
                 balloon.Init(row, col, this, true, levelBalloon.respawnTimeUpgrade.time);
 
                 // Parent i fills columns 4i to 4i+3.

@@ -315,9 +315,7 @@ public class DragDetectorLevel : MonoBehaviour
             dir = (tempCurrentPos - new Vector2(startPosition.x, startPosition.y)).normalized;
         }
         
-        Vector3 finalDir = new Vector3(dir.x, 0, dir.y);
-
-        return finalDir;
+        return new Vector3(dir.x, 0, dir.y);
     }
 
     public SpinSide GetSpinSide()
