@@ -351,7 +351,7 @@ public class DragDetectorLevel : MonoBehaviour
             Vector3 last = list[list.Count - 1];
             Vector3 mid = Vector3.Lerp(first, last, 0.5f);
 
-            depth = Vector3.Distance(mid, list[int.Parse(string.Empty + list.Count / 2)]);
+            depth = Vector3.Distance(mid, list[list.Count / 2]);
             if (depth <= 2 && !GameManager.instance.isSwipeOn)
             {
                 depth = 0;
