@@ -7,9 +7,9 @@ public class DailyRewardItem : MonoBehaviour
     public Image colorChangeImageHeader;
     public Image todayImage;
     string deActiveBackgroundColor = "#FFFFFFFF";
-    string deActiveHeaderColorColor = "#3893AFFF";
+    string deActiveHeaderColor = "#3893AFFF";
     string activeBackgroundColor = "#FFFF00FF";
-    string activeHeaderColorColor = "#62FF00FF";
+    string activeHeaderColor = "#62FF00FF";
     public Reward reward;
     public Text textTitle;
     public Text textPC;
@@ -21,7 +21,7 @@ public class DailyRewardItem : MonoBehaviour
         textSC.text = reward.sc.ToString();
         if (canActiveReward)
         {
-            ColorUtility.TryParseHtmlString(activeHeaderColorColor, out l_color);
+            ColorUtility.TryParseHtmlString(activeHeaderColor, out l_color);
             colorChangeImageHeader.color = l_color;
             ColorUtility.TryParseHtmlString(activeBackgroundColor, out l_color);
             colorChangeImageBackground.color = l_color;
@@ -29,7 +29,7 @@ public class DailyRewardItem : MonoBehaviour
         }
         else
         {
-            ColorUtility.TryParseHtmlString(deActiveHeaderColorColor, out l_color);
+            ColorUtility.TryParseHtmlString(deActiveHeaderColor, out l_color);
             colorChangeImageHeader.color = l_color;
             ColorUtility.TryParseHtmlString(deActiveBackgroundColor, out l_color);
             colorChangeImageBackground.color = l_color;
