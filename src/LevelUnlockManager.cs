@@ -99,13 +99,13 @@ public class LevelUnlockManager : MonoBehaviour
 	/// </summary>
 	bool IsAllTicketsRecieved (Level level)
 	{
-		int recieved = 0;
+		int required = 0;
 
 		for (int i = 0; i <= regionsData.currentRegionIndex; i++) {
-			recieved += regionsData.regions [i].levels.Length;
+			required += regionsData.regions [i].levels.Length;
 		}
 
-		if (recieved <= noOfTicketsRecieve) {
+		if (required <= noOfTicketsRecieve) {
 			return true;
 		}
 
