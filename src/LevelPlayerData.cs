@@ -144,9 +144,9 @@ public class LevelPlayerData
         // at levelIndex.
         if (playerProgress.Count <= levelIndex)
         {
-            PlayerLevelProgress scene = new PlayerLevelProgress();
-            scene.currentSubLevelIndex = subLevelIndex;
-            playerProgress.Add(scene);
+            PlayerLevelProgress progress = new PlayerLevelProgress();
+            progress.currentSubLevelIndex = subLevelIndex;
+            playerProgress.Add(progress);
         }
         else
         {
