@@ -92,8 +92,7 @@ public class LevelSelectionView : MonoBehaviour {
             LevelSelectionButton levelSelectionButton = Instantiate(prefabButton, content, false);
             levelButtons.Add(levelSelectionButton);
             levelSelectionButton.gameObject.SetActive(true);
-            Vector2 po = levelCount == 0 ? startPos : GetAnchorPosition();
-            levelSelectionButton.rect.anchoredPosition = po;
+            levelSelectionButton.rect.anchoredPosition = levelCount == 0 ? startPos : GetAnchorPosition();
             levelSelectionButton.SetButtonDetail(levelCount, lastRect);
             lastRect = levelSelectionButton.rect;
             levelSelectionButton.gameObject.SetActive(true);
@@ -222,8 +221,7 @@ public class LevelSelectionView : MonoBehaviour {
                 LevelSelectionButton levelSelectionButton = Instantiate(prefabButton, content, false);
                 levelButtons.Add(levelSelectionButton);
                 levelSelectionButton.gameObject.SetActive(true);
-                Vector2 po = levelCount == 0 ? startPos : GetAnchorPosition();
-                levelSelectionButton.rect.anchoredPosition = po;
+                levelSelectionButton.rect.anchoredPosition = levelCount == 0 ? startPos : GetAnchorPosition();
                 levelSelectionButton.SetButtonDetail(levelCount, lastRect);
                 lastRect = levelSelectionButton.rect;
                 levelSelectionButton.gameObject.SetActive(true);
@@ -332,8 +330,7 @@ public class LevelSelectionView : MonoBehaviour {
         TicketBoxButton ticketButtons = Instantiate(ticketButton, content, false);
         this.ticketBoxButton = ticketButtons;
         ticketButtons.gameObject.SetActive(true);
-        Vector2 po = levelCount == 0 ? startPos : GetAnchorPosition();
-        ticketButtons.GetComponent<RectTransform>().anchoredPosition = po;
+        ticketButtons.GetComponent<RectTransform>().anchoredPosition = levelCount == 0 ? startPos : GetAnchorPosition();
         ticketButtons.SetData(noOfRequiredTickets, ticketsRecieved, nextTicketLevel, isOpenable, regionIndex);
         ticketButtons.FindDirection(lastRect);
     }
