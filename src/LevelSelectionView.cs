@@ -168,8 +168,8 @@ public class LevelSelectionView : MonoBehaviour {
     {
         // The content reaches 1200 units past the last button and is never narrower than 1700, so
         // the scroll area always covers the whole map.
-        float change = levelButtons[levelButtons.Count - 1].rect.anchoredPosition.x + 1200;
-        content.sizeDelta = new Vector2(change > 1700 ? change : 1700, 0);
+        float width = levelButtons[levelButtons.Count - 1].rect.anchoredPosition.x + 1200;
+        content.sizeDelta = new Vector2(width > 1700 ? width : 1700, 0);
     }
 
     private void DestroyAllButtons()
@@ -327,12 +327,12 @@ public class LevelSelectionView : MonoBehaviour {
 
     private void LoadTicketBoxButton(int levelCount, RectTransform lastRect, bool isOpenable, int regionIndex)
     {
-        TicketBoxButton ticketButtons = Instantiate(ticketButton, content, false);
-        this.ticketBoxButton = ticketButtons;
-        ticketButtons.gameObject.SetActive(true);
-        ticketButtons.GetComponent<RectTransform>().anchoredPosition = levelCount == 0 ? startPos : GetAnchorPosition();
-        ticketButtons.SetData(noOfRequiredTickets, ticketsRecieved, nextTicketLevel, isOpenable, regionIndex);
-        ticketButtons.FindDirection(lastRect);
+        TicketBoxButton ticketBox = Instantiate(ticketButton, content, false);
+        this.ticketBoxButton = ticketBox;
+        ticketBox.gameObject.SetActive(true);
+        ticketBox.GetComponent<RectTransform>().anchoredPosition = levelCount == 0 ? startPos : GetAnchorPosition();
+        ticketBox.SetData(noOfRequiredTickets, ticketsRecieved, nextTicketLevel, isOpenable, regionIndex);
+        ticketBox.FindDirection(lastRect);
     }
 
     private Vector2 GetAnchorPosition()
