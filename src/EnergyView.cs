@@ -73,7 +73,7 @@ public class EnergyView : MonoBehaviour
             labelTotalEnergy.text = (DataManager.instance.careerData.UserEnergy.TotalEnergy / 10) + "";
             // Fill is TotalEnergy/100, so 40 gives 0.4. Mathf.Lerp clamps, so anything above 100
             // shows a full bar.
-            StartCoroutine(AnimateSlider(0.25f, Mathf.Lerp(0, 1, DataManager.instance.careerData.UserEnergy.TotalEnergy / (float)100)));
+            StartCoroutine(AnimateSlider(0.25f, Mathf.Lerp(0, 1, DataManager.instance.careerData.UserEnergy.TotalEnergy / 100f)));
         }
 
         if (DataManager.instance != null && DataManager.instance.careerData != null)
