@@ -40,7 +40,7 @@ public class EnergyCounterNew : MonoBehaviour
                 DataManager.instance.levelPlayerData.energyTime = AppWarpManager.Instance.serverTime.currentTime.ToString();
             }
 
-            DataManager.instance.levelPlayerData.UpdateEnergyData(new Action<object>(OnUpdateDataSuccess), new Action<Exception>(OnUpdateDataFailed));
+            DataManager.instance.levelPlayerData.UpdateEnergyData(OnUpdateDataSuccess, OnUpdateDataFailed);
         }
 
         EnergyText.text = DataManager.instance.levelPlayerData.energy.ToString();
