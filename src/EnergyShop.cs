@@ -34,7 +34,6 @@ public class EnergyShop : MonoBehaviour
         GuiManager.instance.OnGetFreeEnergy();
     }
 
-    #region 2nd_Stage
     public void OnFullEnergySlot()
     {
         // The check is >=, so an exact balance is accepted: 5000 points buys this and leaves 0.
@@ -200,7 +199,6 @@ public class EnergyShop : MonoBehaviour
         DataManager.instance.careerData.UserEnergy.PackageLastActiveTime = System.DateTime.UtcNow;
         DataManager.instance.WriteCareerData();
     }
-    #endregion
 
     public void OnClose()
     {
