@@ -42,7 +42,7 @@ public class EnergyCounter : MonoBehaviour
         currentTime = AppWarpManager.Instance.serverTime.currentTime;
         lastEnergyUpdateTime = Convert.ToInt64(DataManager.instance.levelPlayerData.energyTime);
 
-        if (currentEnergy < 5)
+        if (currentEnergy < maxEnergy)
         {
             long energyUpdateTime = energyUpdateTimeInSeconds - (currentTime - lastEnergyUpdateTime);
             StartCoroutine(UpdateEnergyAfter(energyUpdateTime));
