@@ -25,8 +25,8 @@ public class DataManager : MonoBehaviour {
 	internal AchievementsData achievementData;
 
 	private string fileName = "TableTennis3D.txt";
-	private string fileName1 = "TableTennis3DCareer.txt";
-    private string fileName3 = "TableTennis3DCareerUniqueData.txt";
+	private string careerFileName = "TableTennis3DCareer.txt";
+    private string careerUniqueDataFileName = "TableTennis3DCareerUniqueData.txt";
     private string achievementFileName = "TableTennis3DAchievements.txt";
     private string path = "/DataBase/";
 
@@ -148,10 +148,10 @@ public class DataManager : MonoBehaviour {
 	}
 	string getRalativePath1()
 	{
-		return Application.persistentDataPath + "/" + fileName1;
+		return Application.persistentDataPath + "/" + careerFileName;
 	}
     string getRalativePath3() {
-        return Application.persistentDataPath + "/" + fileName3;
+        return Application.persistentDataPath + "/" + careerUniqueDataFileName;
     }
     string GetiPhoneDocumentsPath()
 
