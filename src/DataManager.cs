@@ -142,15 +142,15 @@ public class DataManager : MonoBehaviour {
 	{
 		return Application.persistentDataPath + "/" + fileName;
 	}
-	string getRalativePath2()
+	string getRalativePathCareerStatistics()
 	{
 		return Application.persistentDataPath + "/CareerStatistics.txt";
 	}
-	string getRalativePath1()
+	string getRalativePathCareer()
 	{
 		return Application.persistentDataPath + "/" + careerFileName;
 	}
-    string getRalativePath3() {
+    string getRalativePathCareerUniqueData() {
         return Application.persistentDataPath + "/" + careerUniqueDataFileName;
     }
     string GetiPhoneDocumentsPath()
@@ -199,10 +199,10 @@ public class DataManager : MonoBehaviour {
 	{
 		string data = string.Empty;
 		try{
-			data = ES2.Load <string> (getRalativePath2() + "?encrypt=true&password=" + pass);
+			data = ES2.Load <string> (getRalativePathCareerStatistics() + "?encrypt=true&password=" + pass);
 			careerStatistics = JsonReader.Deserialize<CareerStatistics> (data);
 		}        catch (Exception e) {
-			path = getRalativePath2();
+			path = getRalativePathCareerStatistics();
 			if(careerStatistics == null)
 				careerStatistics = new CareerStatistics (true);
 			string jsonData = JsonWriter.Serialize (careerStatistics);
@@ -212,12 +212,12 @@ public class DataManager : MonoBehaviour {
     private void ReadCareerUniqueData() {
         string data = string.Empty;
         try {
-            data = ES2.Load<string>(getRalativePath3() + "?encrypt=true&password=" + pass);
+            data = ES2.Load<string>(getRalativePathCareerUniqueData() + "?encrypt=true&password=" + pass);
             // Reads with JsonUtility, while the data is written with JsonWriter.
             careerUniqueGamesData = JsonUtility.FromJson<CareerUniqueGamesData>(data);
         }
         catch (Exception e) {
-            path = getRalativePath3();
+            path = getRalativePathCareerUniqueData();
             string jsonData = JsonWriter.Serialize(careerUniqueGamesData);
             ES2.Save(jsonData, path + "?encrypt=true&password=" + pass);
         }
@@ -228,7 +228,7 @@ public class DataManager : MonoBehaviour {
 		
 		string data = string.Empty;
 		try{
-			data = ES2.Load <string> (getRalativePath1() + "?encrypt=true&password=" + pass);
+			data = ES2.Load <string> (getRalativePathCareer() + "?encrypt=true&password=" + pass);
 		}        catch (Exception e) {
 			WriteCareerData();
 			return;
@@ -342,7 +342,7 @@ public class DataManager : MonoBehaviour {
 		    return;
         }
 
-		path = getRalativePath1 ();
+		path = getRalativePathCareer ();
 
 		if (careerData == null) {
 			careerData = new TableTennisCareerData (true);
@@ -358,7 +358,7 @@ public class DataManager : MonoBehaviour {
         if (GameManager.instance.currentSelectedProfile == null && GuiManager.instance != null)
             return;
 
-        path = getRalativePath3();
+        path = getRalativePathCareerUniqueData();
 
         string data = JsonWriter.Serialize(careerUniqueGamesData);
         ES2.Save(data, path + "?encrypt=true&password=" + pass);
