@@ -129,13 +129,13 @@ public class DataManager : MonoBehaviour {
     private void InitializeStaticData() {
 		// All six tables must exist in the career asset as arrays. Each list becomes a list of row
 		// dictionaries for getData.
-		Dictionary<string, object> careerData = JsonReader.Deserialize<Dictionary<string, object>>(careerTextAsset.text);
-		countryList = new List<object> (careerData ["Countries"] as object[]);
-		playerList = new List<object> (careerData ["Country_PlayerNames"] as object[]);
-		continents = new List<object> (careerData ["Continents"] as object[]);
-		randomClubs = new List<object> (careerData ["Random_Clubs"] as object[]);
-		country_Clubs = new List<object> (careerData ["Country_Clubs"] as object[]);
-		continetal_Clubs = new List<object> (careerData ["Continental_Clubs"] as object[]);
+		Dictionary<string, object> careerTables = JsonReader.Deserialize<Dictionary<string, object>>(careerTextAsset.text);
+		countryList = new List<object> (careerTables ["Countries"] as object[]);
+		playerList = new List<object> (careerTables ["Country_PlayerNames"] as object[]);
+		continents = new List<object> (careerTables ["Continents"] as object[]);
+		randomClubs = new List<object> (careerTables ["Random_Clubs"] as object[]);
+		country_Clubs = new List<object> (careerTables ["Country_Clubs"] as object[]);
+		continetal_Clubs = new List<object> (careerTables ["Continental_Clubs"] as object[]);
 	}
 
 	string getRalativePath()
