@@ -65,7 +65,7 @@ public class Tournament  {
 		_tournamentPlayers = new ArrayList();
 		// Ids start at 1 because 0 is the user. GetPlayer reads the name at id - 1.
 		int id = 1;
-		foreach(string ss in players)
+		foreach(string player in players)
 		{
 			_tournamentPlayers.Add(id++);
 		}
