@@ -40,8 +40,7 @@ public class Utility : MonoBehaviour
 
     public static string ParserDataToJson(NetworkData networkData)
     {
-        string json = string.Empty;
-        return json;
+        return string.Empty;
     }
 
     /// <summary>
