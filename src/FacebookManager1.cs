@@ -11,7 +11,7 @@ using System;
 public class FacebookManager1 : MonoBehaviour {
 	public static FacebookManager1 instance;
 	public FBUser fbUser;
-	private object obj;
+	private object invitedTo;
 	private Action<FBUser> onLogIn;
 	public List<string> permissions = new List<string>() { "public_profile", "email", "user_friends" };
 	public string FriendSelectorTitle = string.Empty;
@@ -192,17 +192,17 @@ public class FacebookManager1 : MonoBehaviour {
 		if (result.Error == null) {
 			// "to" holds the invited IDs as one comma-separated string; it is null when no one was
 			// picked.
-			result.ResultDictionary.TryGetValue ("to", out obj);
+			result.ResultDictionary.TryGetValue ("to", out invitedTo);
 			char [] sep = {','};
-			string s1 = (string)obj;
-			string[] arr = s1 != null ? s1.Split (sep) : new string[0];
-			if (arr.Length > 0) {
+			string invitedIds = (string)invitedTo;
+			string[] invitedFriends = invitedIds != null ? invitedIds.Split (sep) : new string[0];
+			if (invitedFriends.Length > 0) {
 				GameAnalyticsManager.Instance.TrackSocialSharing(GameAnalyticsManager.SocialSharingTrack.FBAppRequest);
 				// Reward is 20 coins per invitee, so 3 friends give 60.
-				GuiManager.instance.popUpMessagePanel.SetInstructions("Congratulations ! You Get Free Gold Balls ",null,string.Empty+((arr.Length)*20),true,false);
+				GuiManager.instance.popUpMessagePanel.SetInstructions("Congratulations ! You Get Free Gold Balls ",null,string.Empty+((invitedFriends.Length)*20),true,false);
 				GuiManager.instance.popUpMessagePanel.gameObject.SetActive(true);
-				DataManager.instance.tableTennisData.TotalPoints += ((arr.Length)*20);
-				DataManager.instance.achievementData.UpdateAchievementValues (AchievementType.INVITE_FRIENDS, (arr.Length));
+				DataManager.instance.tableTennisData.TotalPoints += ((invitedFriends.Length)*20);
+				DataManager.instance.achievementData.UpdateAchievementValues (AchievementType.INVITE_FRIENDS, (invitedFriends.Length));
 				DataManager.instance.WriteData ();
 			}
 			GuiManager.instance.loaderPopup.HideLoader(false);
