@@ -77,10 +77,9 @@ public class FacebookManager1 : MonoBehaviour {
 
 	public void ShareOnFacebook(){
 		Uri uri = new Uri("https://play.google.com/store/apps/details?id=com.example.tabletennis3d&hl=en");
-		Uri imag = uri;
 		FB.FeedShare (
 			string.Empty,
-			imag,
+			uri,
 			"Play Table Tennis 3D!!\nAvailable on:-\n PlayStore :-<href>https://play.google.com/store/apps/details?id=com.example.tabletennis3d&hl=en</href>\nItunes :-<href>https://itunes.apple.com/app/table-tennis-3d/id000000000?mt=8</href>",
 			string.Empty,
 			string.Empty,
