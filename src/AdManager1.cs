@@ -315,24 +315,24 @@ public class AdManager1 : Singleton<AdManager1>, IInterstitialAdListener,IReward
 		    	break;
 		    case VideoAdPurpose.XTRAGB:
 				// Scales with level, e.g. FreeRewardGB 10 at PlayerLevel 2 gives 10*3=30.
-				int fb =DataManager.instance.careerData.RewardAndAddvertising.FreeRewardGB*((int)(DataManager.instance.careerData.PlayerLevel)+1);
-                GuiManager.instance.popUpMessagePanel.SetInstructions("Congrtatulations ! You get free Golden Balls.", null,""+fb);
+				int rewardGB =DataManager.instance.careerData.RewardAndAddvertising.FreeRewardGB*((int)(DataManager.instance.careerData.PlayerLevel)+1);
+                GuiManager.instance.popUpMessagePanel.SetInstructions("Congrtatulations ! You get free Golden Balls.", null,""+rewardGB);
 				GuiManager.instance.popUpMessagePanel.gameObject.SetActive (true);
                 GuiManager.instance.inAppView.OnClose();
-				DataManager.instance.tableTennisData.TotalPoints += fb;
+				DataManager.instance.tableTennisData.TotalPoints += rewardGB;
 				DataManager.instance.WriteDataInApp ();
-				GameAnalyticsManager.Instance.TrackVideoAds (true , fb);
+				GameAnalyticsManager.Instance.TrackVideoAds (true , rewardGB);
 		    	break;
 			case VideoAdPurpose.REWARDPOINTS:
 				// The amount comes from the label text, which must hold a plain integer or
 				// int.Parse throws.
-				int bs=int.Parse(GuiManager.instance.gameStatePopup.videoAdLabel.text);
-                GuiManager.instance.popUpMessagePanel.SetInstructions("Congrtatulations ! You get free Golden Balls.", null,""+bs);
+				int rewardPoints=int.Parse(GuiManager.instance.gameStatePopup.videoAdLabel.text);
+                GuiManager.instance.popUpMessagePanel.SetInstructions("Congrtatulations ! You get free Golden Balls.", null,""+rewardPoints);
 				GuiManager.instance.popUpMessagePanel.gameObject.SetActive (true);
-				DataManager.instance.tableTennisData.TotalPoints += bs;
+				DataManager.instance.tableTennisData.TotalPoints += rewardPoints;
 				DataManager.instance.WriteDataInApp ();
 				GuiManager.instance.gameStatePopup.OnVideoAdOnReward ();
-				GameAnalyticsManager.Instance.TrackVideoAds (true , bs);
+				GameAnalyticsManager.Instance.TrackVideoAds (true , rewardPoints);
 				GameAnalyticsManager.Instance.TrackVideoAdForRandomRewardApplied ();
 				break;
 		}
@@ -358,12 +358,12 @@ public class AdManager1 : Singleton<AdManager1>, IInterstitialAdListener,IReward
 		    case VideoAdPurpose.XTRAGB:
 				// Integer halving happens before the level multiplier: FreeRewardGB 5 at
 				// PlayerLevel 2 gives 5/2=2, times 3, so 6 rather than 7.
-				int fb =DataManager.instance.careerData.RewardAndAddvertising.FreeRewardGB/2*((int)(DataManager.instance.careerData.PlayerLevel)+1);
-                GuiManager.instance.popUpMessagePanel.SetInstructions("Congrtatulations ! You get free Golden Balls.", null,""+fb);
+				int rewardGB =DataManager.instance.careerData.RewardAndAddvertising.FreeRewardGB/2*((int)(DataManager.instance.careerData.PlayerLevel)+1);
+                GuiManager.instance.popUpMessagePanel.SetInstructions("Congrtatulations ! You get free Golden Balls.", null,""+rewardGB);
 				GuiManager.instance.popUpMessagePanel.gameObject.SetActive (true);
                 GuiManager.instance.inAppView.OnClose();
-				DataManager.instance.tableTennisData.TotalPoints += fb;
-				GameAnalyticsManager.Instance.TrackVideoAds (true , fb);
+				DataManager.instance.tableTennisData.TotalPoints += rewardGB;
+				GameAnalyticsManager.Instance.TrackVideoAds (true , rewardGB);
 				DataManager.instance.WriteDataInApp ();
 		    	break;
 		}
