@@ -190,7 +190,7 @@ public class AppWarpDatabaseManagerNew : MonoBehaviour
         isDataLoaded = true;
         LevelUnlockManager.instance.OnPlayerDataRecieved();
     }
-    private void OnGetUserFail(Exception obj)
+    private void OnGetUserFail(Exception e)
     {        
         appWarpManager.userService.CreateUser(userId, NewPassword(), userId + "@device.example", new UnityCallBack(OnDeviceUserCreated, OnFail));
     }    

@@ -250,11 +250,11 @@ public class GiftView : MonoBehaviour
         item.SetActive(true);
     }
 
-    private void OnFBFrinedSuccess(object obj)
+    private void OnFBFrinedSuccess(object response)
     {
         // A null argument means the cached friend list is reused as it is.
-        if (obj != null)
-            fbFriends = (Social)obj;
+        if (response != null)
+            fbFriends = (Social)response;
         if (fbFriends.GetFriendList().Count > 0)
         {
             for (int i = 0; i < fbFriends.GetFriendList().Count; i++)
@@ -318,9 +318,9 @@ public class GiftView : MonoBehaviour
         }
     }
 
-    private void OnFBFrinedFail(Exception obj)
+    private void OnFBFrinedFail(Exception e)
     {
-        Debug.LogError("=== OnFBFrinedFail " + obj);
+        Debug.LogError("=== OnFBFrinedFail " + e);
         loadingPanel.SetActive(false);
     }
 
