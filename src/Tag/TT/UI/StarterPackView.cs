@@ -105,7 +105,6 @@ namespace Tag.TT.UI
             while (i < 1.0f)
             {
                 i += rate * Time.deltaTime;
-                Vector3 scale = Vector3.one;
                 thisPanel.alpha = Mathf.Lerp(initAlpha, targetAlpha, thisCurve.Evaluate(i));
                 yield return 0;
             }
