@@ -154,7 +154,7 @@ public class AppWarpDatabaseManagerNew : MonoBehaviour
                     DataManager.instance.levelPlayerData.energyTime = (long.Parse(DataManager.instance.levelPlayerData.energyTime) + timerNumber * 30 * 60).ToString();
                 }
 
-                DataManager.instance.levelPlayerData.UpdateEnergyData(new Action<object>(OnUpdateDataSuccess), new Action<Exception>(OnUpdateDataFailed));
+                DataManager.instance.levelPlayerData.UpdateEnergyData(OnUpdateDataSuccess, OnUpdateDataFailed);
             }
             else
             {

@@ -63,11 +63,11 @@ public class GiftView : MonoBehaviour
         // decides whether the ticked friends get a request or a gift.
         if(!buttonRequestGift.interactable)
         {
-            AppWarpManager.Instance.appWarpGiftManager.RequestGift(FacebookManager1.instance.fbUser.id, FacebookManager1.instance.fbUser.name, facebookFriendsGifts,new Action<object>(OnGiftRequestSendSuccess),new Action<System.Exception>(OnGiftSendFail));
+            AppWarpManager.Instance.appWarpGiftManager.RequestGift(FacebookManager1.instance.fbUser.id, FacebookManager1.instance.fbUser.name, facebookFriendsGifts,OnGiftRequestSendSuccess,OnGiftSendFail);
         }
         else if(!buttonSendGift.interactable)
         {
-            AppWarpManager.Instance.appWarpGiftManager.SendGift(FacebookManager1.instance.fbUser.id,facebookFriendsGifts, new Action<object>(OnGiftSendSuccess), new Action<Exception>(OnGiftSendFail));
+            AppWarpManager.Instance.appWarpGiftManager.SendGift(FacebookManager1.instance.fbUser.id,facebookFriendsGifts, OnGiftSendSuccess, OnGiftSendFail);
         }
     }
 
@@ -82,7 +82,7 @@ public class GiftView : MonoBehaviour
         // after that, unless it came back empty.
         if (fbFriends == null || fbFriends.GetFriendList().Count <= 0)
         {
-            AppWarpManager.Instance.appWarpGiftManager.GetFacebookFriends(new Action<object>(OnFBFrinedSuccess),new Action<Exception>(OnFBFrinedFail));
+            AppWarpManager.Instance.appWarpGiftManager.GetFacebookFriends(OnFBFrinedSuccess,OnFBFrinedFail);
         }
         else
         {
@@ -96,7 +96,7 @@ public class GiftView : MonoBehaviour
         RemoveAllChildren();
         DisableButtons(buttonSendGift);
         facebookFriendsGifts.Clear();
-        AppWarpManager.Instance.appWarpGiftManager.GetGiftRequest(FacebookManager1.instance.fbUser.id, new Action<object>(OnReceivedRequestFreindSuccess),new Action<Exception>(OnReceivedRequestFreindFail));
+        AppWarpManager.Instance.appWarpGiftManager.GetGiftRequest(FacebookManager1.instance.fbUser.id, OnReceivedRequestFreindSuccess,OnReceivedRequestFreindFail);
     }
 
     public void OnReceivedGiftFromFriends()
@@ -167,7 +167,7 @@ public class GiftView : MonoBehaviour
         {
             DataManager.instance.levelPlayerData.facebookFriendsId.Add(facebookFriendsGifts[i]);
         }
-        AppWarpManager.Instance.appWarpDatabaseManager.UpdatePlayerData(new Action<object>(OnFriendIdRequestedSuccess),new Action<Exception>(OnFriendIdRequestedFail));
+        AppWarpManager.Instance.appWarpDatabaseManager.UpdatePlayerData(OnFriendIdRequestedSuccess,OnFriendIdRequestedFail);
     }
 
     private void OnFriendIdRequestedSuccess(object response)
@@ -205,7 +205,7 @@ public class GiftView : MonoBehaviour
         if (fbFriends == null)
         {
             loadingPanel.SetActive(true);
-            AppWarpManager.Instance.appWarpGiftManager.GetFacebookFriends(response => { fbFriends = (Social)response; GetReceivedGifts(); }, new Action<Exception>(OnFBFrinedFail));
+            AppWarpManager.Instance.appWarpGiftManager.GetFacebookFriends(response => { fbFriends = (Social)response; GetReceivedGifts(); }, OnFBFrinedFail);
             return;
         }
         loadingPanel.SetActive(false);
