@@ -154,7 +154,7 @@ public class AppWarpDatabaseManagerNew : MonoBehaviour
                     DataManager.instance.levelPlayerData.energyTime = (long.Parse(DataManager.instance.levelPlayerData.energyTime) + timerNumber * 30 * 60).ToString();
                 }
 
-                DataManager.instance.levelPlayerData.UpdateEnergyData(new Action<object>(OnUpdateDataSuccess), new Action<Exception>(OnUpdateDataFailed));
+                DataManager.instance.levelPlayerData.UpdateEnergyData(OnUpdateDataSuccess, OnUpdateDataFailed);
             }
             else
             {
@@ -190,7 +190,7 @@ public class AppWarpDatabaseManagerNew : MonoBehaviour
         isDataLoaded = true;
         LevelUnlockManager.instance.OnPlayerDataRecieved();
     }
-    private void OnGetUserFail(Exception obj)
+    private void OnGetUserFail(Exception e)
     {        
         appWarpManager.userService.CreateUser(userId, NewPassword(), userId + "@device.example", new UnityCallBack(OnDeviceUserCreated, OnFail));
     }    
