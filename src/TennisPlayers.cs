@@ -388,9 +388,9 @@ public class TennisPlayers : MonoBehaviour
     /// </summary>
     Vector3 CorrectPhysicsVelocity(Vector3 velocity)
     {
-        velocity.x = velocity.x = ((int)(velocity.x * 100000)) / 100000f;
-        velocity.y = velocity.y = ((int)(velocity.y * 100000)) / 100000f;
-        velocity.z = velocity.z = ((int)(velocity.z * 100000)) / 100000f;
+        velocity.x = ((int)(velocity.x * 100000)) / 100000f;
+        velocity.y = ((int)(velocity.y * 100000)) / 100000f;
+        velocity.z = ((int)(velocity.z * 100000)) / 100000f;
         return velocity;
     }
 
