@@ -302,8 +302,7 @@ public class DragDetector : MonoBehaviour
 						dir = (tempCurrentPos - new Vector2 (startPosition.x, startPosition.y)).normalized;
 				}
 				
-				Vector3 wDir = new Vector3 (dir.x, 0, dir.y);
-				return wDir;
+				return new Vector3 (dir.x, 0, dir.y);
 		}
 		//To Reset
 		public void Reset (bool flag = false)

@@ -163,8 +163,7 @@ public class GameStatePopup : MonoBehaviour
     {
         // The selected racket's object name must be an integer string, or int.Parse throws. Only 1
         // to 3 count toward a racket achievement.
-        int value = int.Parse(TableTennisPlayer.instance.selectedRacketConf.transform.name);
-        switch (value)
+        switch (int.Parse(TableTennisPlayer.instance.selectedRacketConf.transform.name))
         {
             case 1:
                 DataManager.instance.achievementData.UpdateAchievementValues(AchievementType.SMASHER_MASTER,1);

@@ -193,8 +193,7 @@ public class TennisPlayers : MonoBehaviour
 
             }
 
-            float inVal = Mathf.Lerp(1f, 0.25f, cDist / dist);
-            GameManager.instance.SetGameSpeed(inVal);
+            GameManager.instance.SetGameSpeed(Mathf.Lerp(1f, 0.25f, cDist / dist));
             yield return null;
         }
     }
