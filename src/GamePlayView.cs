@@ -175,13 +175,13 @@ public class GamePlayView : MonoBehaviour
 	{
 		// The float x is rounded so the exact comparison with -275 still matches after the
 		// animation ends slightly off.
-		int tempPos = Mathf.RoundToInt(this.scoreAnimation.transform.localPosition.x);
+		int scorePanelX = Mathf.RoundToInt(this.scoreAnimation.transform.localPosition.x);
 
 		if(GameManager.instance.matchMode != MatchMode.HTOH)
 		{
 			if(!this.scoreAnimation.isPlaying)
 			{
-				if(tempPos == -275)
+				if(scorePanelX == -275)
 				{	
 					StopPowerIndication(false);
 					SoundManager.instance.PlayGamePlayScoreSliderOut();
@@ -212,25 +212,25 @@ public class GamePlayView : MonoBehaviour
 		if (type == BallHitType.SERVE || type == BallHitType.DEFENCIVE || type == BallHitType.NONE)
 			return;
 
-		int randNum = 0;
-		int randNum2 = 0;
+		int textIndex = 0;
+		int effectIndex = 0;
 
 		if (type != BallHitType.POWERSHOT)
 		{
 			// Random.Range with ints excludes the maximum, so this gives 1..49. Power shots keep
 			// 0, which means they always pass the check below, while other shots pass half the
 			// time. shotIndicationTexts needs at least 50 entries.
-			randNum = Random.Range(1, 50);
+			textIndex = Random.Range(1, 50);
 
 		}
 
 		// This gives 0..6, so effectManager needs at least 7 demo effects.
-		randNum2 = Random.Range(0, 7);
+		effectIndex = Random.Range(0, 7);
 
-		if (Random.Range(0, 2) == 0 || randNum == 0)
+		if (Random.Range(0, 2) == 0 || textIndex == 0)
 		{
 
-			StartCoroutine(ShotIndicationAnim(randNum, randNum2));
+			StartCoroutine(ShotIndicationAnim(textIndex, effectIndex));
 		}
 	}
 
@@ -366,16 +366,16 @@ public class GamePlayView : MonoBehaviour
 			userSliderThumb.Stop();
     }
 
-	IEnumerator ShotIndicationAnim(int sprite, int selectiveEffects)
+	IEnumerator ShotIndicationAnim(int textIndex, int effectIndex)
 	{
 		// The callout appears one second after the hit.
 		yield return new WaitForSeconds(1);
 
 		var demoEffect 			= effectManager.m_demo_effects;
-		var eff			= demoEffect[selectiveEffects].m_textfx_animation;
+		var eff			= demoEffect[effectIndex].m_textfx_animation;
 		eff.enabled 	= true;
 		eff.gameObject.SetActive(true);
-		eff.SetText(shotIndicationTexts[sprite].ToUpper());
+		eff.SetText(shotIndicationTexts[textIndex].ToUpper());
 		eff.ResetAnimation();
 		eff.PlayAnimation(0);
 
