@@ -20,7 +20,7 @@ public class FadeAnimation : MonoBehaviour
 
     void Awake()
     {
-        // Rows are read by name as "Row1", "Row2"… in order. Temp indexes row*14 + column, so
+        // Rows are read by name as "Row1", "Row2"… in order. FadeInAndOut indexes row*14 + column, so
         // every row must hold exactly 14 sprites and there must be 9 rows (126 in total).
         alphaSprites = new List<UISprite>();
         for (int j = 0; j < transform.GetChild(0).childCount; j++)
@@ -54,13 +54,13 @@ public class FadeAnimation : MonoBehaviour
             sprite.color = color;
         }
 
-        StartCoroutine(Temp());
+        StartCoroutine(FadeInAndOut());
     }
 
     /// <summary>
     /// Runs a fresh pass with new axes, then restarts itself every 3.5 s.
     /// </summary>
-    IEnumerator TEst1()
+    IEnumerator LoopAnimation()
     {
         x = Random.Range(0, 2) == 1 ? 1 : 0;
         y = Random.Range(0, 2) == 1 ? 1 : 0;
@@ -73,14 +73,14 @@ public class FadeAnimation : MonoBehaviour
             sprite.color = color;
         }
 
-        StartCoroutine(Temp());
+        StartCoroutine(FadeInAndOut());
 
         yield return new WaitForSeconds(3.5f);
 
-        StartCoroutine(TEst1());
+        StartCoroutine(LoopAnimation());
     }
 
-    IEnumerator Temp()
+    IEnumerator FadeInAndOut()
     {
         int j = 0;
         // Columns start 0.05 s apart and each tile takes 1 s. The fade-in spans about 1.7 s before
