@@ -287,7 +287,7 @@ public class EnvironmentSelectionView : MonoBehaviour
         // so the shrink takes about 0.4 s. The shake fires at 75% of that, which is 0.3 s.
         float rate = 1.0f / time;
 
-        StartCoroutine(Temp(time * 0.75f));
+        StartCoroutine(ShakeSelectionPanelAfter(time * 0.75f));
 
         while (i < 1.0f)
         {
@@ -309,7 +309,7 @@ public class EnvironmentSelectionView : MonoBehaviour
 
     }
 
-    IEnumerator Temp(float time)
+    IEnumerator ShakeSelectionPanelAfter(float time)
     {
         yield return new WaitForSeconds(time);
        GuiManager.instance.selectionPanel.GetComponent<SelectionView>().Shaking();
