@@ -46,7 +46,7 @@ public class DragDetector : MonoBehaviour
 		private Vector2 tempCurrentPos;
 
 		public int lastTouchFingers;
-		private bool temp;
+		private bool isTimingDrag;
 
 		// for time practice mode
 		private Vector3 lastTouchPos;
@@ -280,15 +280,15 @@ public class DragDetector : MonoBehaviour
 		//Returns the directional swipe speed
 		public float GetSwipeSpeed ()
 		{
-				float seVal = 0;
+				float swipeSpeed = 0;
 				if (GameManager.instance.isSwipeOn) {
 						// Speed is in screen pixels per second. For example, 4000 px/s over 8000
 						// gives Lerp(1,10,0.5)=5.5, and from 8000 px/s on the result stays at 10.
-						seVal = Mathf.Lerp (1f, 10f, GetDistance () / GetTime () / 8000);
+						swipeSpeed = Mathf.Lerp (1f, 10f, GetDistance () / GetTime () / 8000);
 				} else {
-						seVal = Mathf.Lerp (1f, 10f, GetDistance () / GetTime () / 2800);
+						swipeSpeed = Mathf.Lerp (1f, 10f, GetDistance () / GetTime () / 2800);
 				}
-				return seVal;
+				return swipeSpeed;
 		}
 
 		//To get normalized direction!
@@ -427,10 +427,10 @@ public class DragDetector : MonoBehaviour
 						onUserSwipe ();
 						ResetTouch (gesture.Position);
 						// A practice drag's TimeTester ends here too.
-						temp = false;
+						isTimingDrag = false;
 				} else if (gesture.Phase == ContinuousGesturePhase.Ended && GameManager.instance.matchMode == MatchMode.PRACTICE) {
-						// Clearing temp ends the TimeTester loop.
-						temp = false;
+						// Clearing isTimingDrag ends the TimeTester loop.
+						isTimingDrag = false;
 				} else {
 						if (GameManager.instance.isSwipeOn && !GameManager.instance.isGameOver) {
 						prevSpinSide = currentSpinSide;
@@ -486,7 +486,7 @@ public class DragDetector : MonoBehaviour
 	IEnumerator TimeTester()
 		{
 			float time = 0f;
-			temp = true;
+			isTimingDrag = true;
 			int counter = 0;
 			PracticeModeManager.instance.batRoamingAnimation.SetActive (false);
 			while (true) {
@@ -495,7 +495,7 @@ public class DragDetector : MonoBehaviour
 				// counted point.
 				if (Vector3.Distance (lastTouchPos, currentTouchPos)>300) { counter++;lastTouchPos = currentTouchPos; }
 				// The check comes after counting, so movement in the final frame still counts.
-				if (!temp)	break;
+				if (!isTimingDrag)	break;
 				yield return 0;
 				}
 				PracticeModeManager.instance.OnDragOver (time, counter);
