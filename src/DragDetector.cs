@@ -123,9 +123,9 @@ public class DragDetector : MonoBehaviour
 				} else {
 						// On a miss, x is projected at the racket's own screen depth so it follows
 						// the finger at the racket's distance.
-						float distTablePlayerSideNet = mainCamera.GetComponent<Camera> ().WorldToScreenPoint (racket.position).z;
+						float racketScreenDepth = mainCamera.GetComponent<Camera> ().WorldToScreenPoint (racket.position).z;
 						
-						pos.x = mainCamera.GetComponent<Camera> ().ScreenToWorldPoint (new Vector3 (pos.x, pos.y, distTablePlayerSideNet)).x;
+						pos.x = mainCamera.GetComponent<Camera> ().ScreenToWorldPoint (new Vector3 (pos.x, pos.y, racketScreenDepth)).x;
 				}
 				
 				// minZPos is the world z seen at the bottom centre of the screen.
@@ -224,8 +224,8 @@ public class DragDetector : MonoBehaviour
 		private Vector3 GetWordPosition (Vector3 pos)
 		{
 				//Set Dummy Pos
-				float distTablePlayerSideNet = mainCamera.GetComponent<Camera> ().WorldToScreenPoint (dummyPos.position).z;
-				return mainCamera.GetComponent<Camera> ().ScreenToWorldPoint (new Vector3 (pos.x, pos.y, distTablePlayerSideNet));
+				float dummyScreenDepth = mainCamera.GetComponent<Camera> ().WorldToScreenPoint (dummyPos.position).z;
+				return mainCamera.GetComponent<Camera> ().ScreenToWorldPoint (new Vector3 (pos.x, pos.y, dummyScreenDepth));
 		}
 
 		private void SetAngle (Vector3 posi)
