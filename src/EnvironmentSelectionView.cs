@@ -295,10 +295,10 @@ public class EnvironmentSelectionView : MonoBehaviour
 
             // The offset grows from 0 to 0.5 while the size drops from 1 to 0.01. At the end of
             // the curve the viewport is (0.5, 0.5, 0.01, 0.01).
-            var hw = Mathf.Lerp(0, 0.5f, environmentCurve.curve.Evaluate(i));
-            var lr = Mathf.Lerp(1, 0.01f, environmentCurve.curve.Evaluate(i));
+            var offset = Mathf.Lerp(0, 0.5f, environmentCurve.curve.Evaluate(i));
+            var size = Mathf.Lerp(1, 0.01f, environmentCurve.curve.Evaluate(i));
 
-            targetCamera.rect = new Rect(hw, hw, lr, lr);
+            targetCamera.rect = new Rect(offset, offset, size, size);
             yield return 0;
         }
 
