@@ -305,9 +305,9 @@ public class DragDetector : MonoBehaviour
 				return new Vector3 (dir.x, 0, dir.y);
 		}
 		//To Reset
-		public void Reset (bool flag = false)
+		public void Reset (bool force = false)
 		{
-				if (Input.GetKey (KeyCode.A) || flag) {
+				if (Input.GetKey (KeyCode.A) || force) {
 						GameManager.instance.InitConfig ();
 				}
 		}
