@@ -287,7 +287,7 @@ public class EnvironmentSelectionView : MonoBehaviour
         // so the shrink takes about 0.4 s. The shake fires at 75% of that, which is 0.3 s.
         float rate = 1.0f / time;
 
-        StartCoroutine(Temp(time * 0.75f));
+        StartCoroutine(ShakeSelectionPanelAfter(time * 0.75f));
 
         while (i < 1.0f)
         {
@@ -295,10 +295,10 @@ public class EnvironmentSelectionView : MonoBehaviour
 
             // The offset grows from 0 to 0.5 while the size drops from 1 to 0.01. At the end of
             // the curve the viewport is (0.5, 0.5, 0.01, 0.01).
-            var hw = Mathf.Lerp(0, 0.5f, environmentCurve.curve.Evaluate(i));
-            var lr = Mathf.Lerp(1, 0.01f, environmentCurve.curve.Evaluate(i));
+            var offset = Mathf.Lerp(0, 0.5f, environmentCurve.curve.Evaluate(i));
+            var size = Mathf.Lerp(1, 0.01f, environmentCurve.curve.Evaluate(i));
 
-            targetCamera.rect = new Rect(hw, hw, lr, lr);
+            targetCamera.rect = new Rect(offset, offset, size, size);
             yield return 0;
         }
 
@@ -309,7 +309,7 @@ public class EnvironmentSelectionView : MonoBehaviour
 
     }
 
-    IEnumerator Temp(float time)
+    IEnumerator ShakeSelectionPanelAfter(float time)
     {
         yield return new WaitForSeconds(time);
        GuiManager.instance.selectionPanel.GetComponent<SelectionView>().Shaking();

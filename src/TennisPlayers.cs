@@ -193,8 +193,7 @@ public class TennisPlayers : MonoBehaviour
 
             }
 
-            float inVal = Mathf.Lerp(1f, 0.25f, cDist / dist);
-            GameManager.instance.SetGameSpeed(inVal);
+            GameManager.instance.SetGameSpeed(Mathf.Lerp(1f, 0.25f, cDist / dist));
             yield return null;
         }
     }
@@ -388,9 +387,9 @@ public class TennisPlayers : MonoBehaviour
     /// </summary>
     Vector3 CorrectPhysicsVelocity(Vector3 velocity)
     {
-        velocity.x = velocity.x = ((int)(velocity.x * 100000)) / 100000f;
-        velocity.y = velocity.y = ((int)(velocity.y * 100000)) / 100000f;
-        velocity.z = velocity.z = ((int)(velocity.z * 100000)) / 100000f;
+        velocity.x = ((int)(velocity.x * 100000)) / 100000f;
+        velocity.y = ((int)(velocity.y * 100000)) / 100000f;
+        velocity.z = ((int)(velocity.z * 100000)) / 100000f;
         return velocity;
     }
 
