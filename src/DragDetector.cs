@@ -337,7 +337,7 @@ public class DragDetector : MonoBehaviour
 						Vector3 endPos = list [list.Count - 1];
 						Vector3 centralPos = Vector3.Lerp (startPos, endPos, 0.5f);
 						
-						val = Vector3.Distance (centralPos, list [int.Parse (string.Empty + list.Count / 2)]);
+						val = Vector3.Distance (centralPos, list [list.Count / 2]);
 						if (val <= 2f && !GameManager.instance.isSwipeOn) { 
 								val = 0; 	
 						}

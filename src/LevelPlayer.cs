@@ -693,8 +693,7 @@ public class LevelPlayer : BaseLevelPlayer
         while (Time.timeScale < LevelManager.Instance.gameSpeed && superSpeed.isActive == true && !LevelManager.Instance.isLevelOver)
         {
             float cDist = Mathf.Abs(LevelBall.Instance.transform.position.y - ballPrediction.position.y);
-            float inVal = Mathf.Lerp(1, 0.25f, cDist / dist);
-            LevelManager.Instance.SetGameSpeed(inVal);
+            LevelManager.Instance.SetGameSpeed(Mathf.Lerp(1, 0.25f, cDist / dist));
             yield return 0;
         }
         LevelManager.Instance.SetGameSpeed(1);
